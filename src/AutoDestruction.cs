@@ -1,0 +1,14 @@
+using System;
+using Boo.Lang;
+using UnityEngine;
+using UnityScript.Lang;
+
+[System.Serializable]
+public class AutoDestruction : MonoBehaviour {
+
+	public float timeToDestroy=5.0f;
+    public void Start () {
+		// The countdown starts when the object starts, not when it was created.
+		Destroy(gameObject, timeToDestroy);
+    }
+}

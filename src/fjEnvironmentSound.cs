@@ -1,0 +1,21 @@
+using System;
+using UnityEngine;
+using Boo.Lang;
+using UnityScript.Lang;
+
+/// <summary>
+/// Holds references only; Update does nothing.
+/// </summary>
+[System.Serializable]
+public class fjEnvironmentSound : MonoBehaviour
+{
+	public GameObject audioObject;
+	public Transform sourceTransform;
+	public Transform musicTransform;
+	public virtual void  Update()
+	{
+	}
+	public virtual void  Main()
+	{
+	}
+}
