@@ -96,7 +96,7 @@ public class SceneNavigator : MonoBehaviour {
 			Invoke("loadSelectedScene", 0.4f);
     }
 	public IEnumerator loadSelectedScene(){
-		fjCarController.WipeData();
+		fjBoatController.WipeData();
 		Application.LoadLevel(sceneToLoad);
 		// Clears the guard right away, so a new load may start during this transition.
 		isLoadingScene=false;

@@ -16,7 +16,7 @@ public class TextManager : QuadManager {
   public bool useFullWidth=false;
  
  
-  public override void Awake()
+  public virtual void Awake()
   {
 	int index = letters.IndexOf(spaceWidth);
 	// If the character that sets the space width is not in the font, the first letter is used
@@ -29,7 +29,7 @@ public class TextManager : QuadManager {
 	base.Start();
   }
  
-	public override void unMakeRects() {
+	public virtual void unMakeRects() {
 		madeRects = false;
 	}
  
@@ -69,7 +69,7 @@ public class TextManager : QuadManager {
 	madeRects = true;
   }
  
-  public override float letterSpace(int id)
+  public virtual float letterSpace(int id)
   {
 	  var num = float.Parse(numbers[id]);
 	  return letterWidth*num;
@@ -96,7 +96,7 @@ public class TextManager : QuadManager {
   	}
  
  
-  public override float[] getRectUV(int id)
+  public virtual float[] getRectUV(int id)
   {
 	 var returnArr = new float[4];
 	 var aRect = uvRects[id];
@@ -110,7 +110,7 @@ public class TextManager : QuadManager {
   }
  
  
-  public override int[] getUVArray(string str)
+  public virtual int[] getUVArray(string str)
   {
 	 var len = str.Length;
  
@@ -144,7 +144,7 @@ public class TextManager : QuadManager {
 		return returnQuad;
 	}
  
-  public override UVQuad[] getLetterQuads(string str)
+  public virtual UVQuad[] getLetterQuads(string str)
 	{
 		int len = str.Length; 
 		var returnArr = new UVQuad[len];
@@ -160,13 +160,13 @@ public class TextManager : QuadManager {
 	}
  
  
-  public override UVQuad getQuad(int id)
+  public virtual UVQuad getQuad(int id)
   {
 	 forceUVRects();
     return uvQuads[id];
   }
  
-  public override bool isValid(int i)
+  public virtual bool isValid(int i)
   {
     return (i>=0 && i < letters.Length);
   }

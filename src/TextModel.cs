@@ -25,7 +25,7 @@ public class TextModel : MeshObject
 		base.DestroyObjects();
 	}
  
-	public override float  getSpaceWidth()
+	public virtual float  getSpaceWidth()
 	{
 		var percent = quadManager.getSpacePercent();
 		return percent*quadManager.getDisplayWidth();
@@ -35,7 +35,7 @@ public class TextModel : MeshObject
 		base.populateMesh();
 	}
  
-	public override float  getLetterShift(string l)
+	public virtual float  getLetterShift(string l)
 	{	
 		var percent = quadManager.getLetterPercent(l);
 		var fullWidth = quadManager.getDisplayWidth();
@@ -43,12 +43,12 @@ public class TextModel : MeshObject
 		return -(1-percent)*fullWidth*0.5f;
 	}
  
-	public override float  getWidth(string l) {
+	public virtual float  getWidth(string l) {
 		var percent = quadManager.getLetterPercent(l);
 		return percent*quadManager.getDisplayWidth();
 	}
  
-	public override float  getHeight(string l){
+	public virtual float  getHeight(string l){
 		return quadManager.getDisplayHeight();
 	}
 }

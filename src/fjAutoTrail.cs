@@ -9,19 +9,19 @@ using UnityScript.Lang;
 public class fjAutoTrail : MonoBehaviour
 {
 	public GameObject trailObject;
-	protected fjLazerTrail laserTrail;
+	protected fjTongueTrail laserTrail;
 	public float trailWidth = 5f;
 	public bool pausedTrail;
 	protected bool trailEnded;
 	protected Vector3 lastPos;
 	/// <summary>
-	/// trailObject must carry fjLazerTrail; the spawned trail is a separate object and is not
+	/// trailObject must carry fjTongueTrail; the spawned trail is a separate object and is not
 	/// parented to this one.
 	/// </summary>
 	public virtual void  Start()
 	{
 		GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate(trailObject, new Vector3(0, 0, 0), Quaternion.identity);
-		laserTrail = (fjLazerTrail) gameObject.GetComponent(typeof(fjLazerTrail));
+		laserTrail = (fjTongueTrail) gameObject.GetComponent(typeof(fjTongueTrail));
 		laserTrail.init(transform.position, transform.right);
 	}
 	public virtual void  restart()
@@ -63,7 +63,7 @@ public class fjAutoTrail : MonoBehaviour
 			yield break;
 		}
 		trailEnded = true;
-		StartCoroutine_Auto(laserTrail.PullIn());
+		StartCoroutine_Auto(laserTrail.Finish());
 		yield return new WaitForSeconds(1f);
 		UnityEngine.Object.Destroy(((Component) laserTrail).gameObject);
 	}

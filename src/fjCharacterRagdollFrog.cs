@@ -11,11 +11,11 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase {
 	protected bool chasingFrog;
 	protected bool isWaiting;
 
-	public override fjRagdollFrogInput GetInputState () {
+	public virtual fjRagdollFrogInput GetInputState () {
 		return inputState;
 	}
 
-	public override void FaceForward () {
+	public virtual void FaceForward () {
 		base.FaceForward (inputState.camForward);
 	}
 
@@ -28,7 +28,7 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase {
 	/// A ragdolled NPC tries to stand every 4 seconds, but stays down while submerged; the timer
 	/// restarts either way.
 	/// </summary>
-	public override void UpdateNPC () {
+	public virtual void UpdateNPC () {
 		if(ragdollController.IsRagdoll()) {
 			if(Time.time-lastStand > 4.0f) {
 				if(!ragdollController.IsSubmerged())
@@ -140,7 +140,7 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase {
 		}
 	}
 
-	public override void UpdateState (fjRagdollFrogInput _inputState) {
+	public virtual void UpdateState (fjRagdollFrogInput _inputState) {
 		inputState = _inputState;
 		
 		if (IKOverride){
@@ -230,7 +230,7 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase {
 	/// A ground jump needs the jump input, grounded animation and the repeat delay passed since the
 	/// last landing; it also resets the air-jump count.
 	/// </summary>
-	public override bool Jump () {
+	public virtual bool Jump () {
 		if(!inputState.jump || !characterAnimation.animationGrounded || Time.time < lastAirTime + advancedSettings.jumpRepeatDelayTime)
 			return false;
 		airJumps = 0;
@@ -241,7 +241,7 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase {
 		return true;
 	}
 
-	public override bool AirJump() {
+	public virtual bool AirJump() {
 		if(Time.time < jumpEndTime)
 			return false;
 		if(!inputState.jumpDown)
@@ -263,7 +263,7 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase {
 		return true;
 	}
 
-	public override void LookNPC () {
+	public virtual void LookNPC () {
 		lookPosSmooth = Vector3.Lerp(lookPosSmooth, inputState.lookPos, Time.deltaTime*advancedSettings.headLookResponseSpeed);
 		Vector3 relevantVector = inputState.move; 
 		var isMoving = inputState.move != Vector3.zero; 
@@ -287,7 +287,7 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase {
 			angle * Time.deltaTime * advancedSettings.movingTurnSpeed, transform.up);
 	}
 
-	public override void Look () {
+	public virtual void Look () {
 		lookPosSmooth = Vector3.Lerp(lookPosSmooth, inputState.lookPos, Time.deltaTime*advancedSettings.headLookResponseSpeed);
 		// Strafing turns toward look input at 0.3 speed while moving; standing still turns toward
 		// lookPos instead.
@@ -309,7 +309,7 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase {
 			angle * Time.deltaTime * advancedSettings.movingTurnSpeed, transform.up);
 	}
 
-	public override void EmptyHands () {
+	public virtual void EmptyHands () {
 		 characterInteraction.EmptyHands();
 	}
 }

@@ -33,7 +33,7 @@ public class fjProjectileLauncher : fjControlledItem
 			pickUpSound.Play();
 	}
 	
-	public override void SetCallBack()
+	public virtual void SetCallBack()
 	{ 
 		carryItem = gameObject.GetComponent<fjCarryItem>();
 		if (carryItem!=null)
@@ -44,7 +44,7 @@ public class fjProjectileLauncher : fjControlledItem
 	/// SetCallBack runs before the reticule is hidden so a pickup can turn it on; the launch point
 	/// is the first child fjSeekAimLocation, which must exist.
 	/// </summary>
-	public override void Start()
+	public virtual void Start()
 	{
 		SetCallBack();
 		reticule.gameObject.SetActive(false);
@@ -55,7 +55,7 @@ public class fjProjectileLauncher : fjControlledItem
 	/// <summary>
 	/// Aiming runs in LateUpdate so the reticule follows the target after this frame's movement.
 	/// </summary>
-	public override void LateUpdate()
+	public virtual void LateUpdate()
 	{
 		if(!isShooting)
 			return;
@@ -69,13 +69,13 @@ public class fjProjectileLauncher : fjControlledItem
 		} 
 	}
 	
-	public override bool CanShootWeapon()
+	public virtual bool CanShootWeapon()
 	{
 		// With no fjCarryItem the weapon may always fire; otherwise the carrier decides.
 		return !carryItem || carryItem.CanShoot();
 	}
 	
-	public override void Update()
+	public virtual void Update()
 	{
 		if(!isShooting)
 			return;
@@ -103,7 +103,7 @@ public class fjProjectileLauncher : fjControlledItem
 	}
 		
 
-	public override void MussleFlash ()
+	public virtual void MussleFlash ()
 	{
 		if( mussleFlash != null )
 		{
@@ -113,7 +113,7 @@ public class fjProjectileLauncher : fjControlledItem
 		}
 	} 
 		
-		public override void ShootProjectile()
+		public virtual void ShootProjectile()
 		{
 			if( projectile != null )
 			{
@@ -124,7 +124,7 @@ public class fjProjectileLauncher : fjControlledItem
 				shootSound.Play();
 		}
 	
-	public override void DropShell()
+	public virtual void DropShell()
 	{
 		if( shell != null && shellHole != null)
 		{

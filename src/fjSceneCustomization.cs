@@ -66,29 +66,29 @@ public class fjSceneCustomization : MonoBehaviour {
                             fjCameraManager.GetInstance().SetDrawDepth(System.Convert.ToSingle(setting["value"]));
                         }else if(cname == "standardcars"){
                             // All vehicle groups pass their setting name through, so the name must
-                            // match what fjCarController expects.
-                            fjCarController.SetActivated(setting["name"].ToString(), System.Convert.ToBoolean(setting["value"]));
+                            // match what fjBoatController expects.
+                            fjBoatController.SetActivated(setting["name"].ToString(), System.Convert.ToBoolean(setting["value"]));
                         }
                         else if(cname == "tinypoopers"){
-                            fjCarController.SetActivated(setting["name"].ToString(), System.Convert.ToBoolean(setting["value"]));
+                            fjBoatController.SetActivated(setting["name"].ToString(), System.Convert.ToBoolean(setting["value"]));
                         }
                         else if(cname == "campervans"){
-                            fjCarController.SetActivated(setting["name"].ToString(), System.Convert.ToBoolean(setting["value"]));
+                            fjBoatController.SetActivated(setting["name"].ToString(), System.Convert.ToBoolean(setting["value"]));
                         }
                         else if(cname == "buses"){
-                            fjCarController.SetActivated(setting["name"].ToString(), System.Convert.ToBoolean(setting["value"]));
+                            fjBoatController.SetActivated(setting["name"].ToString(), System.Convert.ToBoolean(setting["value"]));
                         }
                         else if(cname == "mobility"){
-                            fjCarController.SetActivated(setting["name"].ToString(), System.Convert.ToBoolean(setting["value"]));
+                            fjBoatController.SetActivated(setting["name"].ToString(), System.Convert.ToBoolean(setting["value"]));
                         }
                         else if(cname == "trucks"){
-                            fjCarController.SetActivated(setting["name"].ToString(), System.Convert.ToBoolean(setting["value"]));
+                            fjBoatController.SetActivated(setting["name"].ToString(), System.Convert.ToBoolean(setting["value"]));
                         }
                         else if(cname == "constructionvehicles"){
-                            fjCarController.SetActivated(setting["name"].ToString(), System.Convert.ToBoolean(setting["value"]));
+                            fjBoatController.SetActivated(setting["name"].ToString(), System.Convert.ToBoolean(setting["value"]));
                         }
                         else if(cname == "extravehicles"){
-                            fjCarController.SetActivated(setting["name"].ToString(), System.Convert.ToBoolean(setting["value"]));
+                            fjBoatController.SetActivated(setting["name"].ToString(), System.Convert.ToBoolean(setting["value"]));
                         }
                     }
                 }

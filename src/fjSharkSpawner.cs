@@ -109,7 +109,7 @@ using System.Collections.Generic;
 				// Only ground more than 3 units below the frog counts, so the shark starts deeper
 				// than its target.
 				if (hit.point.y < killLoc.y - 3) {
-					var dir = -quart*fwd;
+					var dir = -(quart*fwd);
 					Vector3 spawnLoc = hit.point + new Vector3(0,1,0);
 					Vector3 diff = -spawnLoc+killLoc;
 					// Spawns one unit above the hit, moved 3 units toward the frog and facing it.

@@ -3,7 +3,7 @@ using UnityEngine;
 [System.Serializable]
 public class fjShipEvents : MonoBehaviour
 {
-		public fjCarController target;
+		public fjSpaceShipController target;
 	
 		protected int shotCount = 0;
 	
