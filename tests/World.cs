@@ -1,18 +1,22 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
-/// <summary>A fresh stand-in world for each test: the repository's Assets folder as data path.</summary>
+/// <summary>A fresh stand-in world for each test, printing into Output; Play runs a scene file of tests/
+/// through the player.</summary>
 public abstract class World : IDisposable
 {
 	public static readonly string Root = FindRoot();
+	protected readonly List<string> Output = new List<string>();
 
 	protected World()
 	{
 		Engine.Reset();
+		Engine.Output = Output.Add;
 		Engine.SetDataPath(Path.Combine(Root, "Assets"));
 		Engine.Seed(1);
 	}
@@ -26,6 +30,12 @@ public abstract class World : IDisposable
 		return dir;
 	}
 
+	/// <summary>Builds and runs a scene file (a path under tests/); fails on the player's error exit.</summary>
+	protected void Play(string scene) => Xunit.Assert.Equal(0, Player.Program.Play(Path.Combine(Root, "tests", scene)));
+
 	/// <summary>Whether a printed line contains the text.</summary>
-	protected static bool Logged(string text) => Engine.LogLines.Any(l => l.Contains(text));
+	protected bool Printed(string text) => Output.Any(l => l.Contains(text));
+
+	/// <summary>A scene object by name (GameObject.Find, active objects).</summary>
+	protected static GameObject Obj(string name) => GameObject.Find(name);
 }

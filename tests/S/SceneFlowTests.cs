@@ -17,9 +17,9 @@ public class SceneFlowTests : World
 		Engine.RunSeconds(1.9f);
 		Assert.False(start.rend.enabled);
 		Engine.RunSeconds(0.2f);
-		Assert.True(Logged("[audio] laugh on Splash"));
+		Assert.True(Printed("[audio] laugh on Splash"));
 		Assert.True(start.rend.enabled);
-		Assert.False(Logged("[level]"));
+		Assert.False(Printed("[level]"));
 
 		Engine.RunSeconds(5f);
 		Assert.Equal("OuyaGoldiePiano", Application.loadedLevelName);
@@ -39,7 +39,7 @@ public class SceneFlowTests : World
 		new GameObject("Boot").AddComponent<SceneHopperBegin>().loadFirstLevel = "Menu";
 		Engine.EndBuild();
 		Engine.RunSeconds(0.25f);
-		Assert.False(Logged("[level] Menu"));
+		Assert.False(Printed("[level] Menu"));
 		Engine.RunSeconds(0.1f);
 		Assert.Equal("Menu", Application.loadedLevelName);
 	}
@@ -51,7 +51,7 @@ public class SceneFlowTests : World
 		new GameObject("Jump").AddComponent<GoMainScene>();
 		Engine.EndBuild();
 		Engine.RunSeconds(2.9f);
-		Assert.False(Logged("[level]"));
+		Assert.False(Printed("[level]"));
 		Engine.RunSeconds(0.2f);
 		Assert.Equal("navigation", Application.loadedLevelName);
 	}
