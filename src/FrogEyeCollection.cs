@@ -69,7 +69,7 @@ public class FrogEyeCollection : MonoBehaviour
 				//left side has uv.x < .215, right side > .215
 				var isLeft=false;
 				// A vertex counts as left only when its u is below 0.21484375 and v is above 0;
-				// vertices failing this never get recorded for either eye.
+				// left-eye markers are kept on the left side, right-eye markers on the right.
 				if (uvs[i].x < .21484375f && uvs[i].y > 0) isLeft=true;
 				
 				// Marker positions are local to their parent while mesh vertices are in mesh
@@ -77,14 +77,13 @@ public class FrogEyeCollection : MonoBehaviour
 				if (rawUVs.ContainsKey(closestAxis) && Vector3.Distance(vert,((Vector3)rawUVs[closestAxis]))<sensitivity)
 				{
 
-					if (isLeft==true) 
-						if (j<10)
+					if (isLeft==true && j<10)
 						{
 							leftEye.uvs[closestAxis]=(i);
 							leftEye.baseLocs[closestAxis]=new Vector2(uvs[i].x,uvs[i].y);
 							leftEye.isLeft=true;
 						}
-						else
+						else if (isLeft==false && j>=10)
 						{
 							rightEye.uvs[closestAxis]=(i);
 							rightEye.baseLocs[closestAxis]=new Vector2(uvs[i].x,uvs[i].y);
