@@ -1,6 +1,6 @@
 // The player: does the Unity player's part for the game's scripts on the stand-in engine. It reads a scene file
 // (SCENE-FORMAT.md), builds its objects as a loaded scene, then carries out its running statements.
-//   player FILE.scene [--data DIR] [--prefs FILE]
+//   player FILE.scene... [--data DIR] [--prefs FILE]
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -42,24 +42,30 @@ namespace Player
 
 		static int Main(string[] args)
 		{
-			string file = null, data = null, prefs = null;
+			string data = null, prefs = null;
+			var files = new List<string>();
 			for (int i = 0; i < args.Length; i++)
 			{
 				if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
 				else if (args[i] == "--prefs" && i + 1 < args.Length) prefs = args[++i];
-				else if (file == null && !args[i].StartsWith("--")) file = args[i];
-				else { file = null; break; }
+				else if (!args[i].StartsWith("--")) files.Add(args[i]);
+				else { files.Clear(); break; }
 			}
-			if (file == null)
+			if (files.Count == 0)
 			{
-				Console.Error.WriteLine("usage: player FILE.scene [--data DIR] [--prefs FILE]");
+				Console.Error.WriteLine("usage: player FILE.scene... [--data DIR] [--prefs FILE]");
 				return 1;
 			}
-			if (!File.Exists(file)) { Console.Error.WriteLine(file + ": no such file"); return 1; }
+			foreach (string file in files)
+				if (!File.Exists(file)) { Console.Error.WriteLine(file + ": no such file"); return 1; }
 
 			Engine.Reset();
 			Engine.Output = Console.WriteLine;
-			return Play(file, data, prefs);
+			// Several files are played one after the other into the same world (a shared scene, then a job's).
+			int code = 0;
+			foreach (string file in files)
+				if ((code = Play(file, data, prefs)) != 0 || Engine.QuitRequested) break;
+			return code;
 		}
 
 		/// <summary>Builds the scene file and carries out its running statements in the world as it is

@@ -108,9 +108,19 @@ namespace Player
 			backing.SetValue(target, value);
 		}
 
-		/// <summary>Sets target.a.b.c; struct members on the way are written back.</summary>
+		/// <summary>Sets target.a.b.c; a number steps into an array or list item; struct members on the way are written back.</summary>
 		static void SetPath(object target, string[] path, int i, Func<Type, object> read)
 		{
+			if (target is IList list && int.TryParse(path[i], NumberStyles.None, Inv, out int n))
+			{
+				if (n >= list.Count) throw new SceneException("no item " + n + " in " + list.Count);
+				Type item = list.GetType().IsArray ? list.GetType().GetElementType() : list.GetType().GetGenericArguments()[0];
+				if (i == path.Length - 1) { list[n] = read(item); return; }
+				object element = list[n] ?? throw new SceneException("item " + n + " is null");
+				SetPath(element, path, i + 1, read);
+				if (element.GetType().IsValueType) list[n] = element;
+				return;
+			}
 			MemberInfo m = FindMember(target.GetType(), path[i]);
 			if (i == path.Length - 1) { Set(target, m, read(TypeOf(m))); return; }
 			object inner = Get(target, m) ?? throw new SceneException(path[i] + " is null");
@@ -123,7 +133,8 @@ namespace Player
 			foreach (string name in path)
 			{
 				if (target == null) return null;
-				target = Get(target, FindMember(target.GetType(), name));
+				target = target is IList list && int.TryParse(name, NumberStyles.None, Inv, out int n) && n < list.Count ? list[n]
+					: Get(target, FindMember(target.GetType(), name));
 			}
 			return target;
 		}
@@ -197,6 +208,7 @@ namespace Player
 			}
 			if (typeof(Object).IsAssignableFrom(t)) return ReadObject(t, w.Next());
 			if (t == typeof(object)) return Guess(w.Next());
+			if (!t.IsValueType && !t.IsAbstract && w.Peek(0) == "new") { w.Next(); return Activator.CreateInstance(t, true); }
 			throw new SceneException("a value of type " + t.Name + " can't be read");
 		}
 
