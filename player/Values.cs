@@ -197,6 +197,13 @@ namespace Player
 			}
 			if (typeof(Object).IsAssignableFrom(t)) return ReadObject(t, w.Next());
 			if (t == typeof(object)) return Guess(w.Next());
+			if (t.IsClass && t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null)
+			{
+				// a [Serializable] class (an item of a list): its public fields one after the other
+				object o = Activator.CreateInstance(t);
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public)) f.SetValue(o, ReadOne(f.FieldType, w, 0));
+				return o;
+			}
 			throw new SceneException("a value of type " + t.Name + " can't be read");
 		}
 

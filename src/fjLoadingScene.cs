@@ -8,17 +8,20 @@ using Boo.Lang;
 public class fjLoadingScene : MonoBehaviour
 {
 	/// <summary>
-	/// The scene name is read but unused; the four frame waits let the loading screen draw before
-	/// SceneNavigator is told loading is done.
+	/// A scene left in "NextScene" by fjSceneJumper is taken (and the key cleared) and loaded after the
+	/// four frame waits; otherwise SceneNavigator is told loading is done.
 	/// </summary>
 	public virtual IEnumerator Start()
 	{
+		bool isJump = PlayerPrefs.HasKey("NextScene");
 		string scene = PlayerPrefs.GetString("NextScene", "navigation");
+		PlayerPrefs.DeleteKey("NextScene");
 		yield return new WaitForEndOfFrame();
 		yield return new WaitForEndOfFrame();
 		yield return new WaitForEndOfFrame();
 		yield return new WaitForEndOfFrame();
-		SceneNavigator.GetInstance().loadingSceneComplete();
+		if (isJump) Application.LoadLevel(scene);
+		else SceneNavigator.GetInstance().loadingSceneComplete();
 	}
 
 	public virtual void Main()

@@ -125,7 +125,7 @@ public class fjPinHoleTransition : MonoBehaviour
 					Hashtable entry = (item as Hashtable);
 					Vector3 vert = ((Vector3)entry["vert"]);
 					int id = global::Boo.Lang.Runtime.RuntimeServices.UnboxInt32(entry["id"]);
-					int rad = global::Boo.Lang.Runtime.RuntimeServices.UnboxInt32(entry["rad"]);
+					float rad = global::Boo.Lang.Runtime.RuntimeServices.UnboxSingle(entry["rad"]);
 					displayVertices[id] = vert.normalized * (1f - fact) * (float)rad;
 				}
 				mesh.vertices = displayVertices;

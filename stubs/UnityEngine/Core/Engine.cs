@@ -35,23 +35,25 @@ namespace UnityEngine
 		/// <summary>Builds the named level when Application.LoadLevel asks for it (objects created in it belong to the level).</summary>
 		public static Action<string> LevelBuilder;
 		/// <summary>The parts that other files of the stand-in fill in: the physics step after each FixedUpdate
-		/// pass, the render pass after LateUpdate, the OnGUI pass, and their own reset.</summary>
+		/// pass, the mouse messages before Update, the render pass after LateUpdate, the OnGUI pass, and their own reset.</summary>
 		static partial void PhysicsStep();
+		static partial void MousePass();
 		static partial void AnimationPass();
 		static partial void RenderPass();
 		static partial void GuiPass();
 		static partial void ResetParts();
 		public static bool QuitRequested { get; internal set; }
 
-		/// <summary>Empties the world: objects, time, input, log, resources, prefs, screen.</summary>
+		/// <summary>Empties the world: objects, time, input, log, resources, prefs, screen, quality.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in s_Objects.ToArray()) go.m_Destroyed = true;
+			foreach (Component c in s_Components.ToArray()) c.m_Destroyed = true;
 			s_Objects.Clear(); s_Components.Clear(); s_Coroutines.Clear(); s_Invokes.Clear();
 			s_DestroyQueue.Clear(); s_DestroyLater.Clear(); s_Log.Clear(); s_Levels.Clear();
 			s_PendingLevel = null; s_Building = false; QuitRequested = false;
 			Output = null; LevelBuilder = null; ShowDebug = true;
-			Time.Reset(); Input.Reset(); Resources.s_Registered.Clear(); PlayerPrefs.Reset(); Screen.Reset();
+			Time.Reset(); Input.Reset(); Resources.s_Registered.Clear(); PlayerPrefs.Reset(); Screen.Reset(); QualitySettings.Reset();
 			Application.Reset();
 			ResetParts();
 		}
@@ -93,6 +95,7 @@ namespace UnityEngine
 				StepCoroutines(w => w is WaitForFixedUpdate);
 				Time.s_InFixed = false;
 			}
+			MousePass();
 			RunStarts();
 			Each("Update");
 			RunInvokes();

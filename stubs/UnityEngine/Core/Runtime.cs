@@ -228,6 +228,7 @@ namespace UnityEngine
 	public static class QualitySettings
 	{
 		static int s_Level = 5;
+		internal static void Reset() { s_Level = 5; vSyncCount = 1; }
 		public static string[] names => new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
 		public static int GetQualityLevel() => s_Level;
 		public static void SetQualityLevel(int index) => s_Level = Mathf.Clamp(index, 0, 5);
