@@ -369,7 +369,7 @@ namespace Player
 		static void Out(string line) => Engine.Output?.Invoke(line);
 
 		/// <summary>call NAME TYPE.METHOD [ARGS]: the first method of that name (fewest parameters first) whose
-		/// parameters read the words. A static method needs no object (NAME may be `-`).</summary>
+		/// parameters read the words. A static method needs no object (NAME may be `-`); NAME may be an asset.</summary>
 		static void CallStatement(Statement st)
 		{
 			string[] w = st.Words;
@@ -388,7 +388,7 @@ namespace Player
 			}
 			if (method == null) throw new SceneException(type.Name + "." + path[0] + " does not take these arguments (" + why + ")");
 
-			object target = method.IsStatic ? null : Target(Obj(w[1]), type, w[1]);
+			object target = method.IsStatic ? null : !FindObject(w[1]) && s_Assets.ContainsKey(w[1]) ? AssetOf(w[1], type) : Target(Obj(w[1]), type, w[1]);
 			bool onlyOneOfItsCount = methods.Count(m => m.GetParameters().Length == args.Length) == 1;
 			if (target is MonoBehaviour mb && args.Length <= 1 && onlyOneOfItsCount
 				&& method.DeclaringType != typeof(MonoBehaviour) && method.DeclaringType.IsSubclassOf(typeof(MonoBehaviour)))
