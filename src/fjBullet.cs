@@ -302,7 +302,7 @@ public class fjBullet : MonoBehaviour
 				hasTarget = true;
 			  }
 		  }
-		if(hasTarget)
+		if(hasTarget && targetRB)
 		  {
 			//find the direction from the bullet to the target 
 	 		Vector3 dirFromBulletToTarget = -transform.position+targetRB.position;

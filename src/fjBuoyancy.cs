@@ -44,7 +44,7 @@ public class fjBuoyancy : MonoBehaviour
 		transform.rotation = Quaternion.identity;
 		transform.position = Vector3.zero;
 		if (targetCollider == null)
-			targetCollider = gameObject.AddComponent<Collider>();
+			targetCollider = gameObject.GetComponent<Collider>();
 		isMeshCollider = false;
 		if (targetCollider == null)
 		{
