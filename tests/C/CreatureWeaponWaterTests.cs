@@ -12,6 +12,53 @@ public class CreatureWeaponWaterTests : World
 
 	static T[] All<T>() where T : Object => (T[])Object.FindObjectsOfType(typeof(T));
 
+	string[] Values(string printed) => Output.Where(l => l.StartsWith(printed + " = ")).Select(l => l.Substring(printed.Length + 3)).ToArray();
+
+	[Fact]
+	public void C1_SharkFindsTheFrogTurnsAndClosesInForAtMost30Seconds()
+	{
+		Play("Frog/frog.scene");
+		Play("C/shark.scene");
+		Assert.Equal(new[] { "false", "true", "false" }, Values("Shark fjSharkController.hasTarget"));
+		string[] jaw = Values("Shark/Jaw rotation");
+		Assert.NotEqual(jaw[0].Split(", ")[2], jaw[1].Split(", ")[2]);
+		float[] p = Values("Shark position")[0].Trim('(', ')').Split(", ").Select(float.Parse).ToArray();
+		Assert.True(new Vector2(p[0], p[2]).magnitude < 25f);
+	}
+
+	[Fact]
+	public void C2_SharkJawsHoldALimbThenVaporizeTheFrog()
+	{
+		Play("Frog/frog.scene");
+		Play("C/sharkjaws.scene");
+		Play("C/bite.scene");
+		Assert.True(Printed("ragdollState = RAGDOLL"));
+		Assert.True(Printed("Shark FixedJoint.connectedBody = Head"));
+		Assert.True(Printed("[audio] Crunch on Shark"));
+		Assert.True(Printed("isKilled = true"));
+	}
+
+	[Fact]
+	public void C2_EscapingFrogIsReleasedAlive()
+	{
+		Play("Frog/frog.scene");
+		Play("C/sharkjaws.scene");
+		Play("C/escape.scene");
+		Assert.True(Printed("release Frog"));
+		Assert.Equal(new[] { "false" }, Values("Frog fjFrogData.isDoneFor"));
+		Assert.Equal(new[] { "null" }, Values("Shark FixedJoint.connectedBody"));
+	}
+
+	[Fact]
+	public void C3_SpawnerRingsTheFrogWithSharksUpToItsCap()
+	{
+		Play("Frog/frog.scene");
+		Play("C/sharkspawn.scene");
+		Assert.Equal(3, Output.Count(l => l.EndsWith("Spawn Shark")));
+		Assert.Equal(new[] { "Shark(Clone), Shark(Clone)", "Shark(Clone), Shark(Clone)", "", "" }, Values("Spawner fjSharkSpawner.sharks"));
+		Assert.True(Printed("del shark dist"));
+	}
+
 	[Fact]
 	public void C4_SpawnerPlacesCuttersInTurnUnderTheCap()
 	{
