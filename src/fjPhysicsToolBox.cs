@@ -96,8 +96,6 @@ public class fjPhysicsToolBox : MonoBehaviour
 
     public virtual LayerMask DefaultLayers()
     {
-        // Layer names must exist. NameToLayer returns -1 for an unknown name, and that shifts an
-        // unexpected bit into the mask.
         return (1 << LayerMask.NameToLayer("Default")
              | 1 << LayerMask.NameToLayer("Ragdoll")
              | 1 << LayerMask.NameToLayer("Avatar")
@@ -105,7 +103,7 @@ public class fjPhysicsToolBox : MonoBehaviour
              | 1 << LayerMask.NameToLayer("BuildingDetailed")
              | 1 << LayerMask.NameToLayer("MovableSmall")
              | 1 << LayerMask.NameToLayer("MovableMedium")
-             | 1 << LayerMask.NameToLayer("MoveableLarge")
+             | 1 << LayerMask.NameToLayer("MovableLarge")
              | 1 << LayerMask.NameToLayer("Mechanics"));
     }
 

@@ -26,9 +26,11 @@ namespace UnityEngine
 		internal static void Step()
 		{
 			float dt = Time.fixedDeltaTime;
-			foreach (Rigidbody rb in Live<Rigidbody>().ToList()) Integrate(rb, dt);
+			List<Rigidbody> bodies = Live<Rigidbody>().ToList();
+			foreach (Rigidbody rb in bodies) Integrate(rb, dt);
 			foreach (FixedJoint j in Live<FixedJoint>().ToList()) Hold(j);
 			Contacts();
+			foreach (Rigidbody rb in bodies) Settle(rb);
 		}
 
 		static void Integrate(Rigidbody rb, float dt)
@@ -51,9 +53,16 @@ namespace UnityEngine
 			if ((c & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0f;
 			rb.m_Velocity = v; rb.m_AngularVelocity = w;
 			Transform t = rb.transform;
-			t.position += v * dt;
+			Vector3 com = rb.worldCenterOfMass;
 			if (w.sqrMagnitude > 0f) t.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * t.rotation;
-			if (v.sqrMagnitude > 0.0025f || w.sqrMagnitude > 0.0025f) rb.m_StillSince = Time.time;
+			t.position += com - rb.worldCenterOfMass + v * dt;
+		}
+
+		/// <summary>A body still after its contacts (resting on a floor too) for a second sleeps.</summary>
+		static void Settle(Rigidbody rb)
+		{
+			if (!rb || rb.isKinematic || rb.m_Sleeping) return;
+			if (rb.m_Velocity.sqrMagnitude > 0.0025f || rb.m_AngularVelocity.sqrMagnitude > 0.0025f) rb.m_StillSince = Time.time;
 			else if (Time.time - rb.m_StillSince >= 1f) rb.Sleep();
 		}
 
@@ -99,7 +108,9 @@ namespace UnityEngine
 				}
 			foreach ((Collider a, Collider b) in s_Touching)
 			{
-				if (now.Contains((a, b)) || !a || !b) continue;
+				if (now.Contains((a, b))) continue;
+				if (!a.isTrigger && !b.isTrigger) { Wake(a); Wake(b); }
+				if (!a || !b) continue;
 				if (a.isTrigger || b.isTrigger) { Tell(a, a.attachedRigidbody, "OnTriggerExit", b); Tell(b, b.attachedRigidbody, "OnTriggerExit", a); }
 				else
 				{
@@ -108,6 +119,13 @@ namespace UnityEngine
 				}
 			}
 			s_Touching = now;
+		}
+
+		/// <summary>A body that loses a contact wakes (it may have been lying on the other).</summary>
+		static void Wake(Collider c)
+		{
+			Rigidbody rb = c ? c.attachedRigidbody : null;
+			if (rb) rb.WakeUp();
 		}
 
 		static void Tell(Collider c, Rigidbody rb, string message, object arg)
@@ -169,16 +187,17 @@ namespace UnityEngine
 		}
 
 		/// <summary>A ray (widened by radius) against one collider: its bounds, or a mesh collider's triangles.
-		/// A collider the ray starts inside is not hit.</summary>
+		/// A collider the ray starts inside is not hit (for a mesh: inside its bounds, its triangles are still tested).</summary>
 		internal static bool Cast(Collider c, Ray ray, float radius, float maxDistance, out RaycastHit hit)
 		{
 			hit = default;
 			if (!c || !c.enabled) return false;
+			bool mesh = c is MeshCollider mc && mc.sharedMesh != null && mc.sharedMesh.triangles.Length > 0;
 			Bounds b = c.bounds;
 			b.Expand(radius * 2f);
-			if (b.Contains(ray.origin) || !SlabHit(b, ray, out float dist, out Vector3 normal) || dist > maxDistance) return false;
+			if (!mesh && b.Contains(ray.origin) || !SlabHit(b, ray, out float dist, out Vector3 normal) || dist > maxDistance) return false;
 			hit = new RaycastHit { m_Collider = c, point = ray.GetPoint(dist) - normal * radius, normal = normal, distance = dist };
-			return !(c is MeshCollider mc && mc.sharedMesh != null && mc.sharedMesh.triangles.Length > 0) || MeshHit(mc, ray, maxDistance, ref hit);
+			return !mesh || MeshHit((MeshCollider)c, ray, maxDistance, ref hit);
 		}
 
 		static bool SlabHit(Bounds b, Ray ray, out float dist, out Vector3 normal)
