@@ -59,7 +59,9 @@ public class fjAvatarFocusTarget : MonoBehaviour {
 		fjCharacterInteraction chi = chr.GetCharacterInteraction();
 		// While holding or ragdolling, focus is on a point checkDistance along the camera's
 		// forward.
-		if ((chi)&&(chi.IsHolding())) { // camera centred on player
+		if (overrideFocus) { // demanded focus
+			transform.position = overrideTransform.position;
+		} else if ((chi)&&(chi.IsHolding())) { // camera centred on player
 			transform.position = camFwd;
 		} else if (ctrl.IsRagdoll()) { // no focus on ragdolling
 			transform.position = camFwd;
@@ -99,9 +101,7 @@ public class fjAvatarFocusTarget : MonoBehaviour {
 			if (hasFollowTarget) {
 				transform.position = followTargetTransform.position; // the thing we are looking at
 			} else if (frogData.isNPC) {
-				// This is a world position built from a direction alone, not an offset from the
-				// frog's position.
-				transform.position = chr.transform.forward*10+new Vector3(0,2.3f,0);
+				transform.position = chr.transform.position+chr.transform.forward*10+new Vector3(0,2.3f,0);
 			} else {
 				transform.position = Vector3.Lerp(transform.position,camFwd,Time.deltaTime*10);}
 		} // if not holding or ragdoll

@@ -201,13 +201,11 @@ public class fjScan
 			if(dSqrToTarget < closestDistanceSqr && angle < ang && angle > -ang || dSqrToTarget < sm)
 			{
 				bestTarget = o;
-				// distance gets the bound in force before this candidate, squared, not the
-				// candidate's own distance.
-				tp.distance = closestDistanceSqr;
 				tp.inRange =true;
 				tp.target = o.transform;
 				tp.angle = angle;
 				closestDistanceSqr = dSqrToTarget;
+				tp.distance = closestDistanceSqr;
 				if(closestDistanceSqr < sm)
 					sm = closestDistanceSqr;
 			}
