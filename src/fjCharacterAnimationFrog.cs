@@ -194,7 +194,8 @@ public class fjCharacterAnimationFrog : fjCharacterAnimationBase {
 	} // setLandStyle
 
 	public virtual void SetJumpStyle (int js) {
-	}
+		animator.SetInteger("JumpStyle",js);
+	} // SetJumpStyle
 
 	public override bool AnimationControlsMovement () {
 		return (animationEnabled && groundedAnimation && letAnimatorMove);

@@ -47,6 +47,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in s_Objects.ToArray()) go.m_Destroyed = true;
+			foreach (Component c in s_Components.ToArray()) c.m_Destroyed = true;
 			s_Objects.Clear(); s_Components.Clear(); s_Coroutines.Clear(); s_Invokes.Clear();
 			s_DestroyQueue.Clear(); s_DestroyLater.Clear(); s_Log.Clear(); s_Levels.Clear();
 			s_PendingLevel = null; s_Building = false; QuitRequested = false;
