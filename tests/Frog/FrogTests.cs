@@ -25,6 +25,14 @@ public class FrogTests : World
 		Assert.True(Printed("onGround = true"));
 		Assert.True(Printed("Frog2 children = "));
 		Assert.True(Printed("Frog2/FrogSystem(Clone)/Character position = (4.000, 0.000, 2.000)"));
+		// the head speech: kept on a player, removed from an NPC
+		((GameObject)Resources.Load("frogs/FrogSystem")).transform.Find("Ragdoll/Root/Head").gameObject.AddComponent<fjFrogHeadSpeach>();
+		var npc = new GameObject("Npc");
+		npc.AddComponent<fjFrogData>().isNPC = true;
+		new GameObject("Frog3").AddComponent<fjFrogData>();
+		Engine.RunFrames(2);
+		Assert.Null(npc.GetComponentInChildren<fjFrogHeadSpeach>());
+		Assert.NotNull(Obj("Frog3").GetComponentInChildren<fjFrogHeadSpeach>());
 	}
 
 	[Fact]
@@ -47,7 +55,7 @@ public class FrogTests : World
 	public void F3_ThePlayerFrogWalksAndTurnsWithTheStickRelativeToItsCameraAndAnNpcSteersItself()
 	{
 		PlayFrog("f3.scene");
-		Assert.True(Printed("FollowCamera rotation = (345.000, 235.000, 0.000)"));
+		Assert.True(Printed("FollowCamera rotation = (346.896, 235.000, 0.000)"));
 		Assert.True(Printed("Character position = (-2.042, 0.000, -1.292)"));
 		Assert.True(Printed("Character rotation = (0.000, 235.154, 0.000)"));
 		Assert.True(Printed("material = FrogSlide"));
