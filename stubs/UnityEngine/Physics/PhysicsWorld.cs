@@ -79,7 +79,7 @@ namespace UnityEngine
 				{
 					Collider a = all[i], b = all[k];
 					Rigidbody ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
-					if (ra != null && ra == rbb || s_Ignored.Contains((a, b))) continue;
+					if (ra != null && ra == rbb || s_Ignored.Contains((a, b)) || Jointed(ra, rbb) || Jointed(rbb, ra)) continue;
 					if (!(ra || rbb || a.isTrigger || b.isTrigger)) continue;
 					if (ra && !ra.detectCollisions || rbb && !rbb.detectCollisions) continue;
 					Bounds ba = a.bounds, bb = b.bounds;
@@ -109,6 +109,9 @@ namespace UnityEngine
 			}
 			s_Touching = now;
 		}
+
+		/// <summary>A joint on a's object to b, without enableCollision: the two bodies don't collide.</summary>
+		static bool Jointed(Rigidbody a, Rigidbody b) => a && b && a.GetComponents<Joint>().Any(j => j.connectedBody == b && !j.enableCollision);
 
 		static void Tell(Collider c, Rigidbody rb, string message, object arg)
 		{
