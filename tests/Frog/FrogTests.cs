@@ -1,4 +1,3 @@
-using RootMotion.FinalIK;
 using UnityEngine;
 using Xunit;
 
@@ -170,7 +169,7 @@ public class FrogTests : World
 	}
 
 	[Fact]
-	public void F13_ATreadmillPushesAResterAlongUnlessFrozen()
+	public void F13_ATreadmillPushesACrateAlongUnlessFrozen()
 	{
 		PlayFrog("f13.scene");
 		Assert.True(Printed("Crate Rigidbody.velocity = (0.000, -0.196, -8.800)"));
