@@ -42,6 +42,15 @@ public class WorldObjectTests : World
 	}
 
 	[Fact]
+	public void G3_FanSendsHitFanWhichRagdollsTheFrogAndPushesItsLimbs()
+	{
+		Play("Frog/frog.scene");
+		Play("G/fanfrog.scene");
+		Assert.True(Printed("[audio] slip on Slip") && Printed("ragdollState = RAGDOLL"));
+		Assert.True(Obj("Frog/FrogSystem(Clone)/Ragdoll/Root").transform.position.z > 2f);
+	}
+
+	[Fact]
 	public void G4_FastHitExplodesTheBarrelAndPushesOnlyTheNearBody()
 	{
 		Play("G/explode.scene");
@@ -148,12 +157,30 @@ public class WorldObjectTests : World
 	}
 
 	[Fact]
+	public void G12_MattressPushesUpTheRagdollOfALandingFrog()
+	{
+		Play("Frog/frog.scene");
+		Play("G/mattressfrog.scene");
+		Assert.True(Printed("for ragdoll"));
+		Assert.True(Obj("Frog/FrogSystem(Clone)/Ragdoll/Root").GetComponent<Rigidbody>().velocity.y > 2f);
+	}
+
+	[Fact]
 	public void G14_TreesLandOnTheMeshPlanetAlongItsNormals()
 	{
 		Play("G/scatter.scene");
 		Assert.Equal(3, Object.FindObjectsOfType<MeshRenderer>().Length);
 		Assert.True(Printed("Gardener position = (2.174, -4.348, -43.478)"));
 		Assert.True(Printed("Gardener up = (0.577, -0.577, -0.577)"));
+	}
+
+	[Fact]
+	public void G15_BulbShowsAboveTheHeadWhileTheFrogSensesACrateAndHidesInRagdoll()
+	{
+		Play("Frog/frog.scene");
+		Play("G/bulb.scene");
+		Assert.Equal(new[] { "Frog/Bulb/Light active = false", "Frog/Bulb/Light active = true",
+			"Frog/Bulb position = (0.000, 1.500, 0.000)", "Frog/Bulb/Light active = false" }, Output.Where(l => l.StartsWith("Frog/Bulb")));
 	}
 
 	[Fact]
