@@ -67,7 +67,7 @@ public class fjCharacterControls : MonoBehaviour {
 
 	public virtual void FixedUpdate () {
 		if (!started || killed) return;
-		if (frogData.isNPC) {
+		if (frogData.isNPC && !character.IKOverride) {
 			character.UpdateNPC();
 			return;
 		}

@@ -8,6 +8,7 @@ using UnityEngine;
 
 							public int maxNPC;
 							public List<fjFrogData> NPCFrogs;
+							[NonSerialized]
 							public List<fjNPCTarget> NPCTargets;
 							protected bool spawningDisabled;
 							public fjNPCManager () {
