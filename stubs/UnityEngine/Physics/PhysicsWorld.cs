@@ -83,7 +83,7 @@ namespace UnityEngine
 					if (!(ra || rbb || a.isTrigger || b.isTrigger)) continue;
 					if (ra && !ra.detectCollisions || rbb && !rbb.detectCollisions) continue;
 					Bounds ba = a.bounds, bb = b.bounds;
-					if (!ba.Intersects(bb)) continue;
+					if (!ba.Intersects(bb) || Joined(ra, rbb) || Joined(rbb, ra)) continue;
 					now.Add((a, b));
 					bool enter = !s_Touching.Contains((a, b));
 					if (a.isTrigger || b.isTrigger)
@@ -109,6 +109,10 @@ namespace UnityEngine
 			}
 			s_Touching = now;
 		}
+
+		/// <summary>Whether a joint on a's body connects it to b without enableCollision (such bodies don't collide, as in Unity).</summary>
+		static bool Joined(Rigidbody a, Rigidbody b) =>
+			a && b && a.gameObject.m_Components.OfType<Joint>().Any(j => !j.m_Destroyed && j.connectedBody == b && !j.enableCollision);
 
 		static void Tell(Collider c, Rigidbody rb, string message, object arg)
 		{

@@ -1,0 +1,170 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RagdollTests : World
+{
+	/// <summary>The values of the scene's print lines, in order.</summary>
+	string Values => string.Join(" ", Output.Where(l => l.Contains(" = ")).Select(l => l.Split(" = ")[1]));
+
+	/// <summary>The shared frog, then the job's scene.</summary>
+	void PlayFrog(string scene) { Play("Frog/frog.scene"); Play("R/" + scene); }
+
+	[Fact]
+	public void R1_StartUpSetsUpTheLimbsOfAKillable2DFrog()
+	{
+		Play("Frog/frog.scene");
+		var system = (GameObject)Resources.Load("frogs/FrogSystem");
+		system.GetComponentInChildren<fjRagdollController>().limbPhysicsMaterial = new PhysicMaterial { name = "LimbMat" };
+		var head = system.transform.Find("Ragdoll/Root/Head").GetComponent<fjRagdollLimbUnit>();
+		head.hasBoneVisual = true;
+		head.boneVisual = head.gameObject.AddComponent<MeshRenderer>();
+		Play("R/r1.scene");
+		Assert.Equal("PlayerLimb true 3.000 LimbMat FreezePositionZ false true", Values);
+	}
+
+	[Fact]
+	public void R2_LimbsFollowTheirBonesAndBlendBackAfterStanding()
+	{
+		PlayFrog("r2.scene");
+		Assert.Equal("true (5.000, 2.000, 0.000) (0.000, 1.547, 0.000) (0.000, 1.253, 0.000) (0.000, 1.398, 0.000) (0.000, 1.398, 0.000)", Values);
+	}
+
+	[Fact]
+	public void R3_FrogGoesLimpAndStandsOnAction1AndAnNPCAfter4s()
+	{
+		PlayFrog("r3.scene");
+		Assert.Equal("9 false (0.000, 0.150, 0.000) ANIMATING 22 true RAGDOLL ANIMATING", Values);
+	}
+
+	[Fact]
+	public void R3_SubmergedFrogStaysLimp()
+	{
+		PlayFrog("r3-water.scene");
+		Assert.True(Printed("exit huh"));
+		Assert.Equal("RAGDOLL", Values);
+	}
+
+	[Fact]
+	public void R4_ActionWhileLimpFartsTheFrogOutOfTheSharksJaws()
+	{
+		PlayFrog("r4.scene");
+		Assert.True(Printed("[audio] fart on Fart"));
+		Assert.Equal("true (0.000, -9.680, 0.000) false true (0.000, 33.083, 0.000)", Values);
+	}
+
+	[Fact]
+	public void R5_FourthBulletKillsAndTheLimbsBreakOffOrAreReheld()
+	{
+		PlayFrog("r5.scene");
+		Assert.Equal("false RAGDOLL true Infinity 0.000 nopickup Root", Values);
+	}
+
+	[Fact]
+	public void R6_LimbImpactLowersSteeringAndPlaysTheImpactSound()
+	{
+		PlayFrog("r6.scene");
+		Assert.True(Printed("[audio] impact on Impact"));
+		Assert.Equal("3.668 0.471", Values);
+	}
+
+	[Fact]
+	public void R7_ForcesOnTheRagdollReachItsLimbs()
+	{
+		PlayFrog("r7.scene");
+		Assert.Equal("(0.000, 0.000, -1.000) (0.088, 0.000, 0.003) (0.014, -0.130, 0.957)", Values);
+	}
+
+	[Fact]
+	public void R8_ScaledFrogScalesItsRagdoll()
+	{
+		PlayFrog("r8.scene");
+		Assert.Equal("(2.000, 2.000, 2.000) 6.000 (0.000, 1.000, 0.000)", Values);
+	}
+
+	[Fact]
+	public void R9_IKPutsTheHandsOnTheWallAndLooksAhead()
+	{
+		PlayFrog("r9.scene");
+		Assert.Equal("(-0.300, 0.600, 0.750) 0.920 (0.000, 0.000, -1.000) true (0.000, 1.000, 5.000) 0.900", Values);
+	}
+
+	[Fact]
+	public void R10_PlacementPinsTheHandUntilReleased()
+	{
+		PlayFrog("r10.scene");
+		Assert.Equal("PLACEMENT (-0.300, 1.300, 2.000) 1.000 ANIMATING 0.000 false", Values);
+	}
+
+	[Fact]
+	public void R11_HandsTakeGripPointsOrHitPointsAndWrapACarriedBox()
+	{
+		PlayFrog("r11.scene");
+		Assert.Equal("(-0.500, 0.800, 0.850) (0.300, 0.600, 0.750) (-0.241, 0.410, 1.450) (0.241, 0.410, 1.450)", Values);
+	}
+
+	[Fact]
+	public void R12_CapsuleShrinksWhileRagdolledAndGrowsBack()
+	{
+		PlayFrog("r12.scene");
+		Assert.Equal("0.283 0.200 1.070 2.000", Values);
+	}
+
+	[Fact]
+	public void R13_CollisionPassUpwardsBouncesOffTheParentsMattress()
+	{
+		Play("R/r13-collision.scene");
+		Assert.Equal("(0.000, 2.926, 0.000)", Values);
+	}
+
+	[Fact]
+	public void R13_ExplosionPassUpwardsBlowsUpTheBodysObject()
+	{
+		Play("R/r13-explosion.scene");
+		Assert.Equal("(no object)", Values);
+	}
+
+	[Fact]
+	public void R13_MimicTransformCopiesThePose()
+	{
+		Play("R/r13-mimic.scene");
+		Assert.Equal("(1.000, 2.000, 3.000) (0.000, 90.000, 0.000)", Values);
+	}
+
+	[Fact]
+	public void R13_GuideRigidbodyFacesAheadOfItsGuide()
+	{
+		Play("R/r13-guide.scene");
+		Assert.Equal("(0.000, 135.000, 0.000)", Values);
+	}
+
+	[Fact]
+	public void R13_ItemHolderFollowsTheTrackedRotation()
+	{
+		Play("R/r13-itemholder.scene");
+		Assert.Equal("(0.000, 0.000, 45.000)", Values);
+	}
+
+	[Fact]
+	public void R13_JointLeaveParentLeavesOnABreak()
+	{
+		Play("R/r13-leaveparent.scene");
+		Assert.Equal("Wheel  Untagged", Values);
+	}
+
+	[Fact]
+	public void R13_JointBreakMessengerPassesTheBreakOnAndGoes()
+	{
+		Play("R/r13-jointbreak.scene");
+		Assert.Null(Obj("Frame/Door"));
+		Assert.NotNull(Obj("Door"));
+		Assert.Null(Obj("Hinge").GetComponent<JointBreakMessenger>());
+	}
+
+	[Fact]
+	public void R13_DetachJointOnLocYLetsGoBelowMinY()
+	{
+		Play("R/r13-detach.scene");
+		Assert.Equal("Part false Part 0.000 true", Values);
+	}
+}
