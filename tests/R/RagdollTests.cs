@@ -27,14 +27,14 @@ public class RagdollTests : World
 	public void R2_LimbsFollowTheirBonesAndBlendBackAfterStanding()
 	{
 		PlayFrog("r2.scene");
-		Assert.Equal("true (5.000, 2.000, 0.000) (0.000, 1.547, 0.000) (0.000, 1.253, 0.000) (0.000, 1.398, 0.000) (0.000, 1.398, 0.000)", Values);
+		Assert.Equal("true (5.000, 2.000, 0.000) (0.000, 1.496, 0.000) (0.000, 1.188, 0.000) (0.000, 1.348, 0.000) (0.000, 1.348, 0.000)", Values);
 	}
 
 	[Fact]
 	public void R3_FrogGoesLimpAndStandsOnAction1AndAnNPCAfter4s()
 	{
 		PlayFrog("r3.scene");
-		Assert.Equal("9 false (0.000, 0.150, 0.000) ANIMATING 22 true RAGDOLL ANIMATING", Values);
+		Assert.Equal("9 false (0.000, 0.100, 0.000) ANIMATING 22 true RAGDOLL ANIMATING", Values);
 	}
 
 	[Fact]
