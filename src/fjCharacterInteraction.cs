@@ -193,6 +193,7 @@ public class fjCharacterInteraction : MonoBehaviour {
 
 	public virtual void EmptyHands(){
 		isHolding = false;
+		wasCarrying = false;
 	}
 
 	public virtual void Disable () {

@@ -214,6 +214,8 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase {
 					rigidbody.rotation *= characterAnimation.GetAnimator().deltaRotation;
 					rigidbody.AddForce(Physics.gravity*7+(inputState.move*forward*airSpeed * (1.3f-lerpFactor))*rigidbody.mass);
 				}
+				if(combatController)
+					animState.attack = combatController.Attack();
 				characterAnimation.UpdateState(animState);
 				if(characterInteraction)
 					characterInteraction.UpdateInteraction();

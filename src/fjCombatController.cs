@@ -47,6 +47,7 @@ public class fjCombatController : MonoBehaviour
 		if(!frogData){
 		frogData=fjFrogData.ScanUpwardForFrogData(transform);
 			}
+		characterController = frogData.GetCharacter();
 	
 		characterAnimation = gameObject.GetComponent<fjCharacterAnimationFrog>();
 		animator = characterAnimation.GetAnimator();

@@ -217,7 +217,7 @@ public class fjFrogControllerBase : MonoBehaviour
         //***************************
         grounder = characterAnimation.gameObject.GetComponentInChildren<RootMotion.FinalIK.Grounder>();
         bumper = gameObject.GetComponentInChildren<fjCharacterBumper>();
-        combatController = gameObject.GetComponentInChildren<fjCombatController>(); 
+        combatController = characterAnimation.gameObject.GetComponentInChildren<fjCombatController>(); 
         characterInteraction = gameObject.GetComponentInChildren<fjCharacterInteraction>(); 
         targetingController = gameObject.GetComponentInChildren<fjTargetController>();
         soundPlayer = gameObject.GetComponentInChildren<fjFrogSoundPlayer>();

@@ -1,0 +1,144 @@
+using System.Linq;
+using RootMotion.FinalIK;
+using UnityEngine;
+using Xunit;
+
+public class ItemTests : World
+{
+	const string Anim = "Frog/FrogSystem(Clone)/Anim", Holding = "Interaction fjCharacterInteraction.isHolding";
+
+	/// <summary>The shared frog, the items group's settings (I/hands.scene), then the job's scenes.</summary>
+	void PlayItems(params string[] scenes)
+	{
+		Play("Frog/frog.scene");
+		Play("I/hands.scene");
+		foreach (string scene in scenes) Play("I/" + scene);
+	}
+
+	/// <summary>The values printed for a print line that ends with WHAT (object and member), in order.</summary>
+	string[] Values(string what) => Output.Where(l => l.Contains(what + " = ")).Select(l => l.Split(" = ")[1]).ToArray();
+
+	[Fact]
+	public void I1_CrateIsHeldOnTheBumperAndDroppedAndABallIsThrownAfterTheMinimumHold()
+	{
+		PlayItems("i1.scene");
+		string[] crate = Values("Crate FixedJoint.connectedBody"), ball = Values("Ball FixedJoint.connectedBody");
+		Assert.EndsWith("Bumper", crate[0]);
+		Assert.Equal("null", crate[1]);
+		Assert.EndsWith("Bumper", ball[0]);
+		Assert.Equal("null", ball[1]);
+		Assert.True(Obj("Ball").GetComponent<Rigidbody>().velocity.z > 4);
+	}
+
+	[Fact]
+	public void I1_FrogThatDroppedItsCrateDoesNotTakeItBackWhenItStandsUp()
+	{
+		PlayItems("frog2.scene", "i1-ragdoll.scene");
+		string[] crate = Values("Crate FixedJoint.connectedBody");
+		Assert.Equal("Root", crate[0]);
+		Assert.Equal(new[] { "false" }, Values("Frog/FrogSystem(Clone)/Character/" + Holding));
+		Assert.Equal(new[] { "true" }, Values("Frog2/FrogSystem(Clone)/Character/" + Holding));
+		Assert.EndsWith("Bumper", crate[2]);
+	}
+
+	[Fact]
+	public void I2_WearableTouchedGoesOnTheHeadAndAction4LosesIt()
+	{
+		PlayItems("i2.scene");
+		Assert.Equal(new[] { "Head", "null" }, Values("Hat parent"));
+		Assert.True(Printed("DROP HAT"));
+	}
+
+	[Fact]
+	public void I3_InteractionInFrontGetsActivateInteractionWithTheFrog()
+	{
+		PlayItems("i3.scene");
+		Assert.Equal(new[] { "Frog" }, Values("Spot fjFrogPlacement.frogData"));
+		Assert.Equal(new[] { "(0.000, 1.000, 1.500)" }, Values("Character position"));
+	}
+
+	[Fact]
+	public void I4_ToolTakesItsSlotsAndKnocksTheFrogOverOnABigGap()
+	{
+		PlayItems("i4.scene");
+		Assert.Equal(new[] { "(0.300, 0.896, 0.500)", "(0.000, 1.196, 0.800)", "(0.300, 0.896, 0.500)" }, Values("Tool position"));
+		Assert.True(Printed("gun made you fall"));
+		Assert.Equal(new[] { "RAGDOLL" }, Values("fjRagdollController.ragdollState"));
+		Assert.NotEqual(Vector3.zero, Obj("Tool").GetComponent<Rigidbody>().angularVelocity);
+	}
+
+	[Fact]
+	public void I5_GunFiresOnceASecondWhileTheBumperIsHeldAndTheCarryAllows()
+	{
+		PlayItems("i5.scene");
+		Assert.Equal(new[] { "false", "true" }, Values("Reticule active"));
+		Assert.Equal(new[] { "(0.000, 0.796, 9.500)" }, Values("Reticule position"));
+		Assert.Equal(2, Output.Count(l => l == "[audio] shot on Gun"));
+		Assert.Equal(new[] { "Muzzle, Hole, Flash(Clone), Flash(Clone)" }, Values("Gun children"));
+		Assert.Equal(2, Object.FindObjectsOfType<Rigidbody>().Count(b => b.name == "Shell(Clone)"));
+	}
+
+	[Fact]
+	public void I6_CameraIsTheMovieCameraWhileTheBumperIsHeld()
+	{
+		PlayItems("i6.scene");
+		Assert.Equal(new[] { "(0.000, 0.796, 9.500)" }, Values("Reticule position"));
+		Assert.Equal(new[] { "false", "true", "false" }, Values("Cam/Lens Camera.enabled"));
+		Assert.Equal(new[] { "true", "false" }, Values("fjCameraManager.isUsingMovieCamera"));
+		Assert.Same(Obj("Cam/Lens").transform, fjCameraManager.GetInstance().GetMovieCameraTransform());
+	}
+
+	[Fact]
+	public void I7_SwingSetsAttackAndItsEventsClearItAndPushWhatIsInFrontOfTheFrog()
+	{
+		PlayItems("i7.scene");
+		Assert.True(Printed("impact Dummy"));
+		Assert.True(Obj("Dummy").GetComponent<Rigidbody>().velocity.z > 1);
+		Animator bat = Obj("Bat").GetComponent<Animator>();
+		Assert.Equal(0, bat.GetInteger("attack"));
+		Engine.SetButton("Joy1 Fire3", true);
+		Engine.RunFrames(1);
+		Assert.Equal(1, bat.GetInteger("attack"));
+	}
+
+	[Fact]
+	public void I8_Action3StartsAFightWhosePunchPushesWhatIsInFrontAndFinishEndsIt()
+	{
+		PlayItems("i8.scene");
+		Assert.Equal(new[] { "true", "false" }, Values("fjCombatController.isFighting"));
+		Assert.Equal(new[] { "FrogFight", "FrogGrounded" }, Values("Animator.runtimeAnimatorController"));
+		Assert.True(Printed("impact Dummy"));
+		Assert.True(Obj("Dummy").GetComponent<Rigidbody>().velocity.z > 1);
+	}
+
+	[Fact]
+	public void I9_HeldWeaponLeansBodyAndShouldersAway()
+	{
+		PlayItems("i9.scene");
+		var character = Obj("Frog/FrogSystem(Clone)/Character").GetComponent<fjCharacterRagdollFrog>();
+		Obj("Frog/FrogSystem(Clone)/Ragdoll").GetComponent<fjRagdollController>().ResolveBumperIK(character.GetCharacterBumper());
+		IKSolverFullBodyBiped solver = Obj(Anim).GetComponent<FullBodyBipedIK>().solver;
+		Vector3 d = Obj("Rifle").transform.position - character.transform.position;
+		d.y = 0;
+		Assert.True(d.z > 0.4f);
+		Assert.Equal(-d * 0.2f, solver.bodyEffector.positionOffset);
+		Assert.Equal(-d * 0.4f, solver.leftShoulderEffector.positionOffset);
+		Assert.Equal(-d * 0.4f, solver.rightShoulderEffector.positionOffset);
+	}
+
+	[Fact]
+	public void I10_HandsArePinnedToTheHeldItemsGrips()
+	{
+		PlayItems("i10.scene");
+		string[] p = Output.Where(l => l.Contains("position = ")).Select(l => l.Split(" = ")[1]).ToArray();
+		Assert.Equal(new[] { "(-0.300, 1.073, 0.661)", "(-0.300, 1.073, 0.661)", "(0.300, 1.073, 0.661)", "(0.300, 1.073, 0.661)" }, p);
+	}
+
+	[Fact]
+	public void I11_WornItemsAttachPointIsFoundByARayOnItsOwnBody()
+	{
+		PlayItems("i11.scene");
+		Assert.Equal(new[] { "Head" }, Values("Cap parent"));
+		Assert.Equal(new[] { "(0.000, -0.150, 0.000)" }, Values("Cap fjFrogCarriedItem.connectivity.localConnectionPoint"));
+	}
+}
