@@ -127,11 +127,12 @@ public class ItemTests : World
 	}
 
 	[Fact]
-	public void I10_HandsArePinnedToTheHeldItemsGrips()
+	public void I10_HandIsPinnedToTheHeldItemsGrip()
 	{
 		PlayItems("i10.scene");
 		string[] p = Output.Where(l => l.Contains("position = ")).Select(l => l.Split(" = ")[1]).ToArray();
-		Assert.Equal(new[] { "(-0.300, 1.073, 0.661)", "(-0.300, 1.073, 0.661)", "(0.300, 1.073, 0.661)", "(0.300, 1.073, 0.661)" }, p);
+		Assert.Equal(new[] { "(-0.300, 1.073, 0.661)", "(-0.300, 1.073, 0.661)" }, p);
+		Assert.Equal(new[] { "1.000" }, Values("leftHandEffector.positionWeight"));
 	}
 
 	[Fact]
