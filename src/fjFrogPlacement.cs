@@ -124,6 +124,7 @@ public class fjFrogPlacement : MonoBehaviour {
 			yield return new WaitForSeconds(teleporterDelay);
 			if (nextPlacement != null){
 				occupied = false;
+				frogData.GetCharacter().IKOverride = false;
 				nextPlacement.EnterHold(frogData);
 			}else{
 				Release ();

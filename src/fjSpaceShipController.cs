@@ -168,9 +168,9 @@ public class fjSpaceShipController : MonoBehaviour {
 		
 		ship.input.yaw = x;
 		
-		// Throttle weights the left trigger at 10% and the right at 90%; the left axis is negated
-		// above.
-		ship.input.acceleration = thumbY * 0.1f + thumbX * 0.9f;
+		// Throttle weights the reverse (left trigger) at 10% and the throttle (right trigger, or the
+		// keyboard's vertical axis) at 90%.
+		ship.input.acceleration = -invertThrottleT * 0.1f + throttleT * 0.9f;
 	}
 
 	public virtual void Main () {

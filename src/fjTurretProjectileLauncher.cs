@@ -91,6 +91,7 @@ public class fjTurretProjectileLauncher : MonoBehaviour
 		frogData = frog;
 		hostPlacement = (fjFrogPlacement)_data["placement"];
 		isControlled = true;
+		isShooting = true;
 		foreach(var r in reticules)
 			r.gameObject.SetActive(true);
 	}

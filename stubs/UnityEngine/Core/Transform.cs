@@ -17,7 +17,7 @@ namespace UnityEngine
 		public bool hasChanged { get; set; } = true;
 
 		public Vector3 localPosition { get => m_LocalPosition; set { m_LocalPosition = value; hasChanged = true; } }
-		public Quaternion localRotation { get => m_LocalRotation; set { m_LocalRotation = value; hasChanged = true; } }
+		public Quaternion localRotation { get => m_LocalRotation; set { m_LocalRotation = Quaternion.Normalize(value); hasChanged = true; } }
 		public Vector3 localScale { get => m_LocalScale; set { m_LocalScale = value; hasChanged = true; } }
 		public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
