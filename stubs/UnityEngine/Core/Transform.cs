@@ -17,7 +17,8 @@ namespace UnityEngine
 		public bool hasChanged { get; set; } = true;
 
 		public Vector3 localPosition { get => m_LocalPosition; set { m_LocalPosition = value; hasChanged = true; } }
-		public Quaternion localRotation { get => m_LocalRotation; set { m_LocalRotation = Quaternion.Normalize(value); hasChanged = true; } }
+		// As in Unity, a rotation is kept at unit length (a product of slightly short rotations would shrink to nothing).
+		public Quaternion localRotation { get => m_LocalRotation; set { m_LocalRotation = Mathf.Abs(Quaternion.Dot(value, value) - 1f) > 1e-5f ? Quaternion.Normalize(value) : value; hasChanged = true; } }
 		public Vector3 localScale { get => m_LocalScale; set { m_LocalScale = value; hasChanged = true; } }
 		public Vector3 localEulerAngles { get => m_LocalRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 
