@@ -9,7 +9,6 @@ public class fjCharacterControls : MonoBehaviour {
 
 	protected fjFrogData frogData;
 	protected fjCharacterRagdollFrog character;
-	protected fjRagdollFrogInput inputState = new fjRagdollFrogInput();
 	protected bool started;
 	protected bool killed;
 
@@ -40,12 +39,18 @@ public class fjCharacterControls : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Reads the pad; presses are kept until the next physics step uses them.
+	/// Each frame: an NPC steers itself (unless a placement holds it); a player frog gets its pad, read
+	/// relative to its follow camera, while its interaction is enabled. Standing still it keeps its facing.
 	/// </summary>
 	public virtual void Update () {
-		if (!started || killed || frogData.isNPC) return;
+		if (!started || killed) return;
+		if (frogData.isNPC && !character.IKOverride) {
+			character.UpdateNPC();
+			return;
+		}
 		fjRagdollFrogInput input = new fjRagdollFrogInput();
-		if (frogData.interactionEnabled) {
+		input.lookPos = character.transform.position + character.transform.forward * 100f;
+		if (!frogData.isNPC && frogData.interactionEnabled) {
 			int playerNum = frogData.playerNum;
 			fjButtonControls controls = fjButtonControls.GetInstance();
 			Transform cam = frogData.GetFollowCamera() ? frogData.GetFollowCamera().transform : character.transform;
@@ -56,23 +61,11 @@ public class fjCharacterControls : MonoBehaviour {
 			input.stick = new Vector3(h, 0, v);
 			input.move = Vector3.ClampMagnitude(v * input.camForward + h * camRight, 1f);
 			input.lookInput = input.camForward;
-			input.lookPos = character.transform.position + input.camForward * 100f;
 			input.strafe = controls.GetAction2(playerNum);
 			input.jump = controls.GetAction1(playerNum);
-			input.jumpDown = inputState.jumpDown || controls.GetAction1Down(playerNum);
-			input.exitRagdoll = inputState.exitRagdoll || controls.GetAction1Down(playerNum);
+			input.jumpDown = controls.GetAction1Down(playerNum);
+			input.exitRagdoll = input.jumpDown;
 		}
-		inputState = input;
-	}
-
-	public virtual void FixedUpdate () {
-		if (!started || killed) return;
-		if (frogData.isNPC && !character.IKOverride) {
-			character.UpdateNPC();
-			return;
-		}
-		character.UpdateState(inputState);
-		inputState.jumpDown = false;
-		inputState.exitRagdoll = false;
+		character.UpdateState(input);
 	}
 }
