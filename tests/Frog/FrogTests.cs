@@ -55,10 +55,10 @@ public class FrogTests : World
 	{
 		PlayFrog("f3.scene");
 		Assert.True(Printed("FollowCamera rotation = (346.896, 235.000, 0.000)"));
-		Assert.True(Printed("Character position = (-2.042, 0.000, -1.292)"));
-		Assert.True(Printed("Character rotation = (0.000, 235.154, 0.000)"));
+		Assert.True(Printed("Character position = (-2.395, 0.000, -0.924)"));
+		Assert.True(Printed("Character rotation = (0.000, 235.692, 0.000)"));
 		Assert.True(Printed("material = FrogSlide"));
-		Assert.True(Printed("Character rotation = (0.000, 324.526, 0.000)"));
+		Assert.True(Printed("Character rotation = (0.000, 324.506, 0.000)"));
 		Assert.True(Printed("material = FrogGrip"));
 		Assert.True(Printed("Npc/FrogSystem(Clone)/Character tag = NPCController"));
 		Assert.True(Obj("Npc/FrogSystem(Clone)/Character").transform.position.x < 1f);
@@ -68,7 +68,7 @@ public class FrogTests : World
 	public void F4_Action1JumpsAndLandsAndAnAirPressFartsIntoRagdollAndAPressStandsUp()
 	{
 		PlayFrog("f4.scene");
-		Assert.True(Printed("Character position = (0.000, 0.604, 0.000)"));
+		Assert.True(Printed("Character position = (0.000, 0.577, 0.000)"));
 		Assert.True(Printed("onGround = false"));
 		Assert.True(Printed("Character position = (0.000, 0.000, 0.000)"));
 		Assert.True(Printed("[audio] fart on Fart"));
@@ -85,7 +85,7 @@ public class FrogTests : World
 		Assert.True(Printed("m_Bools = [OnGround, True]"));
 		Assert.True(Printed("runtimeAnimatorController = FrogStrafe"));
 		Assert.True(Printed("[audio] footstep on Step"));
-		Assert.True(Printed("Anim position = (-0.590, 0.000, -0.413)"));
+		Assert.True(Printed("Anim position = (-0.917, 0.000, -0.054)"));
 	}
 
 	[Fact]
@@ -188,16 +188,16 @@ public class FrogTests : World
 	{
 		PlayFrog("f14.scene");
 		Assert.True(Printed("CharacterBumper localPosition = (0.800, 0.700, 0.150)"));
-		Assert.True(Printed("bumperOffset = (-0.052, 0.000, 0.497)"));
-		Assert.True(Printed("CharacterBumper localPosition = (0.748, 0.700, 0.157)"));
+		Assert.True(Printed("bumperOffset = (0.500, 0.000, 0.000)"));
+		Assert.True(Printed("CharacterBumper localPosition = (0.747, 0.700, 0.150)"));
 	}
 
 	[Fact]
 	public void F15_TheExoSkeletonKeepsAheadOfTheBodyAndClonesADefinition()
 	{
 		PlayFrog("f15.scene");
-		Assert.True(Printed("Character position = (-2.155, 0.000, -0.896)"));
-		Assert.True(Printed("Exo position = (-2.175, 0.000, -0.909)"));
+		Assert.True(Printed("Character position = (-2.173, 0.000, -0.927)"));
+		Assert.True(Printed("Exo position = (-2.193, 0.000, -0.941)"));
 		Assert.True(Printed("Exo/Hold localPosition = (0.000, 1.000, 0.300)"));
 	}
 

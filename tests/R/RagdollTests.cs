@@ -27,7 +27,7 @@ public class RagdollTests : World
 	public void R2_LimbsFollowTheirBonesAndBlendBackAfterStanding()
 	{
 		PlayFrog("r2.scene");
-		Assert.Equal("true (5.000, 2.000, 0.000) (0.000, 1.496, 0.000) (0.000, 1.188, 0.000) (0.000, 1.348, 0.000) (0.000, 1.348, 0.000)", Values);
+		Assert.Equal("true (5.000, 2.000, 0.000) (0.000, 1.297, 0.000) (0.000, 0.989, 0.000) (0.000, 1.150, 0.000) (0.000, 1.150, 0.000)", Values);
 	}
 
 	[Fact]
@@ -50,7 +50,7 @@ public class RagdollTests : World
 	{
 		PlayFrog("r4.scene");
 		Assert.True(Printed("[audio] fart on Fart"));
-		Assert.Equal("true (0.000, -9.680, 0.000) false true (0.000, 33.083, 0.000)", Values);
+		Assert.Equal("true (0.000, -9.680, 0.000) false true (0.000, 30.151, 0.000)", Values);
 	}
 
 	[Fact]
@@ -65,14 +65,14 @@ public class RagdollTests : World
 	{
 		PlayFrog("r6.scene");
 		Assert.True(Printed("[audio] impact on Impact"));
-		Assert.Equal("3.668 0.471", Values);
+		Assert.Equal("4.088 0.471", Values);
 	}
 
 	[Fact]
 	public void R7_ForcesOnTheRagdollReachItsLimbs()
 	{
 		PlayFrog("r7.scene");
-		Assert.Equal("(0.000, 0.000, -1.000) (0.088, 0.000, 0.003) (0.014, -0.130, 0.957)", Values);
+		Assert.Equal("(0.000, 0.000, -1.000) (0.088, 0.000, 0.003) (0.014, 0.000, 0.957)", Values);
 	}
 
 	[Fact]
@@ -107,7 +107,7 @@ public class RagdollTests : World
 	public void R12_CapsuleShrinksWhileRagdolledAndGrowsBack()
 	{
 		PlayFrog("r12.scene");
-		Assert.Equal("0.283 0.200 1.070 2.000", Values);
+		Assert.Equal("0.283 0.200 1.100 2.000", Values);
 	}
 
 	[Fact]
