@@ -152,6 +152,13 @@ public class VehicleTests : World
 	}
 
 	[Fact]
+	public void V16_FrogHoldingTheCookieOrTheRemoteHasNpcFrogsSpawnedIntoTheSpawnersPlacements()
+	{
+		Run("v16-hold.scene");
+		Assert.Equal("NPC (5.000, 0.000, -8.000) 1 NPC 2 3 11", Values);
+	}
+
+	[Fact]
 	public void V17_PortalooSendsTheFrogToARandomPortalooThatRestylesAndLaunchesIt()
 	{
 		Run("v17.scene");
