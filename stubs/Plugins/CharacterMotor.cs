@@ -18,7 +18,6 @@ public class CharacterMotor : MonoBehaviour
 	bool m_Grounded = true;
 
 	/// <summary>Whether the object stands on the ground (not in a jump).</summary>
-	public bool IsGrounded() => m_Grounded;
 
 	void Update()
 	{

@@ -27,7 +27,6 @@ namespace UnityEngine
 			set { if (this is Component c && c.m_GameObject != null) c.m_GameObject.name = value; else m_Name = value ?? ""; }
 		}
 		public HideFlags hideFlags { get; set; }
-		public int GetInstanceID() => m_Id;
 		public override int GetHashCode() => m_Id;
 		public override bool Equals(object other) => other is Object o ? this == o : other == null && !this;
 		public override string ToString() => name + " (" + GetType().FullName + ")";

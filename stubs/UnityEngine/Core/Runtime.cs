@@ -133,7 +133,6 @@ namespace UnityEngine
 			return systemTypeInstance.IsInstanceOfType(o) ? o : null;
 		}
 		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-		public static void UnloadUnusedAssets() { }
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
@@ -283,12 +282,6 @@ namespace UnityEngine
 			return -1;
 		}
 		public static string LayerToName(int layer) => Table.TryGetValue(layer, out string n) ? n : "";
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-			return mask;
-		}
 	}
 
 	// ---- inspector attributes ----

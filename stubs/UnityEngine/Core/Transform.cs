@@ -52,7 +52,6 @@ namespace UnityEngine
 		public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
 		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 		public Vector3 InverseTransformDirection(float x, float y, float z) => InverseTransformDirection(new Vector3(x, y, z));
-		public Vector3 TransformVector(Vector3 v) => rotation * Vector3.Scale(lossyScale, v);
 		static float Div(float a, float b) => b == 0f ? 0f : a / b;
 
 		// ---- hierarchy ----
@@ -83,7 +82,6 @@ namespace UnityEngine
 		public int childCount => m_Children.Count;
 		public Transform GetChild(int index) => m_Children[index];
 		public void DetachChildren() { foreach (Transform c in m_Children.ToArray()) c.parent = null; }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.m_Parent) if (t == p) return true; return false; }
 		public Transform Find(string name)
 		{
 			Transform t = this;
@@ -96,7 +94,6 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public Transform FindChild(string name) => Find(name);
 		public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
 
 		// ---- motion ----

@@ -101,14 +101,8 @@ namespace UnityEngine
 		public static string TextField(string text, int maxLength, params GUILayoutOption[] options) => Imgui.TextField(text, maxLength);
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) => Imgui.Slider("HorizontalSlider", value);
 		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) => Imgui.SelectionGrid(selected, texts);
-		public static void BeginHorizontal(params GUILayoutOption[] options) => Imgui.Group("BeginHorizontal");
-		public static void EndHorizontal() => Imgui.Group("EndHorizontal");
-		public static void BeginVertical(params GUILayoutOption[] options) => Imgui.Group("BeginVertical");
-		public static void EndVertical() => Imgui.Group("EndVertical");
 		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { Imgui.Group("BeginScrollView"); return scrollPosition; }
 		public static void EndScrollView() => Imgui.Group("EndScrollView");
-		public static void BeginArea(Rect screenRect) => Imgui.Group("BeginArea");
-		public static void EndArea() => Imgui.Group("EndArea");
 	}
 
 	public class GUIStyle { }
