@@ -17,32 +17,6 @@ namespace Boo.Lang.Runtime
         public static string op_Addition(string lhs, object rhs) => lhs + Str(rhs);
         public static string op_Addition(object lhs, string rhs) => Str(lhs) + rhs;
 
-        /// <summary>String concatenation if either side is a string, numeric addition with C#-style promotion,
-        /// else a user-defined op_Addition on either operand's type.</summary>
-        public static object op_Addition(object lhs, object rhs)
-        {
-            if (lhs is string || rhs is string) return Str(lhs) + Str(rhs);
-            if (IsNumeric(lhs) && IsNumeric(rhs))
-            {
-                unchecked
-                {
-                    switch (Promote(Convert.GetTypeCode(lhs), Convert.GetTypeCode(rhs)))
-                    {
-                        case TypeCode.Decimal: return Convert.ToDecimal(lhs, Inv) + Convert.ToDecimal(rhs, Inv);
-                        case TypeCode.Double: return Convert.ToDouble(lhs, Inv) + Convert.ToDouble(rhs, Inv);
-                        case TypeCode.Single: return Convert.ToSingle(lhs, Inv) + Convert.ToSingle(rhs, Inv);
-                        case TypeCode.UInt64: return Convert.ToUInt64(lhs, Inv) + Convert.ToUInt64(rhs, Inv);
-                        case TypeCode.Int64: return Convert.ToInt64(lhs, Inv) + Convert.ToInt64(rhs, Inv);
-                        case TypeCode.UInt32: return Convert.ToUInt32(lhs, Inv) + Convert.ToUInt32(rhs, Inv);
-                        default: return Convert.ToInt32(lhs, Inv) + Convert.ToInt32(rhs, Inv);
-                    }
-                }
-            }
-            if (TryOperator(new[] { "op_Addition" }, null, new[] { lhs, rhs }, out object result, lhs?.GetType(), rhs?.GetType()))
-                return result;
-            throw new InvalidOperationException($"Operator '+' cannot be applied to {TypeName(lhs)} and {TypeName(rhs)}.");
-        }
-
         /// <summary>Returns value as toType: unchanged if it already is one, numeric conversion between numbers,
         /// else a user-defined implicit/explicit conversion declared on either type.</summary>
         public static object Coerce(object value, Type toType)
@@ -109,18 +83,6 @@ namespace Boo.Lang.Runtime
             result = null;
             return false;
         }
-
-        // C#'s binary numeric promotion (uint mixed with a signed type widens to long).
-        static TypeCode Promote(TypeCode a, TypeCode b)
-        {
-            foreach (TypeCode t in new[] { TypeCode.Decimal, TypeCode.Double, TypeCode.Single, TypeCode.UInt64, TypeCode.Int64 })
-                if (a == t || b == t) return t;
-            if (a == TypeCode.UInt32 || b == TypeCode.UInt32)
-                return IsSigned(a) || IsSigned(b) ? TypeCode.Int64 : TypeCode.UInt32;
-            return TypeCode.Int32;
-        }
-
-        static bool IsSigned(TypeCode t) => t == TypeCode.SByte || t == TypeCode.Int16 || t == TypeCode.Int32;
 
         static bool IsNumeric(object value) => value != null && IsNumeric(value.GetType());
 

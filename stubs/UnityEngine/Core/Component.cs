@@ -18,42 +18,17 @@ namespace UnityEngine
 		public Collider collider => GetComponent<Collider>();
 		public Renderer renderer => GetComponent<Renderer>();
 		public Camera camera => GetComponent<Camera>();
-		public Animation animation => GetComponent<Animation>();
-		public AudioSource audio => GetComponent<AudioSource>();
-		public Light light => GetComponent<Light>();
-		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
-		public GUIText guiText => GetComponent<GUIText>();
 
 		public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
 		public T GetComponent<T>() => m_GameObject.GetComponent<T>();
-		public Component GetComponent(string type) => m_GameObject.GetComponent(type);
-		public Component[] GetComponents(Type type) => m_GameObject.GetComponents(type);
 		public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
-		public Component GetComponentInChildren(Type type) => m_GameObject.GetComponentInChildren(type);
-		public Component GetComponentInChildren(Type type, bool includeInactive) => m_GameObject.GetComponentInChildren(type, includeInactive);
-		public T GetComponentInChildren<T>() => m_GameObject.GetComponentInChildren<T>();
-		public T GetComponentInChildren<T>(bool includeInactive) => m_GameObject.GetComponentInChildren<T>(includeInactive);
-		public Component[] GetComponentsInChildren(Type type) => m_GameObject.GetComponentsInChildren(type);
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive) => m_GameObject.GetComponentsInChildren(type, includeInactive);
 		public T[] GetComponentsInChildren<T>() => m_GameObject.GetComponentsInChildren<T>();
-		public T[] GetComponentsInChildren<T>(bool includeInactive) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
-		public Component GetComponentInParent(Type type) => m_GameObject.GetComponentInParent(type);
 		public T GetComponentInParent<T>() => m_GameObject.GetComponentInParent<T>();
-		public Component[] GetComponentsInParent(Type type, bool includeInactive = false) => m_GameObject.GetComponentsInParent(type, includeInactive);
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentsInParent<T>(includeInactive);
 
 		public void SendMessage(string methodName) => m_GameObject.SendMessage(methodName);
 		public void SendMessage(string methodName, object value) => m_GameObject.SendMessage(methodName, value);
 		public void SendMessage(string methodName, SendMessageOptions options) => m_GameObject.SendMessage(methodName, options);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessage(methodName, value, options);
-		public void SendMessageUpwards(string methodName) => m_GameObject.SendMessageUpwards(methodName);
-		public void SendMessageUpwards(string methodName, object value) => m_GameObject.SendMessageUpwards(methodName, value);
-		public void SendMessageUpwards(string methodName, SendMessageOptions options) => m_GameObject.SendMessageUpwards(methodName, options);
-		public void SendMessageUpwards(string methodName, object value, SendMessageOptions options) => m_GameObject.SendMessageUpwards(methodName, value, options);
 		public void BroadcastMessage(string methodName) => m_GameObject.BroadcastMessage(methodName);
-		public void BroadcastMessage(string methodName, object parameter) => m_GameObject.BroadcastMessage(methodName, parameter);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => m_GameObject.BroadcastMessage(methodName, options);
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => m_GameObject.BroadcastMessage(methodName, parameter, options);
 	}
 
 	public class Behaviour : Component
@@ -75,8 +50,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		[NoCopy] internal readonly Engine.Life m_Life = new Engine.Life();
-
-		public bool useGUILayout { get; set; } = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);

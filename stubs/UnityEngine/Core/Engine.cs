@@ -19,18 +19,15 @@ namespace UnityEngine
 		static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
 		static readonly List<Object> s_DestroyQueue = new List<Object>();
 		static readonly List<KeyValuePair<Object, float>> s_DestroyLater = new List<KeyValuePair<Object, float>>();
-		static readonly List<string> s_Log = new List<string>();
 		static bool s_Building;
 		static string s_PendingLevel;
 		static int s_PendingLevelIndex;
 		internal static readonly List<string> s_Levels = new List<string>();
 
 		// ---------------- the host's side ----------------
-		/// <summary>Every line the world printed (Debug, [audio], [level]).</summary>
-		public static IReadOnlyList<string> LogLines => s_Log;
-		/// <summary>Where printed lines go besides LogLines (the player prints them).</summary>
+		/// <summary>Where printed lines go (Debug, [audio], [level]; the player prints them).</summary>
 		public static Action<string> Output;
-		/// <summary>Whether Debug lines are printed (the player's `log on|off`); they are always kept in LogLines.</summary>
+		/// <summary>Whether Debug lines are printed (the player's `log on|off`).</summary>
 		public static bool ShowDebug = true;
 		/// <summary>Builds the named level when Application.LoadLevel asks for it (objects created in it belong to the level).</summary>
 		public static Action<string> LevelBuilder;
@@ -53,7 +50,7 @@ namespace UnityEngine
 				foreach (Component c in go.m_Components) c.m_Destroyed = true;
 			}
 			s_Objects.Clear(); s_Components.Clear(); s_Coroutines.Clear(); s_Invokes.Clear();
-			s_DestroyQueue.Clear(); s_DestroyLater.Clear(); s_Log.Clear(); s_Levels.Clear();
+			s_DestroyQueue.Clear(); s_DestroyLater.Clear(); s_Levels.Clear();
 			s_PendingLevel = null; s_Building = false; QuitRequested = false;
 			Output = null; LevelBuilder = null; ShowDebug = true;
 			Time.Reset(); Input.Reset(); Resources.s_Registered.Clear(); PlayerPrefs.Reset(); Screen.Reset(); QualitySettings.Reset();
@@ -127,7 +124,6 @@ namespace UnityEngine
 		// ---------------- log ----------------
 		internal static void Print(string line, bool isDebug)
 		{
-			s_Log.Add(line);
 			if (!isDebug || ShowDebug) Output?.Invoke(line);
 		}
 

@@ -17,12 +17,7 @@ namespace UnityEngine
 		[NoCopy] internal bool m_IsPrefab;
 		[NoCopy] readonly Transform m_Transform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
-		public GameObject(string name, params Type[] components) : this(name, true)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
 		internal GameObject(string name, bool register)
 		{
 			this.name = name;
@@ -37,8 +32,7 @@ namespace UnityEngine
 		public int layer { get => m_Layer; set => m_Layer = value; }
 		public bool activeSelf => m_ActiveSelf;
 		public bool activeInHierarchy => m_ActiveSelf && !m_Destroyed && (m_Transform.m_Parent == null || m_Transform.m_Parent.gameObject.activeInHierarchy);
-		public bool active { get => activeInHierarchy; set => SetActive(value); }
-		public bool isStatic { get; set; }
+		public bool active => activeInHierarchy;
 		internal bool IsPrefab => transform.root.gameObject.m_IsPrefab;
 		public bool CompareTag(string tag) => m_Tag == tag;
 
@@ -59,8 +53,7 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType)
 		{
 			foreach (RequireComponent rc in componentType.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (req != null && GetComponent(req) == null) AddComponent(req.IsAbstract ? typeof(BoxCollider) : req);
+				if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0.IsAbstract ? typeof(BoxCollider) : rc.m_Type0);
 			if (componentType == typeof(Transform)) return m_Transform;
 			var c = (Component)Activator.CreateInstance(componentType, true);
 			c.m_GameObject = this;
@@ -89,7 +82,6 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type) => GetComponentInChildren(type, false);
 		public Component GetComponentInChildren(Type type, bool includeInactive) => GetComponentsInChildren(type, includeInactive).FirstOrDefault();
 		public T GetComponentInChildren<T>() => (T)(object)GetComponentInChildren(typeof(T));
-		public T GetComponentInChildren<T>(bool includeInactive) => (T)(object)GetComponentInChildren(typeof(T), includeInactive);
 		public Component[] GetComponentsInChildren(Type type) => GetComponentsInChildren(type, false);
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
 		{
@@ -145,8 +137,6 @@ namespace UnityEngine
 		public Animation animation => GetComponent<Animation>();
 		public AudioSource audio => GetComponent<AudioSource>();
 		public Light light => GetComponent<Light>();
-		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
-		public GUIText guiText => GetComponent<GUIText>();
 
 		// ---- messages ----
 		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
@@ -169,8 +159,6 @@ namespace UnityEngine
 			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 		public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
 		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
 		{
 			if (!Broadcast(this, methodName, parameter) && options == SendMessageOptions.RequireReceiver)

@@ -10,8 +10,6 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)]
 	internal sealed class NoCopyAttribute : Attribute { }
 
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
-
 	[Serializable]
 	public class Object
 	{
@@ -26,12 +24,9 @@ namespace UnityEngine
 			get => this is Component c && c.m_GameObject != null ? c.m_GameObject.name : m_Name;
 			set { if (this is Component c && c.m_GameObject != null) c.m_GameObject.name = value; else m_Name = value ?? ""; }
 		}
-		public HideFlags hideFlags { get; set; }
 		public override int GetHashCode() => m_Id;
 		public override bool Equals(object other) => other is Object o ? this == o : other == null && !this;
 		public override string ToString() => name + " (" + GetType().FullName + ")";
-
-		internal bool IsAlive => !m_Destroyed;
 
 		public static bool operator ==(Object a, Object b)
 		{
@@ -44,11 +39,10 @@ namespace UnityEngine
 		public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.m_Destroyed;
 
 		// ---- Instantiate ----
-		public static Object Instantiate(Object original) => Cloner.Clone(original, null, null, null);
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, position, rotation, null);
-		public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, null, null, parent);
-		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null, null);
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, position, rotation, null);
+		public static Object Instantiate(Object original) => Cloner.Clone(original, null, null);
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, position, rotation);
+		public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null);
+		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, position, rotation);
 
 		// ---- Destroy ----
 		public static void Destroy(Object obj) => Destroy(obj, 0f);
@@ -59,9 +53,6 @@ namespace UnityEngine
 			else Engine.DestroyLater(obj, t);
 		}
 		public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
-		public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyImmediate(obj);
-		public static void DestroyObject(Object obj) => Destroy(obj);
-		public static void DestroyObject(Object obj, float t) => Destroy(obj, t);
 
 		public static void DontDestroyOnLoad(Object target)
 		{
@@ -75,7 +66,6 @@ namespace UnityEngine
 			Object[] all = FindObjectsOfType(type);
 			return all.Length > 0 ? all[0] : null;
 		}
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			var found = new List<Object>();
@@ -97,7 +87,7 @@ namespace UnityEngine
 	/// references that point inside the copy remapped to the copy.</summary>
 	internal static class Cloner
 	{
-		public static Object Clone(Object original, Vector3? position, Quaternion? rotation, Transform parent)
+		public static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (!original) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject sourceGo = original as GameObject ?? (original as Component)?.gameObject;
@@ -113,7 +103,6 @@ namespace UnityEngine
 			foreach (var pair in new List<KeyValuePair<object, object>>(map))
 				if (pair.Key is Component src && !(src is Transform)) CopyFields(src, pair.Value, map, 0);
 			Transform t = root.transform;
-			if (parent != null) t.SetParent(parent, false);
 			if (position.HasValue) { t.position = position.Value; t.rotation = rotation.Value; }
 			Engine.Activate(root);
 			return (Object)map[original];

@@ -18,13 +18,11 @@ namespace UnityEngine
 		public static float time => s_InFixed ? s_FixedTime : s_Time;
 		public static float deltaTime => s_InFixed ? fixedDeltaTime : s_DeltaTime;
 		public static float smoothDeltaTime => deltaTime;
-		public static float unscaledDeltaTime => 1f / 60f;
 		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float fixedTime => s_FixedTime;
 		public static float timeScale { get; set; } = 1f;
 		public static int frameCount => s_FrameCount;
 		public static float realtimeSinceStartup => (float)(DateTime.UtcNow - s_Start).TotalSeconds;
-		public static float timeSinceLevelLoad => s_Time;
 
 		internal static void Reset() { s_Time = s_FixedTime = s_DeltaTime = 0f; s_FrameCount = 0; timeScale = 1f; fixedDeltaTime = 0.02f; s_InFixed = false; }
 		internal static void BeginFrame()
@@ -77,28 +75,20 @@ namespace UnityEngine
 		public static bool GetMouseButtonUp(int button) => Released("mouse" + button);
 		public static Vector3 mousePosition => s_MousePosition;
 		public static bool anyKey => s_Down.Count > 0;
-		public static bool anyKeyDown => s_Down.Any(k => !s_Prev.Contains(k));
 	}
 
 	public static class Debug
 	{
 		static string Stamp => "[t=" + Time.time.ToString("0.00", CultureInfo.InvariantCulture) + "] ";
 		public static void Log(object message) => Engine.Print(Stamp + message, true);
-		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) => Engine.Print(Stamp + "warning: " + message, true);
-		public static void LogWarning(object message, Object context) => LogWarning(message);
 		public static void LogError(object message) => Engine.Print(Stamp + "error: " + message, true);
-		public static void LogError(object message, Object context) => LogError(message);
 		public static void LogException(Exception exception) => Engine.LogException(exception);
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration, bool depthTest) { }
 		public static void DrawRay(Vector3 start, Vector3 dir) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
-		public static void Break() { }
-		public static bool isDebugBuild => true;
 	}
 
 	public class TextAsset : Object
@@ -106,9 +96,7 @@ namespace UnityEngine
 		public TextAsset() { }
 		public TextAsset(string text) { m_Text = text; }
 		[NoCopy] internal string m_Text = "";
-		internal byte[] m_Bytes;
 		public string text { get => m_Text; set => m_Text = value; }
-		public byte[] bytes => m_Bytes ?? System.Text.Encoding.UTF8.GetBytes(m_Text);
 		public override string ToString() => m_Text;
 	}
 
@@ -124,15 +112,13 @@ namespace UnityEngine
 			if (!Directory.Exists(dir)) return null;
 			string file = Directory.GetFiles(dir, stem + ".*").OrderBy(f => f).FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == stem);
 			if (file == null) return null;
-			byte[] bytes = File.ReadAllBytes(file);
-			return new TextAsset(System.Text.Encoding.UTF8.GetString(bytes)) { name = stem, m_Bytes = bytes };
+			return new TextAsset(System.Text.Encoding.UTF8.GetString(File.ReadAllBytes(file))) { name = stem };
 		}
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			Object o = Load(path);
 			return systemTypeInstance.IsInstanceOfType(o) ? o : null;
 		}
-		public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
 	}
 
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
@@ -154,8 +140,6 @@ namespace UnityEngine
 		public static bool isPlaying => true;
 		public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
 		public static void Quit() => Engine.QuitRequested = true;
-		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 	}
 
 	/// <summary>A key-value store that the host may load from a file (KEY, int|float|string, VALUE; tab-separated)
@@ -189,7 +173,6 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue) => s_Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
 		public static float GetFloat(string key) => GetFloat(key, 0f);
 		public static float GetFloat(string key, float defaultValue) => s_Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) => s_Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
 		public static void SetInt(string key, int value) => s_Values[key] = value;
 		public static void SetFloat(string key, float value) => s_Values[key] = value;
@@ -216,12 +199,10 @@ namespace UnityEngine
 		public static bool fullScreen { get; set; }
 		public static bool lockCursor { get; set; }
 		public static bool showCursor { get; set; } = true;
-		public static float dpi => 96f;
 		public static Resolution currentResolution => new Resolution { width = s_Width, height = s_Height, refreshRate = 60 };
 		public static Resolution[] resolutions => new[] { (640, 480), (800, 600), (1024, 768), (1280, 720), (1366, 768), (1600, 900), (1920, 1080) }
 			.Select(r => new Resolution { width = r.Item1, height = r.Item2, refreshRate = 60 }).ToArray();
 		public static void SetResolution(int width, int height, bool fullscreen) { s_Width = width; s_Height = height; fullScreen = fullscreen; }
-		public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) => SetResolution(width, height, fullscreen);
 	}
 
 	public static class QualitySettings
@@ -235,24 +216,16 @@ namespace UnityEngine
 		public static int vSyncCount { get; set; } = 1;
 	}
 
-	public enum FogMode { Linear = 1, Exponential = 2, ExponentialSquared = 3 }
-
 	public static class RenderSettings
 	{
-		public static bool fog { get; set; }
 		public static Color fogColor { get; set; } = new Color(0.5f, 0.5f, 0.5f, 1f);
-		public static float fogDensity { get; set; } = 0.01f;
-		public static float fogStartDistance { get; set; }
-		public static float fogEndDistance { get; set; } = 300f;
-		public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
-		public static Color ambientLight { get; set; } = new Color(0.2f, 0.2f, 0.2f, 1f);
 	}
 
 	[Serializable]
 	public struct LayerMask
 	{
 		int m_Mask;
-		public int value { get => m_Mask; set => m_Mask = value; }
+		public int value => m_Mask;
 		public static implicit operator int(LayerMask mask) => mask.m_Mask;
 		public static implicit operator LayerMask(int intVal) => new LayerMask { m_Mask = intVal };
 
@@ -286,18 +259,13 @@ namespace UnityEngine
 
 	// ---- inspector attributes ----
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class TooltipAttribute : Attribute { public TooltipAttribute(string tooltip) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class RangeAttribute : Attribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HeaderAttribute : Attribute { public HeaderAttribute(string header) { } }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		internal readonly Type m_Type0, m_Type1, m_Type2;
+		internal readonly Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
 	}
 }

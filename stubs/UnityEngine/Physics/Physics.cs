@@ -10,19 +10,10 @@ namespace UnityEngine
 		None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezePosition = 14,
 		FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezeRotation = 112, FreezeAll = 126
 	}
-	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
-	public enum CollisionDetectionMode { Discrete, Continuous, ContinuousDynamic }
-	public enum PhysicMaterialCombine { Average = 0, Multiply = 1, Minimum = 2, Maximum = 3 }
 
 	public class PhysicMaterial : Object
 	{
 		public PhysicMaterial() { }
-		public PhysicMaterial(string name) { this.name = name; }
-		public float dynamicFriction { get; set; } = 0.6f;
-		public float staticFriction { get; set; } = 0.6f;
-		public float bounciness { get; set; }
-		public PhysicMaterialCombine frictionCombine { get; set; }
-		public PhysicMaterialCombine bounceCombine { get; set; }
 	}
 
 	public class Rigidbody : Component
@@ -36,11 +27,9 @@ namespace UnityEngine
 		public bool useGravity { get; set; } = true;
 		public bool isKinematic { get; set; }
 		public bool detectCollisions { get; set; } = true;
-		public bool freezeRotation { get; set; }
+		public bool freezeRotation { get; }
 		public RigidbodyConstraints constraints { get; set; }
-		public RigidbodyInterpolation interpolation { get; set; }
-		public CollisionDetectionMode collisionDetectionMode { get; set; }
-		public float maxAngularVelocity { get; set; } = 7f;
+		public float maxAngularVelocity { get; } = 7f;
 		public Vector3 centerOfMass { get; set; }
 		public Vector3 worldCenterOfMass => transform.TransformPoint(centerOfMass);
 		public Vector3 velocity { get => m_Velocity; set { m_Velocity = value; WakeUp(); } }
@@ -60,8 +49,6 @@ namespace UnityEngine
 				default: m_Velocity += force; break;
 			}
 		}
-		public void AddForce(float x, float y, float z) => AddForce(new Vector3(x, y, z));
-		public void AddForce(float x, float y, float z, ForceMode mode) => AddForce(new Vector3(x, y, z), mode);
 		public void AddRelativeForce(Vector3 force) => AddForce(transform.TransformDirection(force));
 		public void AddRelativeForce(Vector3 force, ForceMode mode) => AddForce(transform.TransformDirection(force), mode);
 		public void AddTorque(Vector3 torque) => AddTorque(torque, ForceMode.Force);
@@ -76,9 +63,6 @@ namespace UnityEngine
 				default: m_AngularVelocity += torque; break;
 			}
 		}
-		public void AddTorque(float x, float y, float z) => AddTorque(new Vector3(x, y, z));
-		public void AddRelativeTorque(Vector3 torque) => AddTorque(transform.TransformDirection(torque));
-		public void AddRelativeTorque(Vector3 torque, ForceMode mode) => AddTorque(transform.TransformDirection(torque), mode);
 		public void AddForceAtPosition(Vector3 force, Vector3 position) => AddForceAtPosition(force, position, ForceMode.Force);
 		public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode)
 		{
@@ -86,7 +70,6 @@ namespace UnityEngine
 			AddTorque(Vector3.Cross(position - worldCenterOfMass, force), mode);
 		}
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius) => AddExplosionForce(explosionForce, explosionPosition, explosionRadius, 0f, ForceMode.Force);
-		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier) => AddExplosionForce(explosionForce, explosionPosition, explosionRadius, upwardsModifier, ForceMode.Force);
 		public void AddExplosionForce(float explosionForce, Vector3 explosionPosition, float explosionRadius, float upwardsModifier, ForceMode mode)
 		{
 			Vector3 from = explosionPosition - Vector3.up * upwardsModifier;
@@ -109,7 +92,6 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
 		public PhysicMaterial material { get; set; }
-		public PhysicMaterial sharedMaterial { get => material; set => material = value; }
 		public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
 		/// <summary>The world axis-aligned box of the shape under the object's transform.</summary>
 		public Bounds bounds
@@ -139,7 +121,7 @@ namespace UnityEngine
 	}
 	public class SphereCollider : Collider
 	{
-		public Vector3 center { get; set; }
+		public Vector3 center { get; }
 		public float radius { get; set; } = 0.5f;
 		internal override Vector3[] LocalCorners() => Box(center, Vector3.one * radius * 2f);
 	}
@@ -148,7 +130,7 @@ namespace UnityEngine
 		public Vector3 center { get; set; }
 		public float radius { get; set; } = 0.5f;
 		public float height { get; set; } = 2f;
-		public int direction { get; set; } = 1;
+		public int direction { get; } = 1;
 		internal override Vector3[] LocalCorners()
 		{
 			Vector3 size = Vector3.one * radius * 2f;
@@ -162,19 +144,14 @@ namespace UnityEngine
 		public bool convex { get; set; }
 		internal override Vector3[] LocalCorners() => sharedMesh == null || sharedMesh.vertices.Length == 0 ? base.LocalCorners() : sharedMesh.vertices;
 	}
-	public class TerrainCollider : Collider
-	{
-		public TerrainData terrainData { get; set; }
-	}
+	public class TerrainCollider : Collider { }
 
 	public class Joint : Component
 	{
 		public Rigidbody connectedBody { get; set; }
 		public float breakForce { get; set; } = float.PositiveInfinity;
 		public float breakTorque { get; set; } = float.PositiveInfinity;
-		public Vector3 anchor { get; set; }
 		public Vector3 connectedAnchor { get; set; }
-		public Vector3 axis { get; set; } = Vector3.right;
 		public bool autoConfigureConnectedAnchor { get; set; } = true;
 		public bool enableCollision { get; set; }
 	}
@@ -182,11 +159,7 @@ namespace UnityEngine
 	public class FixedJoint : Joint { }
 	public class ConfigurableJoint : Joint { }
 	public class CharacterJoint : Joint { }
-	public class SpringJoint : Joint
-	{
-		public float spring { get; set; } = 2f;
-		public float damper { get; set; } = 0.2f;
-	}
+	public class SpringJoint : Joint { }
 
 	public struct ContactPoint
 	{
@@ -229,22 +202,13 @@ namespace UnityEngine
 		public const int DefaultRaycastLayers = ~(1 << 2);
 		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
-		public static bool Raycast(Vector3 origin, Vector3 direction) => Raycast(new Ray(origin, direction), out _, Mathf.Infinity, DefaultRaycastLayers);
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance) => Raycast(new Ray(origin, direction), out _, maxDistance, DefaultRaycastLayers);
-		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => Raycast(new Ray(origin, direction), out _, maxDistance, layerMask);
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) => Raycast(new Ray(origin, direction), out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance) => Raycast(new Ray(origin, direction), out hitInfo, maxDistance, DefaultRaycastLayers);
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) => Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-		public static bool Raycast(Ray ray) => Raycast(ray, out _, Mathf.Infinity, DefaultRaycastLayers);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) => SphereCast(ray, 0f, out hitInfo, maxDistance, layerMask);
 		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => SphereCastAll(ray, 0f, maxDistance, layerMask);
-		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
 
 		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) => SphereCast(new Ray(origin, direction), radius, out hitInfo, maxDistance, layerMask);
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo) => SphereCast(ray, radius, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
-		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance) => SphereCast(ray, radius, out hitInfo, maxDistance, DefaultRaycastLayers);
 		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
 			RaycastHit[] hits = SphereCastAll(ray, radius, maxDistance, layerMask);
@@ -254,8 +218,6 @@ namespace UnityEngine
 		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask) => SphereCastAll(new Ray(origin, direction), radius, maxDistance, layerMask);
 		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance, int layerMask) => PhysicsWorld.CastAll(ray, radius, maxDistance, layerMask);
 		public static bool Linecast(Vector3 start, Vector3 end) => Linecast(start, end, out _, DefaultRaycastLayers);
-		public static bool Linecast(Vector3 start, Vector3 end, int layerMask) => Linecast(start, end, out _, layerMask);
-		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo) => Linecast(start, end, out hitInfo, DefaultRaycastLayers);
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) =>
 			Raycast(new Ray(start, end - start), out hitInfo, Vector3.Distance(start, end), layerMask);
 		public static Collider[] OverlapSphere(Vector3 position, float radius) => OverlapSphere(position, radius, DefaultRaycastLayers);

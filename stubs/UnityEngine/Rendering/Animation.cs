@@ -57,7 +57,6 @@ namespace UnityEngine
 		public void SetBool(string name, bool value) => m_Bools[name] = value;
 		public bool GetBool(string name) => m_Bools.TryGetValue(name, out bool v) && v;
 		public void SetTrigger(string name) => m_Bools[name] = true;
-		public void ResetTrigger(string name) => m_Bools[name] = false;
 
 		/// <summary>No clip moves the body: the root motion of a frame is nothing.</summary>
 		public Vector3 deltaPosition => Vector3.zero;
@@ -68,7 +67,6 @@ namespace UnityEngine
 
 		public void Play(string stateName) => Play(stateName, -1);
 		public void Play(string stateName, int layer) => m_States[layer < 0 ? 0 : layer] = stateName;
-		public void Play(string stateName, int layer, float normalizedTime) => Play(stateName, layer);
 		public void CrossFade(string stateName, float transitionDuration) => Play(stateName, -1);
 		public void CrossFade(string stateName, float transitionDuration, int layer) => Play(stateName, layer);
 		public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) => Play(stateName, layer);
@@ -100,36 +98,30 @@ namespace UnityEngine
 
 	public sealed class AnimationState
 	{
-		internal AnimationState(string name, AnimationClip clip) { this.name = name; this.clip = clip; }
+		internal AnimationState(string name) { this.name = name; }
 		public string name { get; set; }
-		public AnimationClip clip { get; }
-		public bool enabled { get; set; }
-		public float weight { get; set; }
 		public float speed { get; set; } = 1f;
-		public float time { get; set; }
-		public float length => clip ? clip.length : 0f;
 	}
 
-	/// <summary>Legacy animation: a state per clip; Play enables a state (it does not advance).</summary>
+	/// <summary>Legacy animation: a state per clip, its speed held (no clip plays).</summary>
 	public class Animation : Behaviour, IEnumerable
 	{
 		AnimationClip[] m_Clips = new AnimationClip[0];
 		string[] m_Names = new string[0];
 		[NoCopy] readonly List<AnimationState> m_States = new List<AnimationState>();
 
-		public AnimationClip clip { get; set; }
+		public AnimationClip clip { get; }
 
 		List<AnimationState> States
 		{
 			get
 			{
 				if (clip && !m_Clips.Contains(clip)) AddClip(clip, clip.name);
-				for (int i = m_States.Count; i < m_Clips.Length; i++) m_States.Add(new AnimationState(m_Names[i], m_Clips[i]));
+				for (int i = m_States.Count; i < m_Clips.Length; i++) m_States.Add(new AnimationState(m_Names[i]));
 				return m_States;
 			}
 		}
 
-		public AnimationState this[string name] => States.FirstOrDefault(s => s.name == name);
 		public IEnumerator GetEnumerator() => States.ToArray().GetEnumerator();
 
 		public void AddClip(AnimationClip clip, string newName)
@@ -137,29 +129,5 @@ namespace UnityEngine
 			m_Clips = m_Clips.Append(clip).ToArray();
 			m_Names = m_Names.Append(newName).ToArray();
 		}
-
-		public bool isPlaying => States.Any(s => s.enabled);
-		public bool IsPlaying(string name) => this[name]?.enabled == true;
-
-		public bool Play() => clip && Play(clip.name);
-		/// <summary>Stops the other states; a state already playing goes on from where it is, as in Unity.</summary>
-		public bool Play(string animation)
-		{
-			AnimationState state = this[animation];
-			if (state == null)
-			{
-				Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!");
-				return false;
-			}
-			foreach (AnimationState s in States) if (s != state) { s.enabled = false; s.time = 0f; }
-			if (!state.enabled) state.time = 0f;
-			state.enabled = true;
-			state.weight = 1f;
-			return true;
-		}
-		public void CrossFade(string animation) => Play(animation);
-		public void CrossFade(string animation, float fadeLength) => Play(animation);
-		public void Stop() { foreach (AnimationState s in States) { s.enabled = false; s.time = 0f; } }
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0f; } }
 	}
 }

@@ -53,7 +53,6 @@ namespace UnityEngine
 			m_StartTime = Time.time;
 		}
 		public void PlayOneShot(AudioClip clip) => Announce(clip);
-		public void PlayOneShot(AudioClip clip, float volumeScale) => Announce(clip);
 		public void Stop() { m_Playing = false; m_Offset = 0f; }
 		public void Pause() { if (!m_Playing) return; m_Offset = time; m_Playing = false; }
 	}

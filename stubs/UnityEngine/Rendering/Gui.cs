@@ -77,14 +77,7 @@ namespace UnityEngine
 		public delegate void WindowFunction(int id);
 		public static GUISkin skin { get; set; }
 
-		public static void Label(Rect position, string text) => Imgui.Label("Label", text);
-		public static void Box(Rect position, string text) => Imgui.Label("Box", text);
 		public static bool Button(Rect position, string text) => Imgui.Button(text);
-		public static bool Toggle(Rect position, bool value, string text) => Imgui.Toggle(value, text);
-		public static string TextField(Rect position, string text) => Imgui.TextField(text, -1);
-		public static string TextField(Rect position, string text, int maxLength) => Imgui.TextField(text, maxLength);
-		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue) => Imgui.Slider("HorizontalSlider", value);
-		public static int SelectionGrid(Rect position, int selected, string[] texts, int xCount) => Imgui.SelectionGrid(selected, texts);
 		/// <summary>Calls the window's function at once with its id.</summary>
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text) => Imgui.Window(id, clientRect, func, text);
 	}
@@ -94,10 +87,8 @@ namespace UnityEngine
 	public static class GUILayout
 	{
 		public static void Label(string text, params GUILayoutOption[] options) => Imgui.Label("Label", text);
-		public static void Box(string text, params GUILayoutOption[] options) => Imgui.Label("Box", text);
 		public static bool Button(string text, params GUILayoutOption[] options) => Imgui.Button(text);
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) => Imgui.Toggle(value, text);
-		public static string TextField(string text, params GUILayoutOption[] options) => Imgui.TextField(text, -1);
 		public static string TextField(string text, int maxLength, params GUILayoutOption[] options) => Imgui.TextField(text, maxLength);
 		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) => Imgui.Slider("HorizontalSlider", value);
 		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) => Imgui.SelectionGrid(selected, texts);

@@ -7,17 +7,11 @@ namespace UnityEngine
 {
 	public class Material : Object
 	{
-		// Property values by name, in arrays so that a copy (Instantiate, new Material) gets its own.
+		// Property values by name, in arrays so that a copy (Instantiate) gets its own.
 		string[] m_Keys = new string[0];
 		object[] m_Values = new object[0];
 
 		public Material() { }
-		public Material(Material source)
-		{
-			name = source.name;
-			m_Keys = (string[])source.m_Keys.Clone();
-			m_Values = (object[])source.m_Values.Clone();
-		}
 
 		T Get<T>(string key, T fallback)
 		{
@@ -119,6 +113,6 @@ namespace UnityEngine
 
 	public sealed class Sprite : Object
 	{
-		public Bounds bounds { get; internal set; }
+		public Bounds bounds { get; }
 	}
 }

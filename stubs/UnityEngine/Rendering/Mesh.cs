@@ -18,7 +18,6 @@ namespace UnityEngine
 		public Color[] colors { get => Copy(m_Colors); set => m_Colors = Copy(value); }
 		/// <summary>Assigning triangles recalculates the bounds, as in Unity.</summary>
 		public int[] triangles { get => Copy(m_Triangles); set { m_Triangles = Copy(value); RecalculateBounds(); } }
-		public int vertexCount => m_Vertices.Length;
 		public Bounds bounds { get; set; }
 
 		static T[] Copy<T>(T[] a) => a == null ? new T[0] : (T[])a.Clone();

@@ -12,14 +12,11 @@ namespace UnityEngine
 		public void Play() { m_Playing = true; m_Paused = false; }
 		public void Pause() { if (m_Playing) { m_Playing = false; m_Paused = true; } }
 		public void Stop() { m_Playing = false; m_Paused = false; }
-		public void Emit(int count) { }
 	}
 
 	public sealed class ParticleEmitter : Component
 	{
 		public bool enabled { get; set; } = true;
-		public bool emit { get; set; } = true;
-		public void Emit() { }
 	}
 
 	public sealed class TerrainData : Object { }
@@ -45,7 +42,7 @@ namespace UnityEngine
 		[NoCopy] bool m_HasPath, m_Stopped;
 
 		public float speed { get; set; } = 3.5f;
-		public float stoppingDistance { get; set; }
+		public float stoppingDistance { get; }
 		public bool updatePosition { get; set; } = true;
 		public bool updateRotation { get; set; } = true;
 		public bool hasPath => m_HasPath;
