@@ -36,6 +36,20 @@ public abstract class World : IDisposable
 	/// <summary>Whether a printed line contains the text.</summary>
 	protected bool Printed(string text) => Output.Any(l => l.Contains(text));
 
+	/// <summary>Plays the shared frog (Frog/frog.scene), then a scene that uses it.</summary>
+	protected void PlayFrog(string scene) { Play("Frog/frog.scene"); Play(scene); }
+
+	/// <summary>The values of the printed `NAME MEMBER = value` lines, in order; Values joins them with blanks.</summary>
+	protected string[] Vals => Output.Where(l => l.Contains(" = ")).Select(l => l.Split(" = ")[1]).ToArray();
+	protected string Values => string.Join(" ", Vals);
+
+	/// <summary>A printed vector "(x, y, z)" read back.</summary>
+	protected static Vector3 Vec(string printed)
+	{
+		float[] n = printed.Trim('(', ')').Split(", ").Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+		return new Vector3(n[0], n[1], n[2]);
+	}
+
 	/// <summary>A scene object by name (GameObject.Find, active objects).</summary>
 	protected static GameObject Obj(string name) => GameObject.Find(name);
 }

@@ -6,16 +6,10 @@ public class FrogTests : World
 {
 	const string Sys = "Frog/FrogSystem(Clone)/";
 
-	void PlayFrog(string scene)
-	{
-		Play("Frog/frog.scene");
-		Play("Frog/" + scene);
-	}
-
 	[Fact]
 	public void F1_FrogDataBuildsAPlayerFrogThatStandsAndAWaitingOneOnAction1()
 	{
-		PlayFrog("f1.scene");
+		PlayFrog("Frog/f1.scene");
 		Assert.True(Printed("Frog tag = Player"));
 		Assert.True(Printed("Character tag = PlayerController"));
 		Assert.True(Printed("Controls children = Sounds2D(Clone)"));
@@ -37,7 +31,7 @@ public class FrogTests : World
 	[Fact]
 	public void F2_AChangedFrogScaleScalesTheFrogsParts()
 	{
-		PlayFrog("f2.scene");
+		PlayFrog("Frog/f2.scene");
 		Assert.True(Printed("BigFrog/FrogSystem(Clone)/Character localScale = (2.000, 2.000, 2.000)"));
 		Assert.True(Printed("BigFrog/FrogSystem(Clone)/Anim localScale = (2.000, 2.000, 2.000)"));
 		Assert.True(Printed("Root localScale = (2.000, 2.000, 2.000)"));
@@ -53,7 +47,7 @@ public class FrogTests : World
 	[Fact]
 	public void F3_ThePlayerFrogWalksAndTurnsWithTheStickRelativeToItsCameraAndAnNpcSteersItself()
 	{
-		PlayFrog("f3.scene");
+		PlayFrog("Frog/f3.scene");
 		Assert.True(Printed("FollowCamera rotation = (346.896, 235.000, 0.000)"));
 		Assert.True(Printed("Character position = (-2.395, 0.000, -0.924)"));
 		Assert.True(Printed("Character rotation = (0.000, 235.692, 0.000)"));
@@ -67,7 +61,7 @@ public class FrogTests : World
 	[Fact]
 	public void F4_Action1JumpsAndLandsAndAnAirPressFartsIntoRagdollAndAPressStandsUp()
 	{
-		PlayFrog("f4.scene");
+		PlayFrog("Frog/f4.scene");
 		Assert.True(Printed("Character position = (0.000, 0.577, 0.000)"));
 		Assert.True(Printed("onGround = false"));
 		Assert.True(Printed("Character position = (0.000, 0.000, 0.000)"));
@@ -79,7 +73,7 @@ public class FrogTests : World
 	[Fact]
 	public void F5_TheAnimatorGetsJumpAndLandStylesControllersAndFootsteps()
 	{
-		PlayFrog("f5.scene");
+		PlayFrog("Frog/f5.scene");
 		Assert.True(Printed("m_Ints = [JumpStyle, 0], [LandStyle, 0]"));
 		Assert.True(Printed("m_Ints = [JumpStyle, -1], [LandStyle, 0]"));
 		Assert.True(Printed("m_Bools = [OnGround, True]"));
@@ -91,7 +85,7 @@ public class FrogTests : World
 	[Fact]
 	public void F6_AHeavyFastCrateRagdollsTheFrog()
 	{
-		PlayFrog("f6.scene");
+		PlayFrog("Frog/f6.scene");
 		Assert.True(Printed("ragdollState = ANIMATING"));
 		Assert.True(Printed("ragdollState = RAGDOLL"));
 	}
@@ -99,7 +93,7 @@ public class FrogTests : World
 	[Fact]
 	public void F7_LayerModesAndTheFanExplosionAndBulletHooks()
 	{
-		PlayFrog("f7.scene");
+		PlayFrog("Frog/f7.scene");
 		Assert.True(Printed("CharacterBumper layer = 14"));
 		Assert.True(Printed("Character layer = 2"));
 		Assert.True(Printed("Character layer = 8"));
@@ -110,7 +104,7 @@ public class FrogTests : World
 	[Fact]
 	public void F8_ADeathTriggerKillsAnNpcOutOfTheManagerAndAPlayerIsRebuiltOnAction1()
 	{
-		PlayFrog("f8.scene");
+		PlayFrog("Frog/f8.scene");
 		Assert.True(Printed("[audio] zap on Pit"));
 		Assert.True(Printed("NPCFrogs = Npc"));
 		Assert.Contains("_fjNPCManagerGameObject fjNPCManager.NPCFrogs = ", Output);
@@ -123,7 +117,7 @@ public class FrogTests : World
 	[Fact]
 	public void F9_TheCameraChannelTurnsLaysOutAndSwapsTheFrogsCamera()
 	{
-		PlayFrog("f9.scene");
+		PlayFrog("Frog/f9.scene");
 		Assert.True(Printed("FollowCamera Camera.enabled = false"));
 		Assert.True(Printed("FollowCamera Camera.enabled = true"));
 		Assert.True(Printed("FollowCamera Camera.rect = (0.000, 0.000, 0.500, 1.000)"));
@@ -136,7 +130,7 @@ public class FrogTests : World
 	[Fact]
 	public void F10_TheIntroSuspendsFrogsAndHidesWhenComplete()
 	{
-		PlayFrog("f10.scene");
+		PlayFrog("Frog/f10.scene");
 		Assert.True(Printed("Frog fjFrogData.suspended = true"));
 		Assert.True(Printed("FollowCamera Camera.enabled = false"));
 		Assert.True(Printed("Intro active = false"));
@@ -145,7 +139,7 @@ public class FrogTests : World
 	[Fact]
 	public void F11_FreezeStopsBodiesAnimatorsAndParticlesAndUnfreezeRestoresThem()
 	{
-		PlayFrog("f11.scene");
+		PlayFrog("Frog/f11.scene");
 		Assert.Equal(2, Output.FindAll(l => l == "Ball position = (6.000, 3.000, 0.000)").Count + Output.FindAll(l => l == "Ball position = (7.000, 3.000, 0.000)").Count);
 		Assert.True(Printed("Gear Animator.speed = 0.000"));
 		Assert.True(Printed("Fx ParticleSystem.isPaused = true"));
@@ -171,7 +165,7 @@ public class FrogTests : World
 	[Fact]
 	public void F13_ATreadmillPushesACrateAlongUnlessFrozen()
 	{
-		PlayFrog("f13.scene");
+		PlayFrog("Frog/f13.scene");
 		Assert.True(Printed("Crate Rigidbody.velocity = (0.000, -0.196, -8.800)"));
 		Assert.Equal(2, Output.FindAll(l => l == "Crate position = (10.000, 0.831, -2.132)").Count);
 		BodyMovementManager.GetInstance().UnFreezeObjects();
@@ -186,7 +180,7 @@ public class FrogTests : World
 	[Fact]
 	public void F14_TheBumperGivesAClampedOffsetAndIsPulledBack()
 	{
-		PlayFrog("f14.scene");
+		PlayFrog("Frog/f14.scene");
 		Assert.True(Printed("CharacterBumper localPosition = (0.800, 0.700, 0.150)"));
 		Assert.True(Printed("bumperOffset = (0.500, 0.000, 0.000)"));
 		Assert.True(Printed("CharacterBumper localPosition = (0.747, 0.700, 0.150)"));
@@ -195,7 +189,7 @@ public class FrogTests : World
 	[Fact]
 	public void F15_TheExoSkeletonKeepsAheadOfTheBodyAndClonesADefinition()
 	{
-		PlayFrog("f15.scene");
+		PlayFrog("Frog/f15.scene");
 		Assert.True(Printed("Character position = (-2.173, 0.000, -0.927)"));
 		Assert.True(Printed("Exo position = (-2.193, 0.000, -0.941)"));
 		Assert.True(Printed("Exo/Hold localPosition = (0.000, 1.000, 0.300)"));
@@ -237,7 +231,7 @@ public class FrogTests : World
 	[Fact]
 	public void F19_AMountTakesItsRidersControlAndItsSaddleIsSolidOnlyWhileRidden()
 	{
-		PlayFrog("f19.scene");
+		PlayFrog("Frog/f19.scene");
 		Assert.Equal(new[] { "true", "Player", "false", "1", "false", "Pig", "0.200", "false", "NPC", "true", "true" },
 			Output.FindAll(l => l.StartsWith("Pig") || l.StartsWith("Frog ")).ConvertAll(l => l.Substring(l.IndexOf("= ") + 2)).ToArray());
 	}

@@ -4,9 +4,6 @@ using Xunit;
 
 public class HolderJobTests : World
 {
-	/// <summary>The values of the scene's print lines, in order.</summary>
-	string Values => string.Join(" ", Output.Where(l => l.Contains(" = ")).Select(l => l.Split(" = ")[1]));
-
 	[Fact]
 	public void K11_BillboardFacesTheRenderingCameraAndClonesCopyTheirSources()
 	{

@@ -1,20 +1,9 @@
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 public class CameraTests : World
 {
-	/// <summary>The values of the scene's print lines, in order.</summary>
-	string[] Vals => Output.Where(l => l.Contains(" = ")).Select(l => l.Split(" = ")[1]).ToArray();
-
-	static Vector3 Vec(string s)
-	{
-		float[] n = s.Trim('(', ')').Split(", ").Select(x => float.Parse(x, CultureInfo.InvariantCulture)).ToArray();
-		return new Vector3(n[0], n[1], n[2]);
-	}
-
-	void OnFrog(string scene) { Play("Frog/frog.scene"); Play(scene); }
 
 	[Fact]
 	public void K1_TwoAndFourCamerasSplitTheScreenAndNoneShowsTheDefault()
@@ -28,7 +17,7 @@ public class CameraTests : World
 	[Fact]
 	public void K2_AudioListenerFollowsTheWalkingPlayerFrog()
 	{
-		OnFrog("K/k2.scene");
+		PlayFrog("K/k2.scene");
 		string[] v = Vals;
 		Assert.NotEqual("(10.000, 5.000, 10.000)", v[0]);
 		Assert.NotEqual(v[0], v[1]);
@@ -38,7 +27,7 @@ public class CameraTests : World
 	[Fact]
 	public void K3_CursorIsLockedAndHiddenOnce()
 	{
-		OnFrog("K/k2.scene");
+		PlayFrog("K/k2.scene");
 		Assert.True(Screen.lockCursor);
 		Assert.False(Screen.showCursor);
 		Screen.showCursor = true;
@@ -67,7 +56,7 @@ public class CameraTests : World
 	[Fact]
 	public void K6_FollowCameraMeetsWallsOrbitsTiltsInvertsZoomsAndHoldsWhenOverridden()
 	{
-		OnFrog("K/k6.scene");
+		PlayFrog("K/k6.scene");
 		string[] v = Vals;
 		Assert.Equal(new[] { "(2.790, 0.619, 2.101)", "(8.397, -0.729, -2.250)", "(8.660, 0.816, -2.320)", "(7.879, -2.204, -2.111)" }, v.Take(4));
 		Assert.Equal(v[4], v[5]);
@@ -82,7 +71,7 @@ public class CameraTests : World
 	[Fact]
 	public void K7_CameraFocusEasesAboveTheFrogToTheHeadWhenLimpToTheSeatPointAndOculus()
 	{
-		OnFrog("K/k7.scene");
+		PlayFrog("K/k7.scene");
 		Vector3[] v = Vals.Select(Vec).ToArray();
 		Assert.True(Vector3.Distance(v[0] + new Vector3(0, 1.6f, 0), v[1]) < 0.01f);
 		Assert.InRange(v[2].y, v[3].y + 0.1f, 1.5f);
@@ -100,7 +89,7 @@ public class CameraTests : World
 	[Fact]
 	public void K8_NpcsLookAtThePlayerOrAheadOfThemselvesAndDemandFocusOverridesAll()
 	{
-		OnFrog("K/k8.scene");
+		PlayFrog("K/k8.scene");
 		string[] v = Vals;
 		Assert.Equal(v[1], v[0]);
 		Assert.True(Vector3.Distance(Vec(v[3]) + new Vector3(0, 2.3f, 10), Vec(v[2])) < 0.01f);
@@ -131,7 +120,7 @@ public class CameraTests : World
 	[Fact]
 	public void K12_NearestFrogIsTheNearerNpcNotTheFartherPlayer()
 	{
-		OnFrog("K/k12.scene");
+		PlayFrog("K/k12.scene");
 		Assert.True(Printed("Shark fjSharkController.target = (0.000, 0.500, 11.000)"));
 	}
 }

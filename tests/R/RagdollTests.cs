@@ -4,12 +4,6 @@ using Xunit;
 
 public class RagdollTests : World
 {
-	/// <summary>The values of the scene's print lines, in order.</summary>
-	string Values => string.Join(" ", Output.Where(l => l.Contains(" = ")).Select(l => l.Split(" = ")[1]));
-
-	/// <summary>The shared frog, then the job's scene.</summary>
-	void PlayFrog(string scene) { Play("Frog/frog.scene"); Play("R/" + scene); }
-
 	[Fact]
 	public void R1_StartUpSetsUpTheLimbsOfAKillable2DFrog()
 	{
@@ -26,21 +20,21 @@ public class RagdollTests : World
 	[Fact]
 	public void R2_LimbsFollowTheirBonesAndBlendBackAfterStanding()
 	{
-		PlayFrog("r2.scene");
+		PlayFrog("R/r2.scene");
 		Assert.Equal("true (5.000, 2.000, 0.000) (0.000, 1.297, 0.000) (0.000, 0.989, 0.000) (0.000, 1.150, 0.000) (0.000, 1.150, 0.000)", Values);
 	}
 
 	[Fact]
 	public void R3_FrogGoesLimpAndStandsOnAction1AndAnNPCAfter4s()
 	{
-		PlayFrog("r3.scene");
+		PlayFrog("R/r3.scene");
 		Assert.Equal("9 false (0.000, 0.100, 0.000) ANIMATING 22 true RAGDOLL ANIMATING", Values);
 	}
 
 	[Fact]
 	public void R3_SubmergedFrogStaysLimp()
 	{
-		PlayFrog("r3-water.scene");
+		PlayFrog("R/r3-water.scene");
 		Assert.True(Printed("exit huh"));
 		Assert.Equal("RAGDOLL", Values);
 	}
@@ -48,7 +42,7 @@ public class RagdollTests : World
 	[Fact]
 	public void R4_ActionWhileLimpFartsTheFrogOutOfTheSharksJaws()
 	{
-		PlayFrog("r4.scene");
+		PlayFrog("R/r4.scene");
 		Assert.True(Printed("[audio] fart on Fart"));
 		Assert.Equal("true (0.000, -9.680, 0.000) false true (0.000, 30.151, 0.000)", Values);
 	}
@@ -56,14 +50,14 @@ public class RagdollTests : World
 	[Fact]
 	public void R5_FourthBulletKillsAndTheLimbsBreakOffOrAreReheld()
 	{
-		PlayFrog("r5.scene");
+		PlayFrog("R/r5.scene");
 		Assert.Equal("false RAGDOLL true Infinity 0.000 nopickup Root", Values);
 	}
 
 	[Fact]
 	public void R6_LimbImpactLowersSteeringAndPlaysTheImpactSound()
 	{
-		PlayFrog("r6.scene");
+		PlayFrog("R/r6.scene");
 		Assert.True(Printed("[audio] impact on Impact"));
 		Assert.Equal("4.088 0.471", Values);
 	}
@@ -71,42 +65,42 @@ public class RagdollTests : World
 	[Fact]
 	public void R7_ForcesOnTheRagdollReachItsLimbs()
 	{
-		PlayFrog("r7.scene");
+		PlayFrog("R/r7.scene");
 		Assert.Equal("(0.000, 0.000, -1.000) (0.088, 0.000, 0.003) (0.014, 0.000, 0.957)", Values);
 	}
 
 	[Fact]
 	public void R8_ScaledFrogScalesItsRagdoll()
 	{
-		PlayFrog("r8.scene");
+		PlayFrog("R/r8.scene");
 		Assert.Equal("(2.000, 2.000, 2.000) 6.000 (0.000, 1.000, 0.000)", Values);
 	}
 
 	[Fact]
 	public void R9_IKPutsTheHandsOnTheWallAndLooksAhead()
 	{
-		PlayFrog("r9.scene");
+		PlayFrog("R/r9.scene");
 		Assert.Equal("(-0.300, 0.600, 0.750) 0.920 (0.000, 0.000, -1.000) true (0.000, 1.000, 5.000) 0.900", Values);
 	}
 
 	[Fact]
 	public void R10_PlacementPinsTheHandUntilReleased()
 	{
-		PlayFrog("r10.scene");
+		PlayFrog("R/r10.scene");
 		Assert.Equal("PLACEMENT (-0.300, 1.300, 2.000) 1.000 ANIMATING 0.000 false", Values);
 	}
 
 	[Fact]
 	public void R11_HandsTakeGripPointsOrHitPointsAndWrapACarriedBox()
 	{
-		PlayFrog("r11.scene");
+		PlayFrog("R/r11.scene");
 		Assert.Equal("(-0.500, 0.800, 0.850) (0.300, 0.600, 0.750) (-0.241, 0.410, 1.450) (0.241, 0.410, 1.450)", Values);
 	}
 
 	[Fact]
 	public void R12_CapsuleShrinksWhileRagdolledAndGrowsBack()
 	{
-		PlayFrog("r12.scene");
+		PlayFrog("R/r12.scene");
 		Assert.Equal("0.283 0.200 1.100 2.000", Values);
 	}
 
