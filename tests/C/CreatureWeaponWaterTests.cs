@@ -17,8 +17,7 @@ public class CreatureWeaponWaterTests : World
 	[Fact]
 	public void C1_SharkFindsTheFrogTurnsAndClosesInForAtMost30Seconds()
 	{
-		Play("Frog/frog.scene");
-		Play("C/shark.scene");
+		PlayFrog("C/shark.scene");
 		Assert.Equal(new[] { "false", "true", "false" }, Values("Shark fjSharkController.hasTarget"));
 		string[] jaw = Values("Shark/Jaw rotation");
 		Assert.NotEqual(jaw[0].Split(", ")[2], jaw[1].Split(", ")[2]);
@@ -29,8 +28,7 @@ public class CreatureWeaponWaterTests : World
 	[Fact]
 	public void C2_SharkJawsHoldALimbThenVaporizeTheFrog()
 	{
-		Play("Frog/frog.scene");
-		Play("C/sharkjaws.scene");
+		PlayFrog("C/sharkjaws.scene");
 		Play("C/bite.scene");
 		Assert.True(Printed("ragdollState = RAGDOLL"));
 		Assert.True(Printed("Shark FixedJoint.connectedBody = Head"));
@@ -41,8 +39,7 @@ public class CreatureWeaponWaterTests : World
 	[Fact]
 	public void C2_EscapingFrogIsReleasedAlive()
 	{
-		Play("Frog/frog.scene");
-		Play("C/sharkjaws.scene");
+		PlayFrog("C/sharkjaws.scene");
 		Play("C/escape.scene");
 		Assert.True(Printed("release Frog"));
 		Assert.Equal(new[] { "false" }, Values("Frog fjFrogData.isDoneFor"));
@@ -52,8 +49,7 @@ public class CreatureWeaponWaterTests : World
 	[Fact]
 	public void C3_SpawnerRingsTheFrogWithSharksUpToItsCap()
 	{
-		Play("Frog/frog.scene");
-		Play("C/sharkspawn.scene");
+		PlayFrog("C/sharkspawn.scene");
 		Assert.Equal(3, Output.Count(l => l.EndsWith("Spawn Shark")));
 		Assert.Equal(new[] { "Shark(Clone), Shark(Clone)", "Shark(Clone), Shark(Clone)", "", "" }, Values("Spawner fjSharkSpawner.sharks"));
 		Assert.True(Printed("del shark dist"));

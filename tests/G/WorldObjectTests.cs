@@ -44,8 +44,7 @@ public class WorldObjectTests : World
 	[Fact]
 	public void G3_FanSendsHitFanWhichRagdollsTheFrogAndPushesItsLimbs()
 	{
-		Play("Frog/frog.scene");
-		Play("G/fanfrog.scene");
+		PlayFrog("G/fanfrog.scene");
 		Assert.True(Printed("[audio] slip on Slip") && Printed("ragdollState = RAGDOLL"));
 		Assert.True(Obj("Frog/FrogSystem(Clone)/Ragdoll/Root").transform.position.z > 2f);
 	}
@@ -159,8 +158,7 @@ public class WorldObjectTests : World
 	[Fact]
 	public void G12_MattressPushesUpTheRagdollOfALandingFrog()
 	{
-		Play("Frog/frog.scene");
-		Play("G/mattressfrog.scene");
+		PlayFrog("G/mattressfrog.scene");
 		Assert.True(Printed("for ragdoll"));
 		Assert.True(Obj("Frog/FrogSystem(Clone)/Ragdoll/Root").GetComponent<Rigidbody>().velocity.y > 2f);
 	}
@@ -177,8 +175,7 @@ public class WorldObjectTests : World
 	[Fact]
 	public void G15_BulbShowsAboveTheHeadWhileTheFrogSensesACrateAndHidesInRagdoll()
 	{
-		Play("Frog/frog.scene");
-		Play("G/bulb.scene");
+		PlayFrog("G/bulb.scene");
 		Assert.Equal(new[] { "Frog/Bulb/Light active = false", "Frog/Bulb/Light active = true",
 			"Frog/Bulb position = (0.000, 1.500, 0.000)", "Frog/Bulb/Light active = false" }, Output.Where(l => l.StartsWith("Frog/Bulb")));
 	}

@@ -10,8 +10,7 @@ public class ItemTests : World
 	/// <summary>The shared frog, the items group's settings (I/hands.scene), then the job's scenes.</summary>
 	void PlayItems(params string[] scenes)
 	{
-		Play("Frog/frog.scene");
-		Play("I/hands.scene");
+		PlayFrog("I/hands.scene");
 		foreach (string scene in scenes) Play("I/" + scene);
 	}
 

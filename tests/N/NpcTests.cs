@@ -21,8 +21,7 @@ public class NpcTests : World
 	[Fact]
 	public void N2_DisableNPCsKillsTheNpcFrogAndStopsTheSpawner()
 	{
-		Play("Frog/frog.scene");
-		Play("N/n2.scene");
+		PlayFrog("N/n2.scene");
 		Assert.True(Printed("NPCFrogs = NpcFrog(Clone)"));
 		Assert.Contains("_fjNPCManagerGameObject fjNPCManager.NPCFrogs = ", Output);
 		Assert.True(Printed("Ragdoll fjRagdollController.isDead = true"));
@@ -42,8 +41,7 @@ public class NpcTests : World
 	[Fact]
 	public void N4_NpcWalksItsPathAroundTheWallAndZombieChasesThePlayerInRange()
 	{
-		Play("Frog/frog.scene");
-		Play("N/n4.scene");
+		PlayFrog("N/n4.scene");
 		Assert.True(Printed("find path (20.0, 0.0, 11.0)"));
 		Assert.True(Printed("Far/FrogSystem(Clone)/Character position = (0.000, 0.000, -12.000)"));
 		float x(string who) => float.Parse(Regex.Match(Output.First(l => l.StartsWith(who)), "= \\(([-0-9.]+)").Groups[1].Value);
@@ -56,8 +54,7 @@ public class NpcTests : World
 	[Fact]
 	public void N6_SpawnerPlacesNpcFrogsUpToTheCap()
 	{
-		Play("Frog/frog.scene");
-		Play("N/n6.scene");
+		PlayFrog("N/n6.scene");
 		Vector3[] at = Object.FindObjectsOfType<fjFrogData>().Where(f => f.isNPC).Select(f => f.frog.fCharacter.transform.position).OrderBy(p => p.x).ToArray();
 		Assert.Equal(2, at.Length);
 		Assert.True(Vector3.Distance(at[0], new Vector3(-10, 0, 10)) < 0.1f);
