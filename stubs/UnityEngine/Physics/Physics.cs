@@ -98,8 +98,9 @@ namespace UnityEngine
 		{
 			get
 			{
-				var b = new Bounds(transform.TransformPoint(LocalCorners()[0]), Vector3.zero);
-				foreach (Vector3 c in LocalCorners()) b.Encapsulate(transform.TransformPoint(c));
+				Vector3[] corners = LocalCorners();
+				var b = new Bounds(transform.TransformPoint(corners[0]), Vector3.zero);
+				foreach (Vector3 c in corners) b.Encapsulate(transform.TransformPoint(c));
 				return b;
 			}
 		}

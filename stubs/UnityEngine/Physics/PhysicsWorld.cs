@@ -82,12 +82,13 @@ namespace UnityEngine
 		static void Contacts()
 		{
 			List<Collider> all = Colliders();
+			Rigidbody[] bodies = all.Select(c => c.attachedRigidbody).ToArray();
 			var now = new HashSet<(Collider, Collider)>();
 			for (int i = 0; i < all.Count; i++)
 				for (int k = i + 1; k < all.Count; k++)
 				{
 					Collider a = all[i], b = all[k];
-					Rigidbody ra = a.attachedRigidbody, rbb = b.attachedRigidbody;
+					Rigidbody ra = bodies[i], rbb = bodies[k];
 					if (ra != null && ra == rbb || s_Ignored.Contains((a, b)) || Jointed(ra, rbb) || Jointed(rbb, ra)) continue;
 					if (!(ra || rbb || a.isTrigger || b.isTrigger)) continue;
 					if (ra && !ra.detectCollisions || rbb && !rbb.detectCollisions) continue;
