@@ -76,10 +76,17 @@ public class FrogTests : World
 		PlayFrog("Frog/f5.scene");
 		Assert.True(Printed("m_Ints = [JumpStyle, 0], [LandStyle, 0]"));
 		Assert.True(Printed("m_Ints = [JumpStyle, -1], [LandStyle, 0]"));
-		Assert.True(Printed("m_Bools = [OnGround, True]"));
+		Assert.Equal(new[] { "[OnGround, False]", "[OnGround, True]" }, Output.FindAll(l => l.Contains("m_Bools")).ConvertAll(l => l.Split(" = ")[1]));
 		Assert.True(Printed("runtimeAnimatorController = FrogStrafe"));
 		Assert.True(Printed("[audio] footstep on Step"));
 		Assert.True(Printed("Anim position = (-0.917, 0.000, -0.054)"));
+	}
+
+	[Fact]
+	public void F5_RootMotionThatTheAnimatorGivesMovesAndTurnsTheCharacter()
+	{
+		PlayFrog("Frog/f5-root.scene");
+		Assert.Equal("(3.000, 0.000, 0.000) (0.000, 60.000, 0.000)", Values);
 	}
 
 	[Fact]
@@ -140,7 +147,7 @@ public class FrogTests : World
 	public void F11_FreezeStopsBodiesAnimatorsAndParticlesAndUnfreezeRestoresThem()
 	{
 		PlayFrog("Frog/f11.scene");
-		Assert.Equal(2, Output.FindAll(l => l == "Ball position = (6.000, 3.000, 0.000)").Count + Output.FindAll(l => l == "Ball position = (7.000, 3.000, 0.000)").Count);
+		Assert.Equal(new[] { "Ball position = (6.000, 3.000, 0.000)", "Ball position = (7.000, 3.000, 0.000)" }, Output.FindAll(l => l.StartsWith("Ball position")));
 		Assert.True(Printed("Gear Animator.speed = 0.000"));
 		Assert.True(Printed("Fx ParticleSystem.isPaused = true"));
 		Assert.True(Printed("Ball Rigidbody.velocity = (2.000, 0.000, 0.000)"));

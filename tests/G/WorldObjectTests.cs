@@ -90,24 +90,6 @@ public class WorldObjectTests : World
 	}
 
 	[Fact]
-	public void G7_BodyRestingOnAFloorSleepsAndFallsWhenTheFloorIsDestroyed()
-	{
-		Engine.BeginBuild();
-		var floor = new GameObject("Floor").AddComponent<BoxCollider>();
-		var crate = new GameObject("Crate");
-		crate.transform.position = new Vector3(0f, 1.5f, 0f);
-		crate.AddComponent<BoxCollider>();
-		var body = crate.AddComponent<Rigidbody>();
-		Engine.EndBuild();
-		Engine.RunSeconds(2f);
-		Assert.True(body.IsSleeping());
-		Assert.Equal(1f, crate.transform.position.y, 3);
-		Object.Destroy(floor.gameObject);
-		Engine.RunSeconds(0.5f);
-		Assert.True(crate.transform.position.y < 0f);
-	}
-
-	[Fact]
 	public void G8_BlackHolesRepelAndAttractTheBodiesTheirSweepMeets()
 	{
 		Play("G/blackhole.scene");

@@ -18,15 +18,13 @@ public class ItemTests : World
 	string[] Values(string what) => Output.Where(l => l.Contains(what + " = ")).Select(l => l.Split(" = ")[1]).ToArray();
 
 	[Fact]
-	public void I1_CrateIsHeldOnTheBumperAndDroppedAndABallIsThrownAfterTheMinimumHold()
+	public void I1_CrateIsHeldOnTheBumperDroppedTakenAgainWhereItFellAndThrownAfterTheMinimumHold()
 	{
 		PlayItems("i1.scene");
-		string[] crate = Values("Crate FixedJoint.connectedBody"), ball = Values("Ball FixedJoint.connectedBody");
-		Assert.EndsWith("Bumper", crate[0]);
-		Assert.Equal("null", crate[1]);
-		Assert.EndsWith("Bumper", ball[0]);
-		Assert.Equal("null", ball[1]);
-		Assert.True(Obj("Ball").GetComponent<Rigidbody>().velocity.z > 4);
+		string[] crate = Values("Crate FixedJoint.connectedBody");
+		Assert.Equal(new[] { "CharacterBumper", "null", "CharacterBumper", "null" }, crate);
+		Assert.True(Vec(Values("Crate position")[0]).z < 0.75f);
+		Assert.True(Obj("Crate").GetComponent<Rigidbody>().velocity.z > 4);
 	}
 
 	[Fact]

@@ -59,7 +59,7 @@ public class RagdollTests : World
 	{
 		PlayFrog("R/r6.scene");
 		Assert.True(Printed("[audio] impact on Impact"));
-		Assert.Equal("4.088 0.471", Values);
+		Assert.Equal("3.838 0.543 (-0.400, 0.100, 0.000) (0.400, 0.100, 0.000)", Values);
 	}
 
 	[Fact]

@@ -109,15 +109,8 @@ public class SceneFlowTests : World
 	[Fact]
 	public void S11_PlayerFrogGoesToTheMapOnEscape()
 	{
-		Engine.BeginBuild();
-		var frog = new GameObject("Frog").AddComponent<fjFrogData>();
-		frog.waitForActivation = true;
-		Engine.EndBuild();
-		frog.waitForActivation = false; // as ActivateFrog leaves a started frog
-		Engine.RunFrames(2);
-		Assert.False(Printed("[level]"));
-		Engine.SetButton("escape", true);
-		Engine.RunFrames(1);
+		PlayFrog("S/S11.scene");
+		Assert.Equal(new[] { "Frog tag = Player", "[level] navigation" }, Output.FindAll(l => l.StartsWith("Frog tag") || l.StartsWith("[level]")));
 		Assert.Equal("navigation", Application.loadedLevelName);
 	}
 }

@@ -207,17 +207,17 @@ namespace UnityEngine
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers);
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask) => SphereCast(ray, 0f, out hitInfo, maxDistance, layerMask);
-		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => SphereCastAll(ray, 0f, maxDistance, layerMask);
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) => PhysicsWorld.CastAll(ray, 0f, maxDistance, layerMask);
 
 		public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask) => SphereCast(new Ray(origin, direction), radius, out hitInfo, maxDistance, layerMask);
 		public static bool SphereCast(Ray ray, float radius, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
-			RaycastHit[] hits = SphereCastAll(ray, radius, maxDistance, layerMask);
+			RaycastHit[] hits = PhysicsWorld.CastAll(ray, radius, maxDistance, layerMask);
 			hitInfo = hits.Length > 0 ? hits[0] : default;
 			return hits.Length > 0;
 		}
 		public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask) => SphereCastAll(new Ray(origin, direction), radius, maxDistance, layerMask);
-		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance, int layerMask) => PhysicsWorld.CastAll(ray, radius, maxDistance, layerMask);
+		public static RaycastHit[] SphereCastAll(Ray ray, float radius, float maxDistance, int layerMask) => PhysicsWorld.CastAll(ray, radius, maxDistance, layerMask, true);
 		public static bool Linecast(Vector3 start, Vector3 end) => Linecast(start, end, out _, DefaultRaycastLayers);
 		public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hitInfo, int layerMask) =>
 			Raycast(new Ray(start, end - start), out hitInfo, Vector3.Distance(start, end), layerMask);

@@ -54,8 +54,22 @@ namespace UnityEngine
 			rb.m_Velocity = v; rb.m_AngularVelocity = w;
 			Transform t = rb.transform;
 			Vector3 com = rb.worldCenterOfMass;
-			if (w.sqrMagnitude > 0f) t.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * t.rotation;
-			t.position += com - rb.worldCenterOfMass + v * dt;
+			Move(rb, () =>
+			{
+				if (w.sqrMagnitude > 0f) t.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * t.rotation;
+				t.position += com - rb.worldCenterOfMass + v * dt;
+			});
+		}
+
+		/// <summary>Moves a body's transform; the non-kinematic bodies under it keep their own world poses, as each
+		/// body does in Unity (a kinematic one follows its transform).</summary>
+		static void Move(Rigidbody rb, System.Action move)
+		{
+			var kept = rb.transform.childCount == 0 ? null : rb.GetComponentsInChildren<Rigidbody>()
+				.Where(c => c != rb && !c.isKinematic).Select(c => (c.transform, c.transform.position, c.transform.rotation)).ToList();
+			move();
+			if (kept != null)
+				foreach ((Transform t, Vector3 position, Quaternion rotation) in kept) { t.position = position; t.rotation = rotation; }
 		}
 
 		/// <summary>A body still after its contacts (resting on a floor too) for a second sleeps.</summary>
@@ -74,8 +88,7 @@ namespace UnityEngine
 			Transform t = j.transform, o = other.transform;
 			if (!s_Joints.TryGetValue(j, out var joined) || joined.Item1 != other)
 				s_Joints[j] = joined = (other, o.InverseTransformPoint(t.position), Quaternion.Inverse(o.rotation) * t.rotation);
-			t.position = o.TransformPoint(joined.Item2);
-			t.rotation = o.rotation * joined.Item3;
+			Move(rb, () => { t.position = o.TransformPoint(joined.Item2); t.rotation = o.rotation * joined.Item3; });
 			rb.m_Velocity = other.m_Velocity;
 		}
 
@@ -164,8 +177,8 @@ namespace UnityEngine
 			bool da = ra && !ra.isKinematic, db = rb && !rb.isKinematic;
 			if (!da && !db) return n;
 			float shareA = da && db ? rb.mass / (ra.mass + rb.mass) : da ? 1f : 0f;
-			if (da) ra.transform.position -= n * best * shareA;
-			if (db) rb.transform.position += n * best * (1f - shareA);
+			if (da) Move(ra, () => ra.transform.position -= n * best * shareA);
+			if (db) Move(rb, () => rb.transform.position += n * best * (1f - shareA));
 			float approach = Vector3.Dot(va - vb, n);
 			if (approach > 0f)
 			{
@@ -182,24 +195,29 @@ namespace UnityEngine
 		// ---------------- queries ----------------
 		static bool InMask(Collider c, int mask) => (mask & (1 << c.gameObject.layer)) != 0;
 
-		internal static RaycastHit[] CastAll(Ray ray, float radius, float maxDistance, int layerMask)
+		/// <summary>With startOverlaps (SphereCastAll), a collider that the sweep starts in is hit at distance 0, point zero,
+		/// with the normal opposite to the sweep, as in Unity.</summary>
+		internal static RaycastHit[] CastAll(Ray ray, float radius, float maxDistance, int layerMask, bool startOverlaps = false)
 		{
 			var hits = new List<RaycastHit>();
 			foreach (Collider c in Colliders())
-				if (InMask(c, layerMask) && Cast(c, ray, radius, maxDistance, out RaycastHit hit)) hits.Add(hit);
+				if (InMask(c, layerMask) && Cast(c, ray, radius, maxDistance, out RaycastHit hit, startOverlaps)) hits.Add(hit);
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
 
 		/// <summary>A ray (widened by radius) against one collider: its bounds, or a mesh collider's triangles.
-		/// A collider the ray starts inside is not hit (for a mesh: inside its bounds, its triangles are still tested).</summary>
-		internal static bool Cast(Collider c, Ray ray, float radius, float maxDistance, out RaycastHit hit)
+		/// A collider the ray starts inside is not hit, but for startOverlaps (for a mesh: inside its bounds, its
+		/// triangles are still tested).</summary>
+		internal static bool Cast(Collider c, Ray ray, float radius, float maxDistance, out RaycastHit hit, bool startOverlaps = false)
 		{
 			hit = default;
 			if (!c || !c.enabled) return false;
 			bool mesh = c is MeshCollider mc && mc.sharedMesh != null && mc.sharedMesh.triangles.Length > 0;
 			Bounds b = c.bounds;
 			b.Expand(radius * 2f);
-			if (!mesh && b.Contains(ray.origin) || !SlabHit(b, ray, out float dist, out Vector3 normal) || dist > maxDistance) return false;
+			bool inside = !mesh && b.Contains(ray.origin);
+			if (inside && startOverlaps) hit = new RaycastHit { m_Collider = c, normal = -ray.direction };
+			if (inside || !SlabHit(b, ray, out float dist, out Vector3 normal) || dist > maxDistance) return inside && startOverlaps;
 			hit = new RaycastHit { m_Collider = c, point = ray.GetPoint(dist) - normal * radius, normal = normal, distance = dist };
 			return !mesh || MeshHit((MeshCollider)c, ray, maxDistance, ref hit);
 		}

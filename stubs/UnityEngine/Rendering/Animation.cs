@@ -58,9 +58,10 @@ namespace UnityEngine
 		public bool GetBool(string name) => m_Bools.TryGetValue(name, out bool v) && v;
 		public void SetTrigger(string name) => m_Bools[name] = true;
 
-		/// <summary>No clip moves the body: the root motion of a frame is nothing.</summary>
-		public Vector3 deltaPosition => Vector3.zero;
-		public Quaternion deltaRotation => Quaternion.identity;
+		/// <summary>The root motion of one frame of the playing clip, held as the host gives it (a scene's `set`);
+		/// nothing until it does.</summary>
+		public Vector3 deltaPosition { get; internal set; }
+		public Quaternion deltaRotation { get; internal set; } = Quaternion.identity;
 		public Vector3 rootPosition { get => m_RootPosition ?? transform.position; set => m_RootPosition = value; }
 		public Quaternion rootRotation { get => m_RootRotation ?? transform.rotation; set => m_RootRotation = value; }
 		public Vector3 pivotPosition => transform.position;
