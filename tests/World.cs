@@ -43,6 +43,9 @@ public abstract class World : IDisposable
 	protected string[] Vals => Output.Where(l => l.Contains(" = ")).Select(l => l.Split(" = ")[1]).ToArray();
 	protected string Values => string.Join(" ", Vals);
 
+	/// <summary>The values printed for a print line that ends with WHAT (object and member), in order.</summary>
+	protected string[] ValuesOf(string what) => Output.Where(l => l.Contains(what + " = ")).Select(l => l.Split(" = ")[1]).ToArray();
+
 	/// <summary>A printed vector "(x, y, z)" read back.</summary>
 	protected static Vector3 Vec(string printed)
 	{

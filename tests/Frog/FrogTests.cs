@@ -76,7 +76,7 @@ public class FrogTests : World
 		PlayFrog("Frog/f5.scene");
 		Assert.True(Printed("m_Ints = [JumpStyle, 0], [LandStyle, 0]"));
 		Assert.True(Printed("m_Ints = [JumpStyle, -1], [LandStyle, 0]"));
-		Assert.Equal(new[] { "[OnGround, False]", "[OnGround, True]" }, Output.FindAll(l => l.Contains("m_Bools")).ConvertAll(l => l.Split(" = ")[1]));
+		Assert.Equal(new[] { "[OnGround, False]", "[OnGround, True]" }, ValuesOf("m_Bools"));
 		Assert.True(Printed("runtimeAnimatorController = FrogStrafe"));
 		Assert.True(Printed("[audio] footstep on Step"));
 		Assert.True(Printed("Anim position = (-0.917, 0.000, -0.054)"));

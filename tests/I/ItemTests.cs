@@ -14,16 +14,13 @@ public class ItemTests : World
 		foreach (string scene in scenes) Play("I/" + scene);
 	}
 
-	/// <summary>The values printed for a print line that ends with WHAT (object and member), in order.</summary>
-	string[] Values(string what) => Output.Where(l => l.Contains(what + " = ")).Select(l => l.Split(" = ")[1]).ToArray();
-
 	[Fact]
 	public void I1_CrateIsHeldOnTheBumperDroppedTakenAgainWhereItFellAndThrownAfterTheMinimumHold()
 	{
 		PlayItems("i1.scene");
-		string[] crate = Values("Crate FixedJoint.connectedBody");
+		string[] crate = ValuesOf("Crate FixedJoint.connectedBody");
 		Assert.Equal(new[] { "CharacterBumper", "null", "CharacterBumper", "null" }, crate);
-		Assert.True(Vec(Values("Crate position")[0]).z < 0.75f);
+		Assert.True(Vec(ValuesOf("Crate position")[0]).z < 0.75f);
 		Assert.True(Obj("Crate").GetComponent<Rigidbody>().velocity.z > 4);
 	}
 
@@ -31,10 +28,10 @@ public class ItemTests : World
 	public void I1_FrogThatDroppedItsCrateDoesNotTakeItBackWhenItStandsUp()
 	{
 		PlayItems("frog2.scene", "i1-ragdoll.scene");
-		string[] crate = Values("Crate FixedJoint.connectedBody");
+		string[] crate = ValuesOf("Crate FixedJoint.connectedBody");
 		Assert.Equal("Root", crate[0]);
-		Assert.Equal(new[] { "false" }, Values("Frog/FrogSystem(Clone)/Character/" + Holding));
-		Assert.Equal(new[] { "true" }, Values("Frog2/FrogSystem(Clone)/Character/" + Holding));
+		Assert.Equal(new[] { "false" }, ValuesOf("Frog/FrogSystem(Clone)/Character/" + Holding));
+		Assert.Equal(new[] { "true" }, ValuesOf("Frog2/FrogSystem(Clone)/Character/" + Holding));
 		Assert.EndsWith("Bumper", crate[2]);
 	}
 
@@ -42,7 +39,7 @@ public class ItemTests : World
 	public void I2_WearableTouchedGoesOnTheHeadAndAction4LosesIt()
 	{
 		PlayItems("i2.scene");
-		Assert.Equal(new[] { "Head", "null" }, Values("Hat parent"));
+		Assert.Equal(new[] { "Head", "null" }, ValuesOf("Hat parent"));
 		Assert.True(Printed("DROP HAT"));
 	}
 
@@ -50,17 +47,17 @@ public class ItemTests : World
 	public void I3_InteractionInFrontGetsActivateInteractionWithTheFrog()
 	{
 		PlayItems("i3.scene");
-		Assert.Equal(new[] { "Frog" }, Values("Spot fjFrogPlacement.frogData"));
-		Assert.Equal(new[] { "(0.000, 1.000, 1.500)" }, Values("Character position"));
+		Assert.Equal(new[] { "Frog" }, ValuesOf("Spot fjFrogPlacement.frogData"));
+		Assert.Equal(new[] { "(0.000, 1.000, 1.500)" }, ValuesOf("Character position"));
 	}
 
 	[Fact]
 	public void I4_ToolTakesItsSlotsAndKnocksTheFrogOverOnABigGap()
 	{
 		PlayItems("i4.scene");
-		Assert.Equal(new[] { "(0.300, 0.896, 0.500)", "(0.000, 1.196, 0.800)", "(0.300, 0.896, 0.500)" }, Values("Tool position"));
+		Assert.Equal(new[] { "(0.300, 0.896, 0.500)", "(0.000, 1.196, 0.800)", "(0.300, 0.896, 0.500)" }, ValuesOf("Tool position"));
 		Assert.True(Printed("gun made you fall"));
-		Assert.Equal(new[] { "RAGDOLL" }, Values("fjRagdollController.ragdollState"));
+		Assert.Equal(new[] { "RAGDOLL" }, ValuesOf("fjRagdollController.ragdollState"));
 		Assert.NotEqual(Vector3.zero, Obj("Tool").GetComponent<Rigidbody>().angularVelocity);
 	}
 
@@ -68,10 +65,10 @@ public class ItemTests : World
 	public void I5_GunFiresOnceASecondWhileTheBumperIsHeldAndTheCarryAllows()
 	{
 		PlayItems("i5.scene");
-		Assert.Equal(new[] { "false", "true" }, Values("Reticule active"));
-		Assert.Equal(new[] { "(0.000, 0.796, 9.500)" }, Values("Reticule position"));
+		Assert.Equal(new[] { "false", "true" }, ValuesOf("Reticule active"));
+		Assert.Equal(new[] { "(0.000, 0.796, 9.500)" }, ValuesOf("Reticule position"));
 		Assert.Equal(2, Output.Count(l => l == "[audio] shot on Gun"));
-		Assert.Equal(new[] { "Muzzle, Hole, Flash(Clone), Flash(Clone)" }, Values("Gun children"));
+		Assert.Equal(new[] { "Muzzle, Hole, Flash(Clone), Flash(Clone)" }, ValuesOf("Gun children"));
 		Assert.Equal(2, Object.FindObjectsOfType<Rigidbody>().Count(b => b.name == "Shell(Clone)"));
 	}
 
@@ -79,9 +76,9 @@ public class ItemTests : World
 	public void I6_CameraIsTheMovieCameraWhileTheBumperIsHeld()
 	{
 		PlayItems("i6.scene");
-		Assert.Equal(new[] { "(0.000, 0.796, 9.500)" }, Values("Reticule position"));
-		Assert.Equal(new[] { "false", "true", "false" }, Values("Cam/Lens Camera.enabled"));
-		Assert.Equal(new[] { "true", "false" }, Values("fjCameraManager.isUsingMovieCamera"));
+		Assert.Equal(new[] { "(0.000, 0.796, 9.500)" }, ValuesOf("Reticule position"));
+		Assert.Equal(new[] { "false", "true", "false" }, ValuesOf("Cam/Lens Camera.enabled"));
+		Assert.Equal(new[] { "true", "false" }, ValuesOf("fjCameraManager.isUsingMovieCamera"));
 		Assert.Same(Obj("Cam/Lens").transform, fjCameraManager.GetInstance().GetMovieCameraTransform());
 	}
 
@@ -102,8 +99,8 @@ public class ItemTests : World
 	public void I8_Action3StartsAFightWhosePunchPushesWhatIsInFrontAndFinishEndsIt()
 	{
 		PlayItems("i8.scene");
-		Assert.Equal(new[] { "true", "false" }, Values("fjCombatController.isFighting"));
-		Assert.Equal(new[] { "FrogFight", "FrogGrounded" }, Values("Animator.runtimeAnimatorController"));
+		Assert.Equal(new[] { "true", "false" }, ValuesOf("fjCombatController.isFighting"));
+		Assert.Equal(new[] { "FrogFight", "FrogGrounded" }, ValuesOf("Animator.runtimeAnimatorController"));
 		Assert.True(Printed("impact Dummy"));
 		Assert.True(Obj("Dummy").GetComponent<Rigidbody>().velocity.z > 1);
 	}
@@ -127,16 +124,15 @@ public class ItemTests : World
 	public void I10_HandIsPinnedToTheHeldItemsGrip()
 	{
 		PlayItems("i10.scene");
-		string[] p = Output.Where(l => l.Contains("position = ")).Select(l => l.Split(" = ")[1]).ToArray();
-		Assert.Equal(new[] { "(-0.300, 1.073, 0.661)", "(-0.300, 1.073, 0.661)" }, p);
-		Assert.Equal(new[] { "1.000" }, Values("leftHandEffector.positionWeight"));
+		Assert.Equal(new[] { "(-0.300, 1.073, 0.661)", "(-0.300, 1.073, 0.661)" }, ValuesOf("position"));
+		Assert.Equal(new[] { "1.000" }, ValuesOf("leftHandEffector.positionWeight"));
 	}
 
 	[Fact]
 	public void I11_WornItemsAttachPointIsFoundByARayOnItsOwnBody()
 	{
 		PlayItems("i11.scene");
-		Assert.Equal(new[] { "Head" }, Values("Cap parent"));
-		Assert.Equal(new[] { "(0.000, -0.150, 0.000)" }, Values("Cap fjFrogCarriedItem.connectivity.localConnectionPoint"));
+		Assert.Equal(new[] { "Head" }, ValuesOf("Cap parent"));
+		Assert.Equal(new[] { "(0.000, -0.150, 0.000)" }, ValuesOf("Cap fjFrogCarriedItem.connectivity.localConnectionPoint"));
 	}
 }

@@ -110,7 +110,7 @@ public class TextTests : World
 		Play("T/t15-speak.scene");
 		Assert.True(Printed("Line1 TextDisplay.displayText = BAD EGG"));
 		Assert.True(Printed("Bubble position = (2.000, 2.000, 3.000)"));
-		Assert.Equal(new[] { "true", "true", "false" }, Output.FindAll(l => l.StartsWith("Bubble/Holder/Large MeshRenderer.enabled")).ConvertAll(l => l.Split(" = ")[1]));
+		Assert.Equal(new[] { "true", "true", "false" }, ValuesOf("Bubble/Holder/Large MeshRenderer.enabled"));
 	}
 
 	[Fact]
