@@ -59,8 +59,8 @@ public class fjFollowCamera : MonoBehaviour
 
     /// <summary>
     /// Places and aims the camera for this frame. Returns at once when there is no lookAtTransform.
-    /// frogData may be null for the input lookup, but the ragdoll and lock checks below use it
-    /// without a check.
+    /// frogData may be null: player 1's input is read and the frog counts as neither ragdolled nor
+    /// locked.
     /// </summary>
     public virtual void calculateProjection()
     {
@@ -114,7 +114,7 @@ public class fjFollowCamera : MonoBehaviour
         Vector3 zoomAdjAlign = new Vector3(0,0,0);
         // While ragdolled there is no sideways lean, and zoom only lifts the view a quarter as
         // much.
-        if (frogData.GetRagdoll().IsRagdoll())
+        if (frogData && frogData.GetRagdoll().IsRagdoll())
         {
             motionVisionFactor = 0;
             zoomOut *= 0.25f;
@@ -126,7 +126,7 @@ public class fjFollowCamera : MonoBehaviour
         float usex = lx;
         bool useLockedControl = true;
         bool faceForward = false;
-        if(frogData.IsLocked())
+        if(frogData && frogData.IsLocked())
         {
             useLockedControl = false;
             recenter = 0;
@@ -186,7 +186,7 @@ public class fjFollowCamera : MonoBehaviour
         // next line is overwritten.
         if (zoomOut > 0.13f)
         { 
-            if (!frogData.GetRagdoll().IsRagdoll())
+            if (!frogData || !frogData.GetRagdoll().IsRagdoll())
             {
                 viewUpRot += 5 * rx * Time.deltaTime;
                 float realForwardAngle = Mathf.Atan2(-lookAtTransform.forward.x, -lookAtTransform.forward.z) * Mathf.Rad2Deg;
