@@ -66,8 +66,7 @@ public class fjCameraManager : MonoBehaviour
 			if(gameplayCameras==null) gameplayCameras = new List<fjAmazingFrogCamera>();
 			Debug.Log("add gameplay cam");
 			gameplayCameras.Add(afCam);
-			// Ids are list indices and are renumbered after every add, so they stay valid only
-			// until a removal.
+			// Ids are list indices and are renumbered after every add and removal.
 			for(i=0; i<gameplayCameras.Count; i++) gameplayCameras[i].id = i;
 		}
 		else if(afCam.cameraType==AmazingFrogCameraType.SHARED_CAMERA)
@@ -91,21 +90,23 @@ public class fjCameraManager : MonoBehaviour
 			AmazingFrogCameraType t = afCam.cameraType;
 			if(t == AmazingFrogCameraType.GAMEPLAY_CAMERA)
 			{
-				// Removal is by stored id and does not renumber, so after one removal the other
-				// cameras' ids may point at the wrong entries; the Count check only keeps RemoveAt
-				// in range.
+				// Removal is by stored id, then the others are renumbered so their ids stay list
+				// indices.
 				if(gameplayCameras.Count > afCam.id)
 					gameplayCameras.RemoveAt(afCam.id);
+				for(int i=0; i<gameplayCameras.Count; i++) gameplayCameras[i].id = i;
 			}
 			else if(t == AmazingFrogCameraType.SHARED_CAMERA)
 			{
 				if(sharedCameras.Count > afCam.id)
 					sharedCameras.RemoveAt(afCam.id);
+				for(int i=0; i<sharedCameras.Count; i++) sharedCameras[i].id = i;
 			}
 			else if(t == AmazingFrogCameraType.MOVIE_CAMERA)
 			{
 				if(movieCameras.Count > afCam.id)
 					movieCameras.RemoveAt(afCam.id);
+				for(int i=0; i<movieCameras.Count; i++) movieCameras[i].id = i;
 			}
 		}
 	}
