@@ -21,14 +21,12 @@ public class fjAvatarFocusTarget : MonoBehaviour {
 
 	/// <summary>
 	/// If an override is already active, its target is kept as a return point and restored after
-	/// temp seconds.
+	/// temp seconds; otherwise the override ends after temp seconds.
 	/// </summary>
 	public virtual IEnumerator StartOverride (Transform t, float temp) { 
-		// Store the old transform point
-		if (overrideFocus) {
-			oldFocus = overrideTransform;
-			hasReturnPoint = true;
-		}
+		// Store the old transform point (none when no override is active)
+		oldFocus = overrideFocus ? overrideTransform : null;
+		hasReturnPoint = true;
 		overrideFocus = true;
 		overrideTransform = t;
 		yield return new WaitForSeconds(temp);
@@ -37,7 +35,7 @@ public class fjAvatarFocusTarget : MonoBehaviour {
 	} // StartOverride
 
 	public virtual void SetOldFocus () {
-		if (hasReturnPoint) overrideTransform = oldFocus;
+		if (hasReturnPoint) { overrideTransform = oldFocus; overrideFocus = (oldFocus != null); }
 	} // SetOldFocus
 
 	public virtual void StartOverride (Transform t) { 
@@ -68,7 +66,7 @@ public class fjAvatarFocusTarget : MonoBehaviour {
 		} else {
 			if (!frogData.isNPC) {
 				releaseFocusDistance = 5;
-				if (chi.IsObjectDetected()) {
+				if ((chi)&&(chi.IsObjectDetected())) {
 					if (!hasFollowTarget) {
 						followTargetTransform = chi.GetDetectedObject().transform;
 						hasFollowTarget = true;
