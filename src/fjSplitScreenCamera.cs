@@ -64,7 +64,7 @@ public class fjSplitScreenCamera : MonoBehaviour
                 {
                     case 1: //top half
                         myCamera.rect = new Rect(0, 0.5f, 1f, 1f);
-                        screenCenter = new Vector3(Screen.width / 2.0f, Screen.height / 4.0f, distanceToMe);
+                        screenCenter = new Vector3(Screen.width / 2.0f, Screen.height - Screen.height / 4.0f, distanceToMe);
                         break;
                     case 2: //bottom half
                         myCamera.rect = new Rect(0, 0, 1f, 0.5f);
@@ -98,7 +98,7 @@ public class fjSplitScreenCamera : MonoBehaviour
                 {
                     case 1: //top half
                         myCamera.rect = new Rect(0, 0.5f, 1f, 1f);
-                        screenCenter = new Vector3(Screen.width / 2.0f, Screen.height / 4.0f, distanceToMe);
+                        screenCenter = new Vector3(Screen.width / 2.0f, Screen.height - Screen.height / 4.0f, distanceToMe);
                         break;
                     case 2: //bottom left
                         myCamera.rect = new Rect(0, 0, 0.5f, 0.5f);
