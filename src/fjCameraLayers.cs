@@ -131,10 +131,6 @@ public class fjCameraLayers : MonoBehaviour
 		distances[(int)layerNumbers["beta"]] = (float)maximumCullDistance / near;
 		distances[(int)layerNumbers["gamma"]] = (float)maximumCullDistance / near;
 		
-		// Forced true on every call, so the ShowWater setting has no effect here and the water
-		// layer is always in the mask.
-		showWater = true;
-		
 		// what can I See!
 		if(!showWater) //default layers only
 		{
