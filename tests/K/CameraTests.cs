@@ -15,6 +15,16 @@ public class CameraTests : World
 	}
 
 	[Fact]
+	public void K1_RemovingTwoCamerasLeavesTheOtherTwoSplit()
+	{
+		Play("K/k1.scene");
+		foreach (string c in new[] { "Cam1", "Cam3" }) fjCameraManager.GetInstance().RemoveAmazingFrogCamera(Obj(c).GetComponent<fjAmazingFrogCamera>());
+		foreach (string c in new[] { "Cam2", "Cam4" }) Obj(c).GetComponent<fjSplitScreenCamera>().Activate();
+		Engine.RunFrames(1);
+		Assert.Equal(new[] { new Rect(0, 0, 0.5f, 1), new Rect(0.5f, 0, 1, 1) }, new[] { Obj("Cam2").GetComponent<Camera>().rect, Obj("Cam4").GetComponent<Camera>().rect });
+	}
+
+	[Fact]
 	public void K2_AudioListenerFollowsTheWalkingPlayerFrog()
 	{
 		PlayFrog("K/k2.scene");
@@ -69,6 +79,13 @@ public class CameraTests : World
 	}
 
 	[Fact]
+	public void K6_FollowCameraWithoutFrogDataOrbitsAndZoomsOnItsTarget()
+	{
+		Play("K/k6-nofrog.scene");
+		Assert.Equal(new[] { "(7.121, -1.329, 4.986)", "(1.500, 0.353, -2.415)" }, Vals);
+	}
+
+	[Fact]
 	public void K7_CameraFocusEasesAboveTheFrogToTheHeadWhenLimpToTheSeatPointAndOculus()
 	{
 		PlayFrog("K/k7.scene");
@@ -94,6 +111,26 @@ public class CameraTests : World
 		Assert.Equal(v[1], v[0]);
 		Assert.True(Vector3.Distance(Vec(v[3]) + new Vector3(0, 2.3f, 10), Vec(v[2])) < 0.01f);
 		Assert.All(v.Skip(6), f => Assert.Equal("(0.000, 5.000, -5.000)", f));
+	}
+
+	[Fact]
+	public void K8_DemandedFocusEndsAfterItsFiveSeconds()
+	{
+		PlayFrog("K/k8.scene");
+		Engine.RunSeconds(5);
+		Transform idle = Obj("Idle/FrogSystem(Clone)/Character").transform;
+		Assert.True(Vector3.Distance(idle.position + new Vector3(0, 2.3f, 10), Obj("Idle/FrogSystem(Clone)/AvatarFocus").transform.position) < 0.01f);
+		Assert.Equal(Obj("Frog/FrogSystem(Clone)/Character").transform.position, Obj("Npc/FrogSystem(Clone)/AvatarFocus").transform.position);
+	}
+
+	[Fact]
+	public void K8_PlayerFrogWithoutInteractionLooksAheadOfItsCamera()
+	{
+		Play("Frog/frog.scene");
+		Object.DestroyImmediate(((GameObject)Resources.Load("frogs/FrogSystem")).transform.Find("Character/Interaction").gameObject);
+		Play("K/k8-nohands.scene");
+		string[] v = Vals;
+		Assert.True(Vector3.Distance(Vec(v[0]), Vec(v[1])) > 100);
 	}
 
 	[Fact]
