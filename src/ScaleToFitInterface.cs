@@ -207,10 +207,12 @@ public class ScaleToFitInterface : MonoBehaviour
         }
         else
         {
-            // After layout, the anchors are first reset to the 480x320 proportions before
-            // parenting, and then laid out for the real screen. This keeps the child's offset
-            // relative to that reference layout.
-            updatePropotions(480, 320);
+            // After layout, the anchors are first reset to the display mode's reference
+            // proportions (320x480 portrait, 480x320 landscape) before parenting, and then laid
+            // out for the real screen. This keeps the child's offset relative to that reference
+            // layout.
+            bool landscape = displayMode == ScaleDisplayMode.LANDSCAPE;
+            updatePropotions(landscape ? 480 : 320, landscape ? 320 : 480);
             myTransform.parent = target;
             float displayWidth = Screen.width * 1.0f;
             float displayHeight = Screen.height * 1.0f;

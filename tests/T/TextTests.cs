@@ -48,6 +48,13 @@ public class TextTests : World
 	}
 
 	[Fact]
+	public void T7_AnItemAddedAfterStartInPortraitKeepsItsOffsetFromItsAnchor()
+	{
+		Play("T/t7-late.scene");
+		Assert.True(Printed("Score position = (4.833, 0.000, 0.000)"));
+	}
+
+	[Fact]
 	public void T8_GuiBoxBuildsANineSliceMesh()
 	{
 		Play("T/t8.scene");
