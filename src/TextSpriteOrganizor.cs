@@ -48,13 +48,15 @@ public class TextSpriteOrganizor : MonoBehaviour {
    public  virtual  Sprite  GetSprite ( String  letter ){
       if (letterSet == null) BuildHash ();
 
-      // A letter that is not in the set makes letterSet[letter] null, and the unboxing cast then
-      // throws.
+      // A letter that is not in the set has no sprite.
+      if (!letterSet.ContainsKey(letter)) return null;
       return spriteLetters[(int)letterSet[letter]].sprite ;
    }
    
    public  virtual  float  GetWidth ( String  letter ){
       if (letterSet == null) BuildHash ();
+      // A letter that is not in the set takes no width.
+      if (!letterSet.ContainsKey(letter)) return 0;
       return spriteLetters[(int)letterSet[letter]].widthFactor ;
    }
    

@@ -36,6 +36,7 @@ public class TextTests : World
 		Assert.True(Printed("Title/phrase position = (-3.000, 0.000, 0.000)"));
 		Assert.True(Printed("Title/phrase/B position = (-1.000, 0.000, 0.000)"));
 		Assert.True(Printed("SpriteRenderer.sprite = SprB"));
+		Assert.True(Printed("Odd/phrase/B position = (1.000, 0.000, 0.000)"));
 	}
 
 	[Fact]
