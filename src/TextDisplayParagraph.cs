@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
  
 [System.Serializable]
 public class TextDisplayParagraph : MonoBehaviour
@@ -22,6 +23,9 @@ public class TextDisplayParagraph : MonoBehaviour
 	public Transform scaleTarget;
  
 	public bool forceDraw = false;
+
+	// the line copies made by the last split, destroyed before the next one makes its own
+	List<GameObject> lineCopies = new List<GameObject>();
  
 	public virtual void Start()
 	{
@@ -43,7 +47,7 @@ public class TextDisplayParagraph : MonoBehaviour
 		 				new Vector3(bottomLeft.position.x, 0, bottomLeft.position.z),
 		 				new Vector3(topRight.position.x, 0, topRight.position.z));
  
-		// The line count passed in is only capped by the number of gaps; the actual number of
+		// The line count passed in is only capped by the number of words; the actual number of
 		// lines comes from the width below.
 		SplitToLines(txt, 3) ;
 	}
@@ -53,8 +57,8 @@ public class TextDisplayParagraph : MonoBehaviour
 	{
 		var text_seg  = text.Split(new char[]{ ' ' });
  
-		// With n words there are n-1 gaps, so a single word gives lines 0 and nothing is drawn.
-		if(lines > text_seg.Length-1) lines = text_seg.Length-1;
+		// There are no more lines than words, so a single word still gives one line.
+		if(lines > text_seg.Length) lines = text_seg.Length;
  
 		if(lines <1) return;
  
@@ -111,6 +115,9 @@ public class TextDisplayParagraph : MonoBehaviour
 			if(totalWidth > maxSegmentWidth ) maxSegmentWidth = totalWidth;
 		} 
  
+		foreach(var copy in lineCopies) Destroy(copy);
+		lineCopies.Clear();
+
 		for( i =0; i < segments; ++i)
 		{
  
@@ -121,6 +128,7 @@ public class TextDisplayParagraph : MonoBehaviour
 				var obj = Instantiate(myText.gameObject, myText.gameObject.transform.position+ new Vector3(0,-i*lineSpacing,0), myText.gameObject.transform.rotation ) as GameObject;
 				obj.name = myText.gameObject.name;
 				obj.transform.parent = myText.gameObject.transform.parent;
+				lineCopies.Add(obj);
 				lineText = obj.GetComponent(typeof(TextDisplay)) as TextDisplay;
 				lineText.displayText=array_of_lines[i];
 				lineText.init();
@@ -137,6 +145,7 @@ public class TextDisplayParagraph : MonoBehaviour
 			var percent = maximumWidth/maxSegmentWidth;
 			scaleTarget.localScale = new Vector3(percent,percent,percent) ;
 		}
+		else scaleTarget.localScale = new Vector3(1,1,1);
 	}
  
  

@@ -29,6 +29,15 @@ public class TextTests : World
 	}
 
 	[Fact]
+	public void T2_ANewTextReplacesTheLinesAndASingleWordIsDrawn()
+	{
+		WithFont("t2.scene");
+		Play("T/t2-word.scene");
+		var lines = Obj("Box").transform.Cast<Transform>().Select(t => t.GetComponent<TextDisplay>().displayText);
+		Assert.Equal("ABCDEFGH ", string.Concat(lines)); // no line left from the first text
+	}
+
+	[Fact]
 	public void T3_SpriteTextLaysOutOneSpritePerLetterCentred()
 	{
 		Play("T/t3.scene");
