@@ -71,7 +71,7 @@ public class TextManager : QuadManager {
  
   public virtual float letterSpace(int id)
   {
-	  var num = float.Parse(numbers[id]);
+	  var num = float.Parse(numbers[id], System.Globalization.CultureInfo.InvariantCulture);
 	  return letterWidth*num;
   }
  
@@ -90,7 +90,7 @@ public class TextManager : QuadManager {
 	 	var index = letters.IndexOf(str[i]);
 		if(index<0) return 0;
 		else {
-			var num = float.Parse(numbers[index]);
+			var num = float.Parse(numbers[index], System.Globalization.CultureInfo.InvariantCulture);
 		    return num;
 		}
   	}

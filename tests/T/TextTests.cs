@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,10 +8,14 @@ public class TextTests : World
 	/// <summary>The font prefab (font.scene), then the job's scene.</summary>
 	void WithFont(string scene) { Play("T/font.scene"); Play("T/" + scene); }
 
-	[Fact]
-	public void T1_TextDisplayDrawsOneQuadPerLetterFromTheFontAtlas()
+	[Theory]
+	[InlineData("")]
+	[InlineData("de-DE")] // a comma-decimal culture: the font's width factors read the same
+	public void T1_TextDisplayDrawsOneQuadPerLetterFromTheFontAtlas(string culture)
 	{
-		WithFont("t1.scene");
+		CultureInfo before = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo(culture);
+		try { WithFont("t1.scene"); } finally { CultureInfo.CurrentCulture = before; }
 		Assert.Equal(12, Obj("Text").GetComponent<MeshFilter>().sharedMesh.vertices.Length);
 		// A (full width), B (half), a space as wide as B, C: each quad maps its own atlas cell.
 		Assert.True(Printed("vertices = (-0.250, -0.125, 0.000), (0.000, -0.125, 0.000), (-0.250, 0.125, 0.000), (0.000, 0.125, 0.000), (-0.500,"));
