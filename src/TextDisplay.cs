@@ -119,9 +119,9 @@ public class TextDisplay : MonoBehaviour
  
 	public virtual void setLightUV(Rect arect) {
  
-	 	if(textModel.letters != null) { 
-		 	// Only the first letter's sprite is passed with the light-map rect; if the text has no
-		 	// letters, this index fails.
+	 	if(textModel.letters != null && textModel.letters.Length > 0) { 
+		 	// Only the first letter's sprite is passed with the light-map rect; a text with no
+		 	// letters has none to pass.
 		 	SpriteDefinition sprite = textModel.letters[0];
 		 	textModel.updateLightMap(sprite, arect, true);
 		}

@@ -67,7 +67,7 @@ public class TextDisplaySprites : MonoBehaviour {
 	public  virtual  void  ClearTextEditor (){
 		if (phrase == null) SearchForPhrase ();
 		if (phrase != null)DestroyImmediate (phrase.gameObject);
-		textSpriteManager.init ();
+		if (textSpriteManager) textSpriteManager.init ();
 		drawnText = string.Empty ;
 	}
 	

@@ -189,12 +189,14 @@ public class fjFrogHeadSpeach : MonoBehaviour
 
 
 	/// <summary>
-	/// Ends the drop loop at its next step, but the coroutine itself stops when the object is
-	/// disabled, so canStartDrop is not set back to true.
+	/// Ends the drop and its coroutine, which would not reach its own reset of canStartDrop, so
+	/// that is set back to true here for Update to start a drop again once enabled.
 	/// </summary>
 	public void OnDisable()
 	{
 		isDropping = false ;
+		StopAllCoroutines();
+		canStartDrop = true ;
 	}
 
 }

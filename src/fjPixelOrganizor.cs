@@ -204,6 +204,11 @@ public class fjPixelOrganizor : MonoBehaviour
 		string loadName = saveFolder + lName;
 		Debug.Log("loading " + loadName);
 		TextAsset ta = (TextAsset)Resources.Load(loadName);
+		// A name with no level file loads nothing.
+		if (ta == null)
+		{
+			return;
+		}
 		string jsonString = ta.text;
 		// Level files are a JSON object whose "grid" array holds one hash per tile (x, y, b, id).
 		Hashtable wholeThing = (Hashtable)MiniJSON.jsonDecode(jsonString);
@@ -565,8 +570,9 @@ public class fjPixelOrganizor : MonoBehaviour
 			GameObject selectableSprite = (GameObject)UnityEngine.Object.Instantiate(spriteButton.gameObject, spriteButton.transform.position + new Vector3(c, 0f, 0f), spriteButton.transform.rotation);
 			selectableSprite.transform.parent = spriteButton.transform.parent;
 			fjSpriteSelector spriteSelector = selectableSprite.GetComponent<fjSpriteSelector>();
-			// With null entries skipped, c can differ from the sprite's index in spriteList.
-			spriteSelector.selectedId = c;
+			// With null entries skipped, c can differ from the sprite's index in spriteList, so the
+			// button keeps that index.
+			spriteSelector.selectedId = spriteList.IndexOf(sp);
 			spriteSelector.spriteRenderer.sprite = sp;
 			spriteSelector.pixelOrganizor = pixelOrg;
 			c++;

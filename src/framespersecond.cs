@@ -23,6 +23,8 @@ public class framespersecond : MonoBehaviour {
     }
 
     public void Update () {
+        // A paused frame (time scale 0) has no frame time to average.
+        if (Time.deltaTime <= 0.0f) return;
         timeleft -= Time.deltaTime;
         // Averaging rates per frame: 30 frames at 0.0167 s each with timeScale 1 gives 60.00.
         accum += Time.timeScale / Time.deltaTime;
