@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -7,10 +8,14 @@ public class TextTests : World
 	/// <summary>The font prefab (font.scene), then the job's scene.</summary>
 	void WithFont(string scene) { Play("T/font.scene"); Play("T/" + scene); }
 
-	[Fact]
-	public void T1_TextDisplayDrawsOneQuadPerLetterFromTheFontAtlas()
+	[Theory]
+	[InlineData("")]
+	[InlineData("de-DE")] // a comma-decimal culture: the font's width factors read the same
+	public void T1_TextDisplayDrawsOneQuadPerLetterFromTheFontAtlas(string culture)
 	{
-		WithFont("t1.scene");
+		CultureInfo before = CultureInfo.CurrentCulture;
+		CultureInfo.CurrentCulture = new CultureInfo(culture);
+		try { WithFont("t1.scene"); } finally { CultureInfo.CurrentCulture = before; }
 		Assert.Equal(12, Obj("Text").GetComponent<MeshFilter>().sharedMesh.vertices.Length);
 		// A (full width), B (half), a space as wide as B, C: each quad maps its own atlas cell.
 		Assert.True(Printed("vertices = (-0.250, -0.125, 0.000), (0.000, -0.125, 0.000), (-0.250, 0.125, 0.000), (0.000, 0.125, 0.000), (-0.500,"));
@@ -29,6 +34,15 @@ public class TextTests : World
 	}
 
 	[Fact]
+	public void T2_ANewTextReplacesTheLinesAndASingleWordIsDrawn()
+	{
+		WithFont("t2.scene");
+		Play("T/t2-word.scene");
+		var lines = Obj("Box").transform.Cast<Transform>().Select(t => t.GetComponent<TextDisplay>().displayText);
+		Assert.Equal("ABCDEFGH ", string.Concat(lines)); // no line left from the first text
+	}
+
+	[Fact]
 	public void T3_SpriteTextLaysOutOneSpritePerLetterCentred()
 	{
 		Play("T/t3.scene");
@@ -36,6 +50,7 @@ public class TextTests : World
 		Assert.True(Printed("Title/phrase position = (-3.000, 0.000, 0.000)"));
 		Assert.True(Printed("Title/phrase/B position = (-1.000, 0.000, 0.000)"));
 		Assert.True(Printed("SpriteRenderer.sprite = SprB"));
+		Assert.True(Printed("Odd/phrase/B position = (1.000, 0.000, 0.000)"));
 	}
 
 	[Fact]
@@ -45,6 +60,13 @@ public class TextTests : World
 		Assert.True(Printed("Hud/TL position = (-2.370, 1.000, 0.000)"));
 		Assert.True(Printed("Hud/RightCenter position = (2.370, 0.000, 0.000)"));
 		Assert.True(Printed("Score position = (1.870, 0.000, 0.000)"));
+	}
+
+	[Fact]
+	public void T7_AnItemAddedAfterStartInPortraitKeepsItsOffsetFromItsAnchor()
+	{
+		Play("T/t7-late.scene");
+		Assert.True(Printed("Score position = (4.833, 0.000, 0.000)"));
 	}
 
 	[Fact]
