@@ -55,7 +55,7 @@ public class SoftBodyScript : MonoBehaviour {
         foreach (Vector3 vvv in v) {
             bool exist = false;
             foreach (GameObject sb in ballList) {
-                if (Vector3.Distance(vvv, sb.transform.position) < 0.1f) { //check dupblicat
+                if (Vector3.Distance(transform.TransformPoint(vvv), sb.transform.position) < 0.1f) { //check dupblicat
                     exist = true;
                     ballList.Add(sb);
                     break;
@@ -86,7 +86,7 @@ public class SoftBodyScript : MonoBehaviour {
             int base3 = tris[i + 2];
 
             //connect triangle A AB
-            done = string.Empty + p1 + "_" + base2;
+            done = string.Empty + Math.Min(p1, base2) + "_" + Math.Max(p1, base2);
             foreach (object e in groups) {
                 if (object.Equals(e, done)) found = true;
             }
@@ -99,7 +99,7 @@ public class SoftBodyScript : MonoBehaviour {
             found = false;
 
             //connect triangle B BC
-            done = string.Empty + base2 + "_" + base3;
+            done = string.Empty + Math.Min(base2, base3) + "_" + Math.Max(base2, base3);
             foreach (object e in groups) {
                 if (object.Equals(e, done)) found = true;
             }
@@ -110,7 +110,7 @@ public class SoftBodyScript : MonoBehaviour {
             found = false;
 
             //connect triangle C CA
-            done = string.Empty + base3 + "_" + p1;
+            done = string.Empty + Math.Min(base3, p1) + "_" + Math.Max(base3, p1);
             foreach (object e in groups) {
                 if (object.Equals(e, done)) found = true;
             }
@@ -156,7 +156,7 @@ public class SoftBodyScript : MonoBehaviour {
 			// Skips vertices with no point so a short ballList does not throw.
 			if(ballList.length>n){		//check if we have the balls
                 go = (GameObject)ballList[n];
-                v[n] = -center + go.rigidbody.position;
+                v[n] = transform.InverseTransformPoint(go.rigidbody.position);
             }
         }
 

@@ -176,9 +176,10 @@ public class WorldObjectTests : World
 	public void G18_SoftBodyMeshFollowsItsFallenBalls()
 	{
 		Play("G/softbody.scene");
-		Assert.True(Printed("balllist :4 links maade:6"));
+		Assert.Equal(2, Output.Count(l => l.Contains("balllist :4 links maade:5")));
 		Assert.True(Printed("Blob position = (6.000, -1.480, 0.000)"));
 		Assert.True(Printed("vertices = (-1.000, 0.000, 0.000), (0.000, 0.000, 0.000), (0.000, 0.000, 1.000), (-1.000, 0.000, 1.000)"));
+		Assert.Equal(ValuesOf("Blob MeshFilter.mesh.vertices"), ValuesOf("Tilted MeshFilter.mesh.vertices"));
 	}
 
 	[Fact]
