@@ -133,8 +133,7 @@ public class fjBullet : MonoBehaviour
 			Quaternion hitRot = Quaternion.LookRotation( Vector3.Cross(-flightVector,hit.normal),hit.normal);
                         GameObject impactAnim=null;
 			
-			// ricochet is counted here and again after a bounce, so each bounce adds 2 toward
-			// maxRicochet.
+			// ricochet counts every hit, so the bullet bounces at most maxRicochet times.
 			ricochet ++;
 			
 			//check the ricochet angle 
@@ -166,7 +165,7 @@ public class fjBullet : MonoBehaviour
 
 				  }
 				}
-                                else
+                                else if(bulletBody!=null)
 				{
 				  //need to put the bullet body place and just end it
                                   bulletBody.detectCollisions = true;
@@ -247,7 +246,6 @@ public class fjBullet : MonoBehaviour
 				int selected = Random.Range(0,ricochetSounds.Length);
 				ricochetSounds[selected].Play();
 			}
-			ricochet ++;
 			}
 			
 			
