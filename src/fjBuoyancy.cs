@@ -45,7 +45,7 @@ public class fjBuoyancy : MonoBehaviour
 		transform.position = Vector3.zero;
 		if (targetCollider == null)
 			targetCollider = gameObject.GetComponent<Collider>();
-		isMeshCollider = false;
+		isMeshCollider = GetComponent<MeshCollider>() != null;
 		if (targetCollider == null)
 		{
 			targetCollider = gameObject.AddComponent<MeshCollider>();
