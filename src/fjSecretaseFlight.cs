@@ -248,6 +248,10 @@ public class fjSecretaseFlight : MonoBehaviour
 
 	public virtual void HitByBullet()
 	{
+		if (destroyed)
+		{
+			return;
+		}
 		ExplodeMissile();
 	}
 

@@ -17,7 +17,7 @@ public class fjSharkJawsTrigger : MonoBehaviour
 				// a second catch from restarting it.
 				otherFrogData.GoLimp();
 			
-				Debug.Log("got :"+other.gameObject.name+" "+other.attachedRigidbody.gameObject.name);
+				Debug.Log("got :"+other.gameObject.name+" "+(other.attachedRigidbody!=null ? other.attachedRigidbody.gameObject.name : ""));
 				var rl = other.gameObject.GetComponent<fjRagdollLimbUnit>();
 				// Only a hit on a ragdoll limb with a rigidbody starts the kill; other frog
 				// colliders just go limp.

@@ -147,6 +147,10 @@ public class fjSideWinder : MonoBehaviour
 	/// </summary>
 	public virtual void OnCollisionEnter(Collision collision)
 	{
+		if (destroyed)
+		{
+			return;
+		}
 		ExplodeMissile();
 	}
 }
