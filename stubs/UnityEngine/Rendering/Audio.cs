@@ -53,6 +53,17 @@ namespace UnityEngine
 			m_StartTime = Time.time;
 		}
 		public void PlayOneShot(AudioClip clip) => Announce(clip);
+		/// <summary>As in Unity: a new "One shot audio" object at the position plays the clip and is destroyed when it has played.</summary>
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume = 1f)
+		{
+			var go = new GameObject("One shot audio");
+			go.transform.position = position;
+			AudioSource source = go.AddComponent<AudioSource>();
+			source.clip = clip;
+			source.volume = volume;
+			source.Play();
+			Object.Destroy(go, clip.length * (Time.timeScale < 0.01f ? 0.01f : Time.timeScale));
+		}
 		public void Stop() { m_Playing = false; m_Offset = 0f; }
 		public void Pause() { if (!m_Playing) return; m_Offset = time; m_Playing = false; }
 	}
