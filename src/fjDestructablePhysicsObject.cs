@@ -130,11 +130,11 @@ public class fjDestructablePhysicsObject : MonoBehaviour
 		{
 			BroadcastMessage("Explode");
 		}
-		if (hasAudio)
+		if (hasAudio && myAudioSource.clip)
 		{
-			// The sound is started just before the object, and the source on it, is destroyed, so
-			// it may be cut off.
-			myAudioSource.Play();
+			// The sound plays from its own object at the break point, since the source on this
+			// object is destroyed with it.
+			AudioSource.PlayClipAtPoint(myAudioSource.clip, transform.position, myAudioSource.volume);
 		}
 		UnityEngine.Object.Destroy(gameObject);
 	}

@@ -64,7 +64,8 @@ public class WorldObjectTests : World
 	public void G5_PotBreaksOnAddedHitsTimeAndBullet()
 	{
 		Play("G/breakable.scene");
-		Assert.True(Line("Pot active = true") < Line("[audio] Crash on Pot"));
+		Assert.True(Line("Pot active = true") < Line("[audio] Crash on One shot audio"));
+		Assert.True(Printed("One shot audio AudioSource.isPlaying = true"));
 		Assert.True(Printed("Dust(Clone) position = (0.000, 0.000, 0.000)"));
 		Assert.True(Printed("Crate Rigidbody.velocity = (0.000, 0.000, 2.203)"));
 		Assert.True(Printed("Timed active = true") && Printed("Timed active = (no object)"));
