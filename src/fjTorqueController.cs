@@ -145,7 +145,7 @@ public class fjTorqueController : MonoBehaviour
                 // add extra force
                 
                 
-                StartCoroutine(fjPhysicsToolBox.GetInstance().StartAddingForcePosition(ball, jumpForce*1000, 0.3f, new Vector3(0, 1, 0),  ball.transform.TransformPoint( transform.position ) ) );
+                StartCoroutine(fjPhysicsToolBox.GetInstance().StartAddingForcePosition(ball, jumpForce*1000, 0.3f, new Vector3(0, 1, 0),  ball.transform.position ) );
             
             }
         }

@@ -102,6 +102,7 @@ public class VehicleTests : World
 		Vector3 v = LastVec("Ball Rigidbody.velocity");
 		Assert.True(v.x > 0.1f && Mathf.Abs(v.z) < 0.01f);
 		Assert.True(LastVec("Ball position").y > 3f);
+		Assert.Equal(0f, LastVec("Ball Rigidbody.angularVelocity").x, 3);
 	}
 
 	[Fact]
