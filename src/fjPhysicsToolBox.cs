@@ -185,14 +185,14 @@ public class fjPhysicsToolBox : MonoBehaviour
         float totalCounts = duration;
         float counts = totalCounts;
         float passed = 0;
-        while (passed < duration)
+        while (passed < duration && rb != null)
         {
             if (!BodyMovementManager.GetInstance().physicsFrozen && rb != null)
             {
                 if (isSelf)
                     aForce = rb.transform.forward * 500f * force;
-                // Time only advances while physics is running and rb exists. Otherwise the loop
-                // keeps waiting.
+                // Time only advances while physics is running; the loop ends once rb is
+                // destroyed.
                 passed += deltaPhysics;
 
                 float fact = 1 - (easeOutExpo(0, duration, passed) / duration);
@@ -218,7 +218,7 @@ public class fjPhysicsToolBox : MonoBehaviour
         // The hit point is stored in local space so the force stays attached to the same spot on
         // the body as it moves.
         Vector3 lPosition = rb.transform.InverseTransformPoint(hitPosition);
-        while (counts > 0)
+        while (counts > 0 && rb != null)
         {
             if (!BodyMovementManager.GetInstance().physicsFrozen && rb != null)
             {
@@ -239,7 +239,7 @@ public class fjPhysicsToolBox : MonoBehaviour
         Vector3 aForce = throwDirection * 500f * force;
         float totalCounts = duration;
         float counts = totalCounts;
-        while (counts > 0)
+        while (counts > 0 && rb != null)
         {
             if (!BodyMovementManager.GetInstance().physicsFrozen && rb != null)
             {
