@@ -15,7 +15,7 @@ public class fjFrogMultiTeleportTrigger1 : MonoBehaviour { // setup a place hold
 	public virtual IEnumerator OnTriggerEnter(Collider other) {
 		// Ignores entries while a teleport is waiting out its delay.
 		if (inUse == true) yield break; // don't want on while we working
-		if (fjScan.IsPlayerFrog(other.gameObject) == false) { // check if this is a player frog
+		if (fjScan.IsPlayerFrog(other.gameObject) == false && !(allowNPCAccess && fjScan.IsNPCFrog(other.gameObject))) { // check if this is a player frog, or an npc frog when allowed
 			yield break; // jump player is a npc
 		}
 

@@ -23,8 +23,8 @@ public class fjFrogTeleportTrigger : MonoBehaviour {
 	public virtual IEnumerator OnTriggerEnter(Collider other) {
 		if (inUse)
 			yield break;
-		// Only player frogs pass, whatever allowNPCAccess is set to.
-		if (fjScan.IsPlayerFrog(other.gameObject)){
+		// Player frogs pass, and NPC frogs when allowNPCAccess is set.
+		if (fjScan.IsPlayerFrog(other.gameObject) || (allowNPCAccess && fjScan.IsNPCFrog(other.gameObject))){
 			inUse = true;
 			fjFrogData frogData = fjScan.GetFrogData(other.gameObject);
 
