@@ -111,6 +111,7 @@ public class fjConveyorBelt : MonoBehaviour
                 if (controller)
                 {
                     speed = controller.speed;
+                    displace.y = displaceFactor * speed;
                     fromSurface = controller.fromSurface;
                     useMassFactor = controller.useMassFactor;
                 }
