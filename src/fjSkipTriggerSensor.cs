@@ -86,11 +86,11 @@ public class fjSkipTriggerSensor : MonoBehaviour
         if ((bool)(c.gameObject.tag == "Special" && c.gameObject.name == this.dropName))
         {
             this.tvsCollected--;
-            this.inGameAmount.DrawText(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.tvsCollected, " / "), this.totalTvs));
-            this.skipFull = false;
             // Exits can outnumber counted entries, for example after a sleeping entry, so the
             // count is floored at zero.
             this.tvsCollected = this.tvsCollected >= 0 ? this.tvsCollected : 0;
+            this.inGameAmount.DrawText(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.tvsCollected, " / "), this.totalTvs));
+            this.skipFull = false;
         }
         
     }
