@@ -585,7 +585,7 @@ public class fjRagdollController : MonoBehaviour {
 			ragdollStartTime = Time.time;
 			steerAbility = 5;
 
-			handScanner.EnterRagdoll();
+			if (handScanner) handScanner.EnterRagdoll();
 
 			foreach(Transform child in gameObject.GetComponentsInChildren<Transform>()){
 				// Limbs move from the deactivated layer back to the active Ragdoll layer so they
@@ -621,7 +621,7 @@ public class fjRagdollController : MonoBehaviour {
 		}
 
 
-		handScanner.ExitRagdoll();
+		if (handScanner) handScanner.ExitRagdoll();
 
 		foreach(fjRagdollLimbUnit limb in limbUnits){
 			// Each limb is marked before it turns kinematic, so the blend back can start from the
@@ -1071,7 +1071,7 @@ public class fjRagdollController : MonoBehaviour {
 		// Wall contact is cleared and rechecked every call, so isContactingWall reflects only this
 		// frame.
 		jumpContact = false;
-		if (handScanner.IsContactingWall()){
+		if (handScanner && handScanner.IsContactingWall()){
 			
 			lastWallContact = Time.time;
 			wallNormal = handScanner.wallNormal;
@@ -1096,7 +1096,7 @@ public class fjRagdollController : MonoBehaviour {
 		float radius = 0.2f * frogScale;
 		float length = 1.75f * frogScale;
 		armHit = new RaycastHit();
-		return Physics.Raycast(ray, out armHit, length * 1.5f * frogScale, touchLayers);
+		return Physics.Raycast(ray, out armHit, length * 1.5f, touchLayers);
 	}
 	
 	public virtual void MoveToPosition(Vector3 pos){

@@ -84,6 +84,18 @@ public class RagdollTests : World
 	}
 
 	[Fact]
+	public void R9_AFrogWithoutAHandScannerStillLooksAhead()
+	{
+		Play("Frog/frog.scene");
+		var system = (GameObject)Resources.Load("frogs/FrogSystem");
+		Object.DestroyImmediate(system.transform.Find("Character/HandScanner").gameObject);
+		system.GetComponentInChildren<fjRagdollController>().lookAtTarget = system.transform.Find("Exo/Aim");
+		Play("R/r9-noscanner.scene");
+		Assert.False(Printed("NullReferenceException"));
+		Assert.Equal("1.000 (5.000, 1.000, 1.000) RAGDOLL ANIMATING", Values);
+	}
+
+	[Fact]
 	public void R10_PlacementPinsTheHandUntilReleased()
 	{
 		PlayFrog("R/r10.scene");
