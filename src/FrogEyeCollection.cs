@@ -42,6 +42,7 @@ public class FrogEyeCollection : MonoBehaviour
 		for (int i=0;i<axis.Length;i++)
 		{
 			var go=GetChildObjectOfName(axis[i]);
+			if (go==null) continue;
 			rawUVs[axis[i]]=go.transform.localPosition;
 			axisPositions[i]=go.transform.localPosition;
 		}

@@ -91,8 +91,10 @@ public class FrogEyeRenderer : MonoBehaviour {
 	
 		//grab required components
 		Mesh _mesh=null;
+		// Each frog blinks its own copy of the mesh, so frogs sharing a mesh asset don't blink together.
 		// uvs holds the mesh's UVs at Start and is reused as the base array for every later frame.
-		_mesh=((SkinnedMeshRenderer)GetComponent(typeof(SkinnedMeshRenderer))).sharedMesh;
+		_mesh=(Mesh)Instantiate(((SkinnedMeshRenderer)GetComponent(typeof(SkinnedMeshRenderer))).sharedMesh);
+		((SkinnedMeshRenderer)GetComponent(typeof(SkinnedMeshRenderer))).sharedMesh=_mesh;
 		uvs=_mesh.uv;
 		
 		mesh=_mesh;

@@ -70,11 +70,13 @@ public class PixelAndLookTests : World, IDisposable
 	public void L3_EyesWinkBlinkAndOpenOnDisable()
 	{
 		Run("eyes.scene", "frogs/eyes");
-		string[] uv = Output.Where(l => l.StartsWith("face Mesh.uv")).ToArray();
+		string[] uv = Output.Where(l => l.StartsWith("Eyes SkinnedMeshRenderer.sharedMesh.uv")).ToArray();
+		string twin = Output.Single(l => l.StartsWith("Twin"));
 		string leftOpen = "(0.120, 0.600)", leftShut = "(0.200, 0.500), (0.100, 0.500), (0.100, 0.500)";
 		string rightOpen = "(0.320, 0.600)", rightShut = "(0.400, 0.500), (0.300, 0.500), (0.300, 0.500)";
 		Assert.True(uv[0].Contains(leftOpen) && uv[0].Contains(rightShut));
 		Assert.True(uv[1].Contains(leftShut) && uv[1].Contains(rightShut));
 		Assert.True(uv[2].Contains(leftOpen) && uv[2].Contains(rightOpen));
+		Assert.True(twin.Contains(leftOpen) && twin.Contains(rightOpen));
 	}
 }
