@@ -174,8 +174,8 @@ public class fjCarryItem : MonoBehaviour
 			if (aimAtTarget)
 			{
 				Vector3 aimVec = targetVector;
-				//compute angle from current up to vector	
-				float springAngle = Vector3.Angle(transform.up,aimVec);
+				//compute angle from current forward to vector	
+				float springAngle = Vector3.Angle(transform.forward,aimVec);
 				//get perpendicular to connect them
 				Vector3 perpAxis = Vector3.Cross(transform.forward,aimVec);
 				//apply torque

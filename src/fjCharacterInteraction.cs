@@ -94,7 +94,7 @@ public class fjCharacterInteraction : MonoBehaviour {
 			}else {
 				StartCoroutine_Auto(CarryObject());
 			}
-		}else {
+		}else if(IsHolding()) {
 			StartCoroutine_Auto(CarryObject());
 		}
 	}

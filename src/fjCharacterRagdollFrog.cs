@@ -109,7 +109,8 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase {
 					ConvertEnergyToRagdoll();
 					return;
 				}
-			}
+			}else
+				fallTime = 0;
 			
 			animState.onGround = onGround;
 			animState.strafe = onGround?inputState.strafe:false;

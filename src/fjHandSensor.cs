@@ -52,6 +52,7 @@ public class fjHandSensor
     protected float largeGrabSize;
     protected float maxMass;
     protected float scaleTouch;
+    protected float freeSphereCastRadius;
     public virtual bool GetWallLayerContact() => isContactingJumpLayer;
     
 
@@ -67,12 +68,14 @@ public class fjHandSensor
         lastWallFind = Time.time;
         sensorTransform = sT;
         localDirection = sourceTransform.localPosition;
+        freeSphereCastRadius = sphereCastRadius;
     }
     public virtual void ReleaseObject()
     {
         hasTouchTarget = false;
         found = false;
         hasChanged = true;
+        sphereCastRadius = freeSphereCastRadius;
     }
     /// <summary>
     /// Hands the grab to the limb's FixBody, then always clears the sensor state, even when there
