@@ -44,6 +44,7 @@ public class FrogSoundPlayer : MonoBehaviour {
 		float volume=(v<=1)? v:1;
 		// A random pitch between 0.8 and 1.4 keeps repeated clips from sounding alike.
 		squishAudio.pitch=UnityEngine.Random.Range(0.8f,1.4f);
+		squishAudio.volume=volume;
 		squishAudio.PlayOneShot(clip);
 		
 		lastSquish=Time.time;

@@ -167,6 +167,7 @@ public class FrogTests : World
 		Assert.True(Printed("Voice/Impact AudioSource.volume = 1.000"));
 		Assert.Equal(2, Output.FindAll(l => l == "[audio] toot on Old").Count);
 		Assert.True(Printed("[audio] bonk on Old"));
+		Assert.True(Printed("Old AudioSource.volume = 0.500"));
 	}
 
 	[Fact]
