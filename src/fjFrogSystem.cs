@@ -111,8 +111,7 @@ public class fjFrogSystem : MonoBehaviour {
 	/// Only stores the value; the next Update applies it through CheckScale.
 	/// </summary>
 	public virtual void ScaleFrog(float _frogScale){
-		frogScale = _frogScale;
-		frogData.frogScale = frogScale;
+		frogData.frogScale = _frogScale;
 	}
 
 	public virtual void ScaleFrog(){

@@ -42,6 +42,10 @@ public class FrogTests : World
 		Engine.RunFrames(2);
 		Assert.Equal(new Vector3(0.5f, 0.5f, 0.5f), Obj(Sys + "Character").transform.localScale);
 		Assert.Equal(new Vector3(2f, 2f, 2f), eye.transform.localScale);
+		// ScaleFrog(float) stores the scale for the next CheckScale
+		Obj("Frog/FrogSystem(Clone)").GetComponent<fjFrogSystem>().ScaleFrog(3f);
+		Engine.RunFrames(2);
+		Assert.Equal(new Vector3(3f, 3f, 3f), Obj(Sys + "Character").transform.localScale);
 	}
 
 	[Fact]
