@@ -552,7 +552,11 @@ public class fjFrogData : MonoBehaviour {
 		}
 	}
 	public virtual void RemoveTempCamera() { // remove temp camera now
-		// Clears the flag only; tempCamera stays set and the main camera is not reactivated here.
+		// Switches back from the temp camera to the main camera, undoing SetTempCamera.
+		if (hasTempCamera == true) {
+			tempCamera.Deactivate();
+			splitScreenCamera.Activate();
+		}
 		hasTempCamera = false; // no more camera temp
 	}
 	// other helpers

@@ -136,6 +136,8 @@ public class FrogTests : World
 		Assert.True(Printed("TempCam Camera.enabled = true"));
 		Assert.True(Printed("TempCam Camera.rect = (0.000, 0.000, 0.500, 1.000)"));
 		Assert.True(Printed("FollowCamera Camera.rect = (0.000, 0.000, 1.000, 1.000)"));
+		Assert.Equal(new[] { "true", "false" }, ValuesOf("TempCam Camera.enabled"));
+		Assert.Equal(new[] { "false", "true", "true" }, ValuesOf("FollowCamera Camera.enabled"));
 	}
 
 	[Fact]
