@@ -132,13 +132,14 @@ public class fjFrogData : MonoBehaviour {
 
 
 	/// <summary>
-	/// Clears the killed and done-for flags before building, so a respawn through WaitForResetFrog
-	/// starts alive.
+	/// Clears the killed and done-for flags and the kill shots before building, so a respawn through
+	/// WaitForResetFrog starts alive.
 	/// </summary>
 	public virtual IEnumerator ActivateFrog() { // start up the frog
 
 		isKilled = false; // mark as alive
 		isDoneFor = false; // mark as not done for
+		killShots = 0; // no shots taken yet
 		waitForActivation = false; // flag for activation
 
 		// start up the frog
@@ -280,21 +281,22 @@ public class fjFrogData : MonoBehaviour {
 	}
 	// force kill frog
 	public virtual void ForceKill() {
-		if (isFrog()) {
-			// Set to 5 so the increment in KillFrog gives 6, past the limit of 3, and the kill
+		if (isFrog() && killShots <= 3) { // a killed frog is not killed again
+			// Set to 3 so the increment in KillFrog gives 4, past the limit of 3, and the kill
 			// happens at once.
-			killShots = 5; // goto 5 shots
+			killShots = 3; // goto 3 shots
 			canBeKilled = true; // enable killing so it can work
 			KillFrog();
 		}
 	}
 	// check for too much killed enough killed!!! -- dead frogs go away
 	public virtual void KillFrog() {
-		// Only frog systems can die; pigs and frogs with canBeKilled off ignore hits.
-		if (isFrog() == true && canBeKilled == true) { // check if frog and allowed to be killed
+		// Only frog systems can die; pigs, frogs with canBeKilled off and frogs already killed
+		// (killShots past 3) ignore hits.
+		if (isFrog() == true && canBeKilled == true && killShots <= 3) { // check if frog and allowed to be killed
 			killShots += 1;
-			// Each hit adds one from zero, so the fourth hit is the first kill; killShots is not
-			// reset here.
+			// Each hit adds one from zero, so the fourth hit is the kill; killShots is reset only
+			// when ActivateFrog builds the frog again.
 			if (killShots > 3) {
 				// remove from fame
 				fjNPCManager.GetInstance().RemoveNPC(gameObject.GetComponent<fjFrogData>());

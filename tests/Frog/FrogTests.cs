@@ -121,8 +121,11 @@ public class FrogTests : World
 		Assert.Contains("_fjNPCManagerGameObject fjNPCManager.NPCFrogs = ", Output);
 		Assert.True(Printed("Root tag = nopickup"));
 		Assert.Equal(3, Output.FindAll(l => l.EndsWith("add gameplay cam")).Count);
-		Assert.True(Printed("Frog children = FrogSystem(Clone)"));
-		Assert.Equal("Frog/FrogSystem(Clone)/Ragdoll fjRagdollController.ragdollState = ANIMATING", Output[^1]);
+		// a bullet on the dead frog does not start a second reset that takes the frog away before the press
+		Assert.Equal(new[] { "FrogSystem(Clone)", "FrogSystem(Clone)" }, ValuesOf("Frog children"));
+		Assert.Equal(new[] { "RAGDOLL", "ANIMATING" }, ValuesOf("Frog/FrogSystem(Clone)/Ragdoll fjRagdollController.ragdollState"));
+		// the rebuilt frog counts its bullets from none
+		Assert.Equal(new[] { "false", "true" }, ValuesOf("fjRagdollController.isDead"));
 	}
 
 	[Fact]
