@@ -19,7 +19,7 @@ public class fjGuideRigidbody : MonoBehaviour
         Vector3 diff = targ - this.transform.position;
         
         rot = Quaternion.FromToRotation( transform.forward, diff );
-        this.rigidbody.rotation = this.rigidbody.rotation * rot;
+        this.rigidbody.rotation = rot * this.rigidbody.rotation;
     }
     
     /// <summary>

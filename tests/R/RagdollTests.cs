@@ -130,6 +130,11 @@ public class RagdollTests : World
 	{
 		Play("R/r13-guide.scene");
 		Assert.Equal("(0.000, 135.000, 0.000)", Values);
+		// a body rolled off the world axes still faces that point
+		Transform body = Obj("Body").transform;
+		body.rotation = Quaternion.Euler(0, 0, 90);
+		Engine.RunFrames(2);
+		Assert.True(Vector3.Angle(body.forward, new Vector3(1, 0, -1)) < 1);
 	}
 
 	[Fact]
