@@ -36,12 +36,14 @@ public class fjCombatController : MonoBehaviour
 	{
 
 		// Every clip in forceClip gets a MakeImpact event at 0.6 seconds, so knockback fires
-		// partway through the swing, not when the button is pressed.
+		// partway through the swing, not when the button is pressed; a clip shared with another
+		// fighter that already has it gets no second one.
 		AnimationEvent evt=new AnimationEvent();
 		evt.functionName="MakeImpact";
 		evt.time=0.6F;
 		for(var i=0;i<forceClip.Length;i++){
-			forceClip[i].AddEvent(evt);
+			if(!System.Array.Exists(forceClip[i].events, e => e.functionName==evt.functionName && e.time==evt.time))
+				forceClip[i].AddEvent(evt);
 			}
 
 		if(!frogData){

@@ -103,6 +103,12 @@ public class ItemTests : World
 		Assert.Equal(new[] { "FrogFight", "FrogGrounded" }, ValuesOf("Animator.runtimeAnimatorController"));
 		Assert.True(Printed("impact Dummy"));
 		Assert.True(Obj("Dummy").GetComponent<Rigidbody>().velocity.z > 1);
+		// two fighters sharing a clip give it one impact event
+		var clip = new AnimationClip();
+		foreach (string f in new[] { "Fighter1", "Fighter2" })
+			new GameObject(f).AddComponent<fjFrogData>().gameObject.GetComponentInChildren<fjCombatController>().forceClip = new[] { clip };
+		Engine.RunFrames(2);
+		Assert.Single(clip.events);
 	}
 
 	[Fact]
