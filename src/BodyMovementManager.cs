@@ -29,14 +29,16 @@ public class BodyMovementManager : MonoBehaviour {
 	public bool gameStarted;
 
 	public UnityScript.Lang.Array animSpeeds;
+	protected Animator[] frozenAnimators=new Animator[0];
 	/// <summary>
-	/// Stores each Animator's speed before zeroing it; unfreezing matches speeds back by position
-	/// in the found list.
+	/// Stores each Animator's speed before zeroing it; unfreezing gives each Animator its own
+	/// stored speed.
 	/// </summary>
 	public void FreezeAnimators () {
 		if(animSpeeds!=null)animSpeeds.Clear();
 		animSpeeds=new UnityScript.Lang.Array();
 		Animator[] x=(Animator[])FindObjectsOfType(typeof(Animator));
+		frozenAnimators=x;
 		foreach (Animator xx in x) {
 			animSpeeds.Add(xx.speed);
 			xx.speed=0;
@@ -45,14 +47,13 @@ public class BodyMovementManager : MonoBehaviour {
 
 	public void UnFreezeAnimators () {
 		Animator[] x=(Animator[])FindObjectsOfType(typeof(Animator));
-		int i=0;
 		foreach (Animator xx in x) {
+			int i=System.Array.IndexOf(frozenAnimators, xx);
 			// Animators that were not stored when frozen get speed 1.
-			if(i>=animSpeeds.length){//damit auch updates enabled werden können
+			if(i<0){//damit auch updates enabled werden können
 			xx.speed=1;	
 			}
 			else xx.speed=System.Convert.ToSingle(animSpeeds[i]);
-			i++;
 		}
 	}
 	

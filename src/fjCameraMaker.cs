@@ -87,8 +87,9 @@ public class fjCameraMaker : MonoBehaviour
 		//check to see if the camera is in use
 		if (!isShooting)
 		{
+			// Only the camera in use gives the shared movie camera up.
+			if (cam.enabled) fjCameraManager.GetInstance().SetIsUsingMovieCamera(false);
 			cam.enabled = false;
-			fjCameraManager.GetInstance().SetIsUsingMovieCamera(false);
 			return;
 		}
 		
@@ -99,10 +100,10 @@ public class fjCameraMaker : MonoBehaviour
 		//not holding down the right bumper
 		if(!fjButtonControls.GetInstance().RightBumper(playerNum))
 		   {
+			if (cam.enabled) fjCameraManager.GetInstance().SetIsUsingMovieCamera(false);
 			cam.enabled =false;
 			// Letting go of the bumper releases the forced shoot pose on the carried item.
 			carryItem.RequestShootPosition(false);
-			fjCameraManager.GetInstance().SetIsUsingMovieCamera(false);
 		  }
 	        else if(CanShootWeapon())
 		{

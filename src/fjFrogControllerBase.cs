@@ -194,16 +194,14 @@ public class fjFrogControllerBase : MonoBehaviour
         if (!frogData)
             frogData = fjFrogData.ScanUpwardForFrogData(transform);
 
-        fjFrogSystem _frog = frogData.frog;
-        // frogData is used here before the null check below, so a missing data object fails on
-        // this line.
-        immediateJumpForce = frogData.scaleJumpForce;
-
         if(!frogData)
         {
             Debug.Log("NO PLAYER DATA FOUND "+frogData);
             return;
         }
+
+        fjFrogSystem _frog = frogData.frog;
+        immediateJumpForce = frogData.scaleJumpForce;
 
         //Source Specific Cache!!!
         isNPC = frogData.isNPC;
