@@ -42,6 +42,10 @@ public class FrogTests : World
 		Engine.RunFrames(2);
 		Assert.Equal(new Vector3(0.5f, 0.5f, 0.5f), Obj(Sys + "Character").transform.localScale);
 		Assert.Equal(new Vector3(2f, 2f, 2f), eye.transform.localScale);
+		// ScaleFrog(float) stores the scale for the next CheckScale
+		Obj("Frog/FrogSystem(Clone)").GetComponent<fjFrogSystem>().ScaleFrog(3f);
+		Engine.RunFrames(2);
+		Assert.Equal(new Vector3(3f, 3f, 3f), Obj(Sys + "Character").transform.localScale);
 	}
 
 	[Fact]
@@ -117,8 +121,11 @@ public class FrogTests : World
 		Assert.Contains("_fjNPCManagerGameObject fjNPCManager.NPCFrogs = ", Output);
 		Assert.True(Printed("Root tag = nopickup"));
 		Assert.Equal(3, Output.FindAll(l => l.EndsWith("add gameplay cam")).Count);
-		Assert.True(Printed("Frog children = FrogSystem(Clone)"));
-		Assert.Equal("Frog/FrogSystem(Clone)/Ragdoll fjRagdollController.ragdollState = ANIMATING", Output[^1]);
+		// a bullet on the dead frog does not start a second reset that takes the frog away before the press
+		Assert.Equal(new[] { "FrogSystem(Clone)", "FrogSystem(Clone)" }, ValuesOf("Frog children"));
+		Assert.Equal(new[] { "RAGDOLL", "ANIMATING" }, ValuesOf("Frog/FrogSystem(Clone)/Ragdoll fjRagdollController.ragdollState"));
+		// the rebuilt frog counts its bullets from none
+		Assert.Equal(new[] { "false", "true" }, ValuesOf("fjRagdollController.isDead"));
 	}
 
 	[Fact]
@@ -132,6 +139,8 @@ public class FrogTests : World
 		Assert.True(Printed("TempCam Camera.enabled = true"));
 		Assert.True(Printed("TempCam Camera.rect = (0.000, 0.000, 0.500, 1.000)"));
 		Assert.True(Printed("FollowCamera Camera.rect = (0.000, 0.000, 1.000, 1.000)"));
+		Assert.Equal(new[] { "true", "false" }, ValuesOf("TempCam Camera.enabled"));
+		Assert.Equal(new[] { "false", "true", "true" }, ValuesOf("FollowCamera Camera.enabled"));
 	}
 
 	[Fact]
@@ -167,6 +176,7 @@ public class FrogTests : World
 		Assert.True(Printed("Voice/Impact AudioSource.volume = 1.000"));
 		Assert.Equal(2, Output.FindAll(l => l == "[audio] toot on Old").Count);
 		Assert.True(Printed("[audio] bonk on Old"));
+		Assert.True(Printed("Old AudioSource.volume = 0.500"));
 	}
 
 	[Fact]
