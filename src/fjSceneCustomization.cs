@@ -57,8 +57,8 @@ public class fjSceneCustomization : MonoBehaviour {
                         
                         string cname = setting["name"].ToString();
                         if( cname == "usenpc"){
-                            // The flag is passed straight to DisableNPCs, so "usenpc" true is
-                            // handed on as the disable argument.
+                            // The flag is passed straight to DisableNPCs, whose argument enables
+                            // NPCs: "usenpc" false kills them and blocks spawning.
                             fjNPCManager.GetInstance().DisableNPCs(System.Convert.ToBoolean(setting["value"]));
                         }else if( cname == "renderwater"){
                             fjCameraManager.GetInstance().ShowWater(System.Convert.ToBoolean(setting["value"]));
