@@ -80,28 +80,28 @@ namespace RootMotion.FinalIK
 	/// <summary>An IK component: updates its solver after animation (LateUpdate) while enabled.</summary>
 	public abstract class IK : MonoBehaviour
 	{
-		protected abstract IKSolver Solver { get; }
+		public abstract IKSolver GetIKSolver();
 		/// <summary>Turns off the automatic update, so the owner calls solver.Update() itself.</summary>
 		public void Disable() => enabled = false;
-		void LateUpdate() => Solver.Update();
+		void LateUpdate() => GetIKSolver().Update();
 	}
 
 	public class FullBodyBipedIK : IK
 	{
 		public IKSolverFullBodyBiped solver = new IKSolverFullBodyBiped();
-		protected override IKSolver Solver => solver;
+		public override IKSolver GetIKSolver() => solver;
 	}
 
 	public class LookAtIK : IK
 	{
 		public IKSolverLookAt solver = new IKSolverLookAt();
-		protected override IKSolver Solver => solver;
+		public override IKSolver GetIKSolver() => solver;
 	}
 
 	public class AimIK : IK
 	{
 		public IKSolverAim solver = new IKSolverAim();
-		protected override IKSolver Solver => solver;
+		public override IKSolver GetIKSolver() => solver;
 	}
 
 	/// <summary>A grounder: how much it adapts the feet to the ground (0..1).</summary>
