@@ -9,15 +9,12 @@ public class CharacterMotor : MonoBehaviour
 	public Vector3 inputMoveDirection = Vector3.zero;
 	/// <summary>Whether jump is held (the controller sets it every frame).</summary>
 	public bool inputJump;
-	/// <summary>Walking speed at full input, units per second.</summary>
-	public float movementSpeed = 6f;
-	/// <summary>Height of a jump, units.</summary>
-	public float jumpHeight = 1f;
+	public CharacterMotorMovement movement = new CharacterMotorMovement();
+	public CharacterMotorJumping jumping = new CharacterMotorJumping();
 
 	float m_GroundY, m_VerticalSpeed;
-	bool m_Grounded = true;
-
 	/// <summary>Whether the object stands on the ground (not in a jump).</summary>
+	bool m_Grounded = true;
 
 	void Update()
 	{
@@ -25,14 +22,14 @@ public class CharacterMotor : MonoBehaviour
 		Vector3 move = inputMoveDirection;
 		move.y = 0f;
 		if (move.sqrMagnitude > 1f) move = move.normalized;
-		Vector3 pos = transform.position + move * (movementSpeed * dt);
+		Vector3 pos = transform.position + move * (movement.maxForwardSpeed * dt);
 
 		float g = Physics.gravity.magnitude;
 		if (m_Grounded && inputJump && g > 0f)
 		{
 			m_Grounded = false;
 			m_GroundY = pos.y;
-			m_VerticalSpeed = Mathf.Sqrt(2f * g * jumpHeight);
+			m_VerticalSpeed = Mathf.Sqrt(2f * g * jumping.baseHeight);
 		}
 		if (!m_Grounded)
 		{
@@ -42,4 +39,18 @@ public class CharacterMotor : MonoBehaviour
 		}
 		transform.position = pos;
 	}
+}
+
+[System.Serializable]
+public class CharacterMotorMovement
+{
+	/// <summary>Walking speed at full input, units per second.</summary>
+	public float maxForwardSpeed = 6f;
+}
+
+[System.Serializable]
+public class CharacterMotorJumping
+{
+	/// <summary>Height of a jump, units.</summary>
+	public float baseHeight = 1f;
 }
