@@ -79,7 +79,7 @@ namespace UnityEngine
 		public static void SetLevelName(string name) { Application.s_LoadedLevelName = name; LevelIndex(name); }
 
 		public static void RunFrames(int n) { for (int i = 0; i < n && !QuitRequested; i++) Frame(); }
-		public static void RunSeconds(float seconds) { int n = Mathf.RoundToInt(seconds * 60f); RunFrames(n); }
+		public static void RunSeconds(float seconds) => RunFrames(Mathf.RoundToInt(seconds * 60f));
 
 		/// <summary>One frame: fixed steps with physics, Start, Update, Invoke, coroutines, LateUpdate, render, GUI, end of frame.</summary>
 		public static void Frame()
@@ -218,8 +218,6 @@ namespace UnityEngine
 				if (c is MonoBehaviour mb && mb.m_Life.started && mb.m_Enabled && !mb.m_Destroyed && mb.gameObject.activeInHierarchy)
 					Message(mb, message);
 		}
-
-		internal static void EachEnabled(string message) => Each(message);
 
 		/// <summary>Calls an engine message on one behaviour; an IEnumerator result runs as a coroutine.</summary>
 		static void Message(MonoBehaviour mb, string message)

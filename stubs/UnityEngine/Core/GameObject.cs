@@ -17,8 +17,7 @@ namespace UnityEngine
 		[NoCopy] internal bool m_IsPrefab;
 		[NoCopy] readonly Transform m_Transform;
 
-		public GameObject(string name) : this(name, true) { }
-		internal GameObject(string name, bool register)
+		public GameObject(string name)
 		{
 			this.name = name;
 			m_Transform = new Transform { m_GameObject = this };

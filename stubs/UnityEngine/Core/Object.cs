@@ -110,7 +110,7 @@ namespace UnityEngine
 
 		static GameObject CopyHierarchy(GameObject src, Dictionary<object, object> map, bool isRoot)
 		{
-			var go = new GameObject(isRoot ? src.name + "(Clone)" : src.name, false);
+			var go = new GameObject(isRoot ? src.name + "(Clone)" : src.name);
 			go.m_Tag = src.m_Tag; go.m_Layer = src.m_Layer; go.m_ActiveSelf = src.m_ActiveSelf;
 			map[src] = go;
 			Transform st = src.transform, dt = go.transform;
@@ -126,10 +126,7 @@ namespace UnityEngine
 				map[c] = nc;
 			}
 			foreach (Transform child in st.m_Children.ToArray())
-			{
-				GameObject cc = CopyHierarchy(child.gameObject, map, false);
-				cc.transform.SetParentRaw(dt);
-			}
+				CopyHierarchy(child.gameObject, map, false).transform.SetParentRaw(dt);
 			return go;
 		}
 

@@ -101,10 +101,10 @@ namespace UnityEngine
 				for (int k = i + 1; k < all.Count; k++)
 				{
 					Collider a = all[i], b = all[k];
-					Rigidbody ra = bodies[i], rbb = bodies[k];
-					if (ra != null && ra == rbb || s_Ignored.Contains((a, b)) || Jointed(ra, rbb) || Jointed(rbb, ra)) continue;
-					if (!(ra || rbb || a.isTrigger || b.isTrigger)) continue;
-					if (ra && !ra.detectCollisions || rbb && !rbb.detectCollisions) continue;
+					Rigidbody ra = bodies[i], rb = bodies[k];
+					if (ra != null && ra == rb || s_Ignored.Contains((a, b)) || Jointed(ra, rb) || Jointed(rb, ra)) continue;
+					if (!(ra || rb || a.isTrigger || b.isTrigger)) continue;
+					if (ra && !ra.detectCollisions || rb && !rb.detectCollisions) continue;
 					Bounds ba = a.bounds, bb = b.bounds;
 					if (!ba.Intersects(bb)) continue;
 					now.Add((a, b));
@@ -112,13 +112,13 @@ namespace UnityEngine
 					if (a.isTrigger || b.isTrigger)
 					{
 						string msg = enter ? "OnTriggerEnter" : "OnTriggerStay";
-						Tell(a, ra, msg, b); Tell(b, rbb, msg, a);
+						Tell(a, ra, msg, b); Tell(b, rb, msg, a);
 						continue;
 					}
-					Vector3 normal = PushOut(a, ra, ba, b, rbb, bb, out Vector3 va, out Vector3 vb);
+					Vector3 normal = PushOut(a, ra, ba, b, rb, bb, out Vector3 va, out Vector3 vb);
 					string cmsg = enter ? "OnCollisionEnter" : "OnCollisionStay";
 					Tell(a, ra, cmsg, Hit(a, b, va - vb, ba, bb, -normal));
-					Tell(b, rbb, cmsg, Hit(b, a, vb - va, bb, ba, normal));
+					Tell(b, rb, cmsg, Hit(b, a, vb - va, bb, ba, normal));
 				}
 			foreach ((Collider a, Collider b) in s_Touching)
 			{

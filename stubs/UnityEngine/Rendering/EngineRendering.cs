@@ -51,7 +51,7 @@ namespace UnityEngine
 		static partial void GuiPass()
 		{
 			Imgui.BeginPass();
-			EachEnabled("OnGUI");
+			Each("OnGUI");
 			Imgui.EndPass();
 		}
 
