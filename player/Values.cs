@@ -184,15 +184,15 @@ namespace Player
 				try { return Convert.ChangeType(long.Parse(s, NumberStyles.Integer, Inv), t, Inv); }
 				catch (Exception) { throw Bad(s, t); }
 			}
-			if (t == typeof(Vector2)) return new Vector2(F(w), F(w));
-			if (t == typeof(Vector3)) return new Vector3(F(w), F(w), F(w));
-			if (t == typeof(Vector4)) return new Vector4(F(w), F(w), F(w), F(w));
-			if (t == typeof(Quaternion)) return Quaternion.Euler(F(w), F(w), F(w));
-			if (t == typeof(Rect)) return new Rect(F(w), F(w), F(w), F(w));
+			if (t == typeof(Vector2)) return new Vector2(ReadFloat(w), ReadFloat(w));
+			if (t == typeof(Vector3)) return new Vector3(ReadFloat(w), ReadFloat(w), ReadFloat(w));
+			if (t == typeof(Vector4)) return new Vector4(ReadFloat(w), ReadFloat(w), ReadFloat(w), ReadFloat(w));
+			if (t == typeof(Quaternion)) return Quaternion.Euler(ReadFloat(w), ReadFloat(w), ReadFloat(w));
+			if (t == typeof(Rect)) return new Rect(ReadFloat(w), ReadFloat(w), ReadFloat(w), ReadFloat(w));
 			if (t == typeof(Color) || t == typeof(Color32))
 			{
 				int n = colorWords > 0 ? colorWords : w.Left >= 4 && double.TryParse(w.Peek(3), NumberStyles.Float, Inv, out _) ? 4 : 3;
-				var c = new Color(F(w), F(w), F(w), n == 4 ? F(w) : 1f);
+				var c = new Color(ReadFloat(w), ReadFloat(w), ReadFloat(w), n == 4 ? ReadFloat(w) : 1f);
 				return t == typeof(Color) ? c : (object)(Color32)c;
 			}
 			if (t == typeof(LayerMask))
@@ -219,7 +219,7 @@ namespace Player
 			throw new SceneException("a value of type " + t.Name + " can't be read");
 		}
 
-		static float F(Words w) => (float)ReadOne(typeof(float), w, 0);
+		static float ReadFloat(Words w) => (float)ReadOne(typeof(float), w, 0);
 		static SceneException Bad(string word, Type t) => new SceneException("bad " + t.Name + " value " + word);
 
 		/// <summary>A scene object (or its component of the type) or an asset by name; none for null.</summary>
@@ -291,15 +291,15 @@ namespace Player
 				case Object o: return o ? o.name : "null";
 				case string s: return s;
 				case bool b: return b ? "true" : "false";
-				case float f: return N(f);
-				case double d: return N(d);
-				case Vector2 a: return "(" + N(a.x) + ", " + N(a.y) + ")";
-				case Vector3 a: return "(" + N(a.x) + ", " + N(a.y) + ", " + N(a.z) + ")";
-				case Vector4 a: return "(" + N(a.x) + ", " + N(a.y) + ", " + N(a.z) + ", " + N(a.w) + ")";
+				case float f: return Number(f);
+				case double d: return Number(d);
+				case Vector2 a: return "(" + Number(a.x) + ", " + Number(a.y) + ")";
+				case Vector3 a: return "(" + Number(a.x) + ", " + Number(a.y) + ", " + Number(a.z) + ")";
+				case Vector4 a: return "(" + Number(a.x) + ", " + Number(a.y) + ", " + Number(a.z) + ", " + Number(a.w) + ")";
 				case Quaternion q: return Format(q.eulerAngles);
-				case Color c: return "(" + N(c.r) + ", " + N(c.g) + ", " + N(c.b) + ", " + N(c.a) + ")";
+				case Color c: return "(" + Number(c.r) + ", " + Number(c.g) + ", " + Number(c.b) + ", " + Number(c.a) + ")";
 				case Color32 c: return Format((Color)c);
-				case Rect r: return "(" + N(r.x) + ", " + N(r.y) + ", " + N(r.width) + ", " + N(r.height) + ")";
+				case Rect r: return "(" + Number(r.x) + ", " + Number(r.y) + ", " + Number(r.width) + ", " + Number(r.height) + ")";
 				case LayerMask m:
 					return m.value == 0 ? "0" : string.Join("|", Enumerable.Range(0, 32).Where(i => (m.value & (1 << i)) != 0)
 						.Select(i => LayerMask.LayerToName(i) is string n && n != "" ? n : i.ToString(Inv)));
@@ -309,7 +309,7 @@ namespace Player
 			}
 		}
 
-		static string N(double x)
+		static string Number(double x)
 		{
 			string s = x.ToString("0.000", Inv);
 			return s == "-0.000" ? "0.000" : s;
