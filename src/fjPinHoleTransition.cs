@@ -51,27 +51,25 @@ public class fjPinHoleTransition : MonoBehaviour
 		mesh = meshFilter.mesh;
 		displayVertices = mesh.vertices;
 		int i = 0;
-		Vector3[] array = displayVertices;
-		for (int j = 0; j < array.Length; j++)
+		for (int j = 0; j < displayVertices.Length; j++)
 		{
-			Vector3 vector = array[j];
-			float num = vector.magnitude;
+			Vector3 vertex = displayVertices[j];
+			float radius = vertex.magnitude;
 			// Only vertices within radius 6 of the mesh origin shrink; the outer vertices stay
 			// fixed and form the frame around the hole.
-			if (num < 6f)
+			if (radius < 6f)
 			{
-				List<Hashtable> list = shrinkIds;
 				Hashtable item = new global::Boo.Lang.Hash
 				{
 					{ "id", i },
-					{ "rad", num },
-					{ "vert", vector }
+					{ "rad", radius },
+					{ "vert", vertex }
 				};
-				list.Add(item);
+				shrinkIds.Add(item);
 			}
 			// The index counts every vertex, including the skipped ones, so stored ids match
 			// positions in displayVertices.
-			i = (i + 1);
+			i++;
 		}
 	}
 	
@@ -120,13 +118,12 @@ public class fjPinHoleTransition : MonoBehaviour
 					fact = 1f;
 					isActivated = false;
 				}
-				foreach (object item in shrinkIds)
+				foreach (Hashtable entry in shrinkIds)
 				{
-					Hashtable entry = (item as Hashtable);
-					Vector3 vert = ((Vector3)entry["vert"]);
-					int id = global::Boo.Lang.Runtime.RuntimeServices.UnboxInt32(entry["id"]);
-					float rad = global::Boo.Lang.Runtime.RuntimeServices.UnboxSingle(entry["rad"]);
-					displayVertices[id] = vert.normalized * (1f - fact) * (float)rad;
+					Vector3 vert = (Vector3)entry["vert"];
+					int id = (int)entry["id"];
+					float rad = (float)entry["rad"];
+					displayVertices[id] = vert.normalized * (1f - fact) * rad;
 				}
 				mesh.vertices = displayVertices;
 				yield return null;
@@ -140,16 +137,16 @@ public class fjPinHoleTransition : MonoBehaviour
 	{
 		end -= start;
 		value /= 1f;
-		float num = 1.70158f;
-		return end * value * value * ((num + 1f) * value - num) + start;
+		float overshoot = 1.70158f;
+		return end * value * value * ((overshoot + 1f) * value - overshoot) + start;
 	}
 	
 	private float easeOutBack(float start, float end, float value)
 	{
-		float num = 1.70158f;
+		float overshoot = 1.70158f;
 		end -= start;
 		value = value / 1f - 1f;
-		return end * (value * value * ((num + 1f) * value + num) + 1f) + start;
+		return end * (value * value * ((overshoot + 1f) * value + overshoot) + 1f) + start;
 	}
 	
 	private float easeOutBounce(float start, float end, float value)
