@@ -161,7 +161,7 @@ public class fjPixelOrganizor : MonoBehaviour
 		{
 			LoadSelected();
 		}
-		GUILayout.Label(((UnityEngine.Object)source).name);
+		GUILayout.Label(source.name);
 		GUILayout.EndScrollView();
 	}
 
@@ -268,8 +268,7 @@ public class fjPixelOrganizor : MonoBehaviour
 		}
 		Boo.Lang.Hash whole = new Boo.Lang.Hash();
 		whole.Add("grid", lines);
-		Hashtable wholeThing = whole;
-		string json = MiniJSON.jsonEncode(wholeThing);
+		string json = MiniJSON.jsonEncode(whole);
 		Debug.Log("out put" + json);
 		return json;
 	}
@@ -322,7 +321,7 @@ public class fjPixelOrganizor : MonoBehaviour
 		{
 			frogTransform = frogData.frog.cameraFocus.transform;
 		}
-		Vector3 vector = new Vector3(0f, 0f, 0f);
+		Vector3 lookOffset = new Vector3(0f, 0f, 0f);
 		float hori = 0f;
 		float vert = 0f;
 		float hori2 = 0f;
@@ -346,12 +345,12 @@ public class fjPixelOrganizor : MonoBehaviour
 				vert2 = Input.GetAxisRaw("Mouse Vertical");
 			}
 			// Look-around offsets the view by up to 5 units; scroll zooms around size 16.
-			vector = new Vector3(hori2 * 5f, vert2 * 5f, 0f);
+			lookOffset = new Vector3(hori2 * 5f, vert2 * 5f, 0f);
 			renderCam.orthographicSize = 16f - scroll * 5f;
 		}
 		// Eases the displacement toward the target, which also returns it to zero once interaction
 		// stops.
-		cameraDisplacement = Vector3.Lerp(cameraDisplacement, vector, 10f * Time.deltaTime);
+		cameraDisplacement = Vector3.Lerp(cameraDisplacement, lookOffset, 10f * Time.deltaTime);
 		float newX = frogTransform.position.x + cameraDisplacement.x;
 		Vector3 position = renderCam.transform.position;
 		position.x = newX;
@@ -562,7 +561,7 @@ public class fjPixelOrganizor : MonoBehaviour
 		while (enumerator.MoveNext())
 		{
 			Sprite sp = (Sprite)enumerator.Current;
-			if (!(sp != null))
+			if (sp == null)
 			{
 				continue;
 			}
