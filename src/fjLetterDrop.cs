@@ -160,13 +160,13 @@ public class fjLetterDrop : MonoBehaviour {
 	//------------------------------------------------
 	public virtual void dropWord(string aWord, Vector3 pos, float aspeed)
 	{
-		int num = aWord.Length;
-		for(int i= 0; i < num; i ++)
+		int letterCount = aWord.Length;
+		for(int i= 0; i < letterCount; i ++)
 		{
 			string aLetter = "" + aWord[i];
-			// Score letters take sequence num - i, so the first letter gets the largest offset;
+			// Score letters take sequence letterCount - i, so the first letter gets the largest offset;
 			// score placement subtracts that offset.
-			dropLetter(aLetter,pos,aspeed , num - i, 1);
+			dropLetter(aLetter,pos,aspeed , letterCount - i, 1);
 		}
 	}
 	
@@ -284,8 +284,8 @@ public class fjLetterDrop : MonoBehaviour {
 	
 	public virtual void populateMesh()
 	{	
-		int num = drawElements;
-		int totalVerts = num * 4;
+		int quadCount = drawElements;
+		int totalVerts = quadCount * 4;
 		
 		int vertID = 0 ; 
 		
@@ -297,16 +297,16 @@ public class fjLetterDrop : MonoBehaviour {
 		
 		displayUV = new Vector2[totalVerts];
 		// Each quad uses two triangles, (B,A,D) and (D,A,C), so there are 6 indices per element.
-		int totalIndices = num * 2 * 3 ;
+		int totalIndices = quadCount * 2 * 3 ;
 		int [] tris = new int[ totalIndices ];
 		
 		normals = new Vector3[totalVerts];
 		
-		segments = new SegmentDefinition[num];
+		segments = new SegmentDefinition[quadCount];
 		TrackQuad aQuad = new TrackQuad();
 		aQuad.updateQuadFromUV( 0 , 0 , 1 , 1 );
 		
-		for(int i = 0 ; i < num; i++)
+		for(int i = 0 ; i < quadCount; i++)
 		{
 		
 			segments[i] = new SegmentDefinition();
