@@ -125,11 +125,11 @@ public class TextDisplayParagraph : MonoBehaviour
 			if(i!=0) {	
 				// Each extra line is a copy of the first line's object, moved down by
 				// i*lineSpacing on world y and kept under the same parent.
-				var obj = Instantiate(myText.gameObject, myText.gameObject.transform.position+ new Vector3(0,-i*lineSpacing,0), myText.gameObject.transform.rotation ) as GameObject;
-				obj.name = myText.gameObject.name;
-				obj.transform.parent = myText.gameObject.transform.parent;
-				lineCopies.Add(obj);
-				lineText = obj.GetComponent(typeof(TextDisplay)) as TextDisplay;
+				var lineObject = Instantiate(myText.gameObject, myText.gameObject.transform.position+ new Vector3(0,-i*lineSpacing,0), myText.gameObject.transform.rotation ) as GameObject;
+				lineObject.name = myText.gameObject.name;
+				lineObject.transform.parent = myText.gameObject.transform.parent;
+				lineCopies.Add(lineObject);
+				lineText = lineObject.GetComponent(typeof(TextDisplay)) as TextDisplay;
 				lineText.displayText=array_of_lines[i];
 				lineText.init();
 			}
