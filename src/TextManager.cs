@@ -12,7 +12,7 @@ public class TextManager : QuadManager {
 	/// character's lookup fail.
 	/// </summary>
 	public string factors = "0.8|0.7|0.66|0.7|0.68|0.66|0.62|0.7|0.4|0.55|0.68|0.66|0.75|0.7|0.85|0.66|0.82|0.66|0.64|0.64|0.72|0.74|0.95|0.66|0.66|0.72|0.8|0.7|0.66|0.7|0.68|0.66|0.62|0.7|0.4|0.55|0.68|0.66|0.75|0.7|0.85|0.66|0.82|0.66|0.64|0.64|0.72|0.74|0.95|0.66|0.66|0.72|0.74|0.48|0.72|0.7|0.68|0.72|0.7|0.68|0.7|0.7|0.4|1|1|1|0.66|0.66|1|1|1"; 
-  private string[] numbers;
+  private string[] widthFactors;
   public bool useFullWidth=false;
  
  
@@ -37,10 +37,10 @@ public class TextManager : QuadManager {
   {
 	var len = letters.Length;
  
-	if(!useFullWidth)	numbers = factors.Split(new char[]{ '|' });
+	if(!useFullWidth)	widthFactors = factors.Split(new char[]{ '|' });
 	else {
-		numbers = new string[len];
-		for(var k =0; k < len; ++k) numbers[k] = "1.0";
+		widthFactors = new string[len];
+		for(var k =0; k < len; ++k) widthFactors[k] = "1.0";
 	}
  
 	uvRects = new Rect[len];
@@ -71,8 +71,8 @@ public class TextManager : QuadManager {
  
   public virtual float letterSpace(int id)
   {
-	  var num = float.Parse(numbers[id], System.Globalization.CultureInfo.InvariantCulture);
-	  return letterWidth*num;
+	  var factor = float.Parse(widthFactors[id], System.Globalization.CultureInfo.InvariantCulture);
+	  return letterWidth*factor;
   }
  
   public override float getSpacePercent()
@@ -90,8 +90,8 @@ public class TextManager : QuadManager {
 	 	var index = letters.IndexOf(str[i]);
 		if(index<0) return 0;
 		else {
-			var num = float.Parse(numbers[index], System.Globalization.CultureInfo.InvariantCulture);
-		    return num;
+			var factor = float.Parse(widthFactors[index], System.Globalization.CultureInfo.InvariantCulture);
+		    return factor;
 		}
   	}
  
