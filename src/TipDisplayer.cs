@@ -9,8 +9,8 @@ public class TipDisplayer : MonoBehaviour {
     // Needs at least one tip and a delayed queue; otherwise the display is left untouched.
     if (tips.Length > 0 && SceneHopper.DefaultCenter().showTip()) {
       // The integer Range excludes its upper bound, so the index is always in bounds.
-      int val = Random.Range(0, tips.Length);
-      display.DrawText(tips[val]);
+      int tipIndex = Random.Range(0, tips.Length);
+      display.DrawText(tips[tipIndex]);
     }
 	}
 }
