@@ -1,7 +1,4 @@
-using System;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Shows the average frame rate over each interval in a GUIText on the same object.
@@ -16,7 +13,7 @@ public class framespersecond : MonoBehaviour {
 	private float timeleft;
 
     public void Start () {
-        if (!((UnityEngine.GUIText) GetComponent(typeof(UnityEngine.GUIText)))) {
+        if (!GetComponent(typeof(GUIText))) {
             print("FramesPerSecond needs a GUIText component!");
 			enabled = false;
         } else timeleft = updateInterval;
@@ -33,7 +30,7 @@ public class framespersecond : MonoBehaviour {
         // Interval ended - update GUI text and start new interval
         if (timeleft <= 0.0f) {
             // display two fractional digits (f2 format)
-            ((UnityEngine.GUIText) GetComponent(typeof(UnityEngine.GUIText))).text = string.Empty+(accum / frames).ToString("f2");
+            ((GUIText) GetComponent(typeof(GUIText))).text = (accum / frames).ToString("f2");
             timeleft = updateInterval;
             accum = 0.0f;
             frames = 0;
