@@ -17,10 +17,10 @@ public class ExitDisclaimerScene : MonoBehaviour
 		// Only player one looks up the debug text, and only if "OutPutText" exists.
 		if (playerNum == 1)
 		{
-			GameObject tempOName = GameObject.Find("OutPutText");
-			if (tempOName != null)
+			GameObject outputTextObject = GameObject.Find("OutPutText");
+			if (outputTextObject != null)
 			{
-				guiDebug = tempOName.GetComponent(typeof(GUIText)) as GUIText;
+				guiDebug = outputTextObject.GetComponent(typeof(GUIText)) as GUIText;
 			}
 		}
 	}
