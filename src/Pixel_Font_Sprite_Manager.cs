@@ -31,11 +31,11 @@ public class MeshObject : MonoBehaviour {
 	/// </summary>
 	public virtual void init () {
 		
-		if((MeshRenderer)gameObject.GetComponent(typeof(MeshRenderer)) == null)
+		if(gameObject.GetComponent(typeof(MeshRenderer)) == null)
 				meshRenderer = (MeshRenderer) gameObject.AddComponent(typeof(MeshRenderer));
 		else
 			meshRenderer = (MeshRenderer)gameObject.GetComponent(typeof(MeshRenderer));
-		if((MeshFilter)gameObject.GetComponent(typeof(MeshFilter)) == null)
+		if(gameObject.GetComponent(typeof(MeshFilter)) == null)
 			meshFilter = (MeshFilter) gameObject.AddComponent(typeof(MeshFilter));
 		else
 			meshFilter = (MeshFilter)gameObject.GetComponent(typeof(MeshFilter));

@@ -40,12 +40,12 @@ public class fjGUIBox : MonoBehaviour{
 	/// </summary>
 	public virtual void initialize() {
 		if( gameObject.GetComponent<MeshRenderer>() == null)
-				meshRenderer = (MeshRenderer)gameObject.AddComponent<MeshRenderer>();
+				meshRenderer = gameObject.AddComponent<MeshRenderer>();
 		else
 			meshRenderer = gameObject.GetComponent<MeshRenderer>();
 		
 		if( gameObject.GetComponent<MeshFilter>() == null)
-			meshFilter = (MeshFilter)gameObject.AddComponent<MeshFilter>();
+			meshFilter = gameObject.AddComponent<MeshFilter>();
 		else
 			meshFilter = gameObject.GetComponent<MeshFilter>();
 		
