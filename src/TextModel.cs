@@ -14,8 +14,6 @@ public class TextModel : MeshObject
 		if(quadManager == null) {
 			// The quad manager is taken from the resource's TextManager the first time only, so
 			// changing the resource later needs resetModel.
-			string name = resourceGameObject.name; 
- 
 			quadManager = resourceGameObject.GetComponent(typeof(TextManager)) as TextManager;
 		}
 	 
