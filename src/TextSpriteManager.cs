@@ -23,27 +23,27 @@ public class TextSpriteManager : MonoBehaviour {
 	public  virtual  void  GenerateSpriteList (){
 		CheckSpriteOrganizor ();
 		int  N  = letters.Length ;
-		string[]  facts  = null;
+		string[]  factorStrings  = null;
 		if( !useFullWidth){
 			// "|"[0] is the char '|', so this calls Split(params char[]).
-			facts = factors.Split ("|" [0]);
+			factorStrings = factors.Split ("|" [0]);
 		} else{
-			facts = new String[N];
-			for(  int  i  =  0 ; i < N; i++ ) facts[i] = "1.0" ;
+			factorStrings = new String[N];
+			for(  int  i  =  0 ; i < N; i++ ) factorStrings[i] = "1.0" ;
 		}
-		List<float>  f  = new List<float> ();
+		List<float>  widthFactors  = new List<float> ();
 		for(  int  j  =  0 ; j < N; j++ ){
-			if( facts.Length > j ){
+			if( factorStrings.Length > j ){
 				// The invariant culture keeps "0.8" parsing on systems whose locale uses a comma
 				// as the decimal separator.
-				float  rs  = float.Parse (facts[j] , System.Globalization.CultureInfo.InvariantCulture );
-				f.Add(rs );
+				float  factor  = float.Parse (factorStrings[j] , System.Globalization.CultureInfo.InvariantCulture );
+				widthFactors.Add(factor );
 			} else{
-				f.Add(1.0f );
+				widthFactors.Add(1.0f );
 			}
 		}
 	
-		spriteOrganizor.GenerateSpriteList (texture , letters , f , spaceWidth );
+		spriteOrganizor.GenerateSpriteList (texture , letters , widthFactors , spaceWidth );
 	}
 	
 	public  virtual  void  init (){
