@@ -15,10 +15,9 @@ public class debugSkinScript : UnityEngine.MonoBehaviour
     bool toggle = false;
     public virtual void OnGUI()
     {
-        bool showWindow = true;
         // Button is 120 wide at Screen.width - 120, so it sits flush in the top-right corner; each
         // click flips toggle.
-        if (UnityEngine.GUI.Button(new UnityEngine.Rect((float)(UnityEngine.Screen.width - 120), (float)0, (float)120, (float)30), "Edit Frog Skin"))
+        if (UnityEngine.GUI.Button(new UnityEngine.Rect(UnityEngine.Screen.width - 120, 0f, 120f, 30f), "Edit Frog Skin"))
         {
             if (!toggle)
             {
@@ -29,13 +28,12 @@ public class debugSkinScript : UnityEngine.MonoBehaviour
                 toggle = false;
             }
         }
-        // showWindow is always true, so this only tests toggle; the bool cast is false when the
-        // slot holds no ProceduralMaterial.
-        if (toggle == showWindow && (bool)(frogSkin.renderer.sharedMaterials[0] as UnityEngine.ProceduralMaterial))
+        // The bool cast is false when the slot holds no ProceduralMaterial.
+        if (toggle && (bool)(frogSkin.renderer.sharedMaterials[0] as UnityEngine.ProceduralMaterial))
         {
             // Starts just under the 30-high button and leaves 30 pixels at the bottom; on
             // 1920x1080 this gives x 1670, height 1020.
-            UnityEngine.Rect windowRect = new UnityEngine.Rect((float)(UnityEngine.Screen.width - 250), (float)30, (float)220, (float)(UnityEngine.Screen.height - 60));
+            UnityEngine.Rect windowRect = new UnityEngine.Rect(UnityEngine.Screen.width - 250, 30f, 220f, UnityEngine.Screen.height - 60);
             UnityEngine.GUI.Window(0, windowRect, ProceduralPropertiesGUI, "cat Skin properties");
         }
     }
@@ -46,7 +44,7 @@ public class debugSkinScript : UnityEngine.MonoBehaviour
     /// </summary>
     public virtual void ProceduralPropertiesGUI(int windowId)
     {
-        scrolling = UnityEngine.GUILayout.BeginScrollView(scrolling, ((UnityEngine.GUILayoutOption[])(new UnityEngine.GUILayoutOption[0])));
+        scrolling = UnityEngine.GUILayout.BeginScrollView(scrolling, new UnityEngine.GUILayoutOption[0]);
         UnityEngine.ProceduralMaterial material = frogSkin.renderer.sharedMaterials[0] as UnityEngine.ProceduralMaterial;
         UnityEngine.ProceduralPropertyDescription[] descriptions = material.GetProceduralPropertyDescriptions();
         for (int i = 0; i < descriptions.Length; i++)
@@ -57,7 +55,7 @@ public class debugSkinScript : UnityEngine.MonoBehaviour
             {
                 bool boolValue = material.GetProceduralBoolean(description.name);
                 bool oldBoolValue = boolValue;
-                boolValue = UnityEngine.GUILayout.Toggle(boolValue, description.name, ((UnityEngine.GUILayoutOption[])(new UnityEngine.GUILayoutOption[0])));
+                boolValue = UnityEngine.GUILayout.Toggle(boolValue, description.name, new UnityEngine.GUILayoutOption[0]);
                 if (boolValue != oldBoolValue)
                 {
                     material.SetProceduralBoolean(description.name, boolValue);
@@ -68,10 +66,10 @@ public class debugSkinScript : UnityEngine.MonoBehaviour
                 // Floats without a range get no label or slider, since the slider needs bounds.
                 if (description.hasRange)
                 {
-                    UnityEngine.GUILayout.Label(description.name, ((UnityEngine.GUILayoutOption[])(new UnityEngine.GUILayoutOption[0])));
+                    UnityEngine.GUILayout.Label(description.name, new UnityEngine.GUILayoutOption[0]);
                     float floatValue = material.GetProceduralFloat(description.name);
                     float oldFloatValue = floatValue;
-                    floatValue = UnityEngine.GUILayout.HorizontalSlider(floatValue, description.minimum, description.maximum, ((UnityEngine.GUILayoutOption[])(new UnityEngine.GUILayoutOption[0])));
+                    floatValue = UnityEngine.GUILayout.HorizontalSlider(floatValue, description.minimum, description.maximum, new UnityEngine.GUILayoutOption[0]);
                     if (floatValue != oldFloatValue)
                     {
                         material.SetProceduralFloat(description.name, floatValue);
@@ -82,7 +80,7 @@ public class debugSkinScript : UnityEngine.MonoBehaviour
             {
                 if (description.hasRange)
                 {
-                    UnityEngine.GUILayout.Label(description.name, ((UnityEngine.GUILayoutOption[])(new UnityEngine.GUILayoutOption[0])));
+                    UnityEngine.GUILayout.Label(description.name, new UnityEngine.GUILayoutOption[0]);
                     // Vector2 edits x and y only and Vector3 adds z; the remaining components keep
                     // the values read from the material.
                     int componentCount = 4;
@@ -98,7 +96,7 @@ public class debugSkinScript : UnityEngine.MonoBehaviour
                     UnityEngine.Vector4 oldVectorValue = vectorValue;
                     for (int j = 0; j < componentCount; j++)
                     {
-                        vectorValue[j] = UnityEngine.GUILayout.HorizontalSlider(vectorValue[j], description.minimum, description.maximum, ((UnityEngine.GUILayoutOption[])(new UnityEngine.GUILayoutOption[0])));
+                        vectorValue[j] = UnityEngine.GUILayout.HorizontalSlider(vectorValue[j], description.minimum, description.maximum, new UnityEngine.GUILayoutOption[0]);
                     }
                     if (vectorValue != oldVectorValue)
                     {
@@ -108,7 +106,7 @@ public class debugSkinScript : UnityEngine.MonoBehaviour
             }
             else if (propertyType == UnityEngine.ProceduralPropertyType.Color3 || propertyType == UnityEngine.ProceduralPropertyType.Color4)
             {
-                UnityEngine.GUILayout.Label(description.name, ((UnityEngine.GUILayoutOption[])(new UnityEngine.GUILayoutOption[0])));
+                UnityEngine.GUILayout.Label(description.name, new UnityEngine.GUILayoutOption[0]);
                 // Color3 leaves alpha as read and edits only red, green and blue, each slider
                 // running 0 to 1.
                 int colorComponentCount = (propertyType != UnityEngine.ProceduralPropertyType.Color3 ? 4 : 3);
@@ -116,7 +114,7 @@ public class debugSkinScript : UnityEngine.MonoBehaviour
                 UnityEngine.Color oldColorValue = colorValue;
                 for (int k = 0; k < colorComponentCount; k++)
                 {
-                    colorValue[k] = UnityEngine.GUILayout.HorizontalSlider(colorValue[k], (float)0, (float)1, ((UnityEngine.GUILayoutOption[])(new UnityEngine.GUILayoutOption[0])));
+                    colorValue[k] = UnityEngine.GUILayout.HorizontalSlider(colorValue[k], 0f, 1f, new UnityEngine.GUILayoutOption[0]);
                 }
                 if (colorValue != oldColorValue)
                 {
@@ -130,12 +128,12 @@ public class debugSkinScript : UnityEngine.MonoBehaviour
                 {
                     continue;
                 }
-                UnityEngine.GUILayout.Label(description.name, ((UnityEngine.GUILayoutOption[])(new UnityEngine.GUILayoutOption[0])));
+                UnityEngine.GUILayout.Label(description.name, new UnityEngine.GUILayoutOption[0]);
                 int enumValue = material.GetProceduralEnum(description.name);
                 int oldEnumValue = enumValue;
                 string[] enumOptions = description.enumOptions;
                 // One column, one button per enum option; the returned index is what gets stored.
-                enumValue = UnityEngine.GUILayout.SelectionGrid(enumValue, enumOptions, 1, ((UnityEngine.GUILayoutOption[])(new UnityEngine.GUILayoutOption[0])));
+                enumValue = UnityEngine.GUILayout.SelectionGrid(enumValue, enumOptions, 1, new UnityEngine.GUILayoutOption[0]);
                 if (enumValue != oldEnumValue)
                 {
                     material.SetProceduralEnum(description.name, enumValue);
