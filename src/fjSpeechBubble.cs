@@ -58,9 +58,9 @@ public class fjSpeechBubble : MonoBehaviour
 	{
 		// The copy is a clone of this whole object, so it carries the same renderer and text
 		// references set on this one.
-		GameObject baby = (GameObject) 
+		GameObject bubbleCopy = (GameObject) 
 			Instantiate(gameObject, transform.position, transform.rotation);
-		return (fjSpeechBubble) baby.GetComponent(typeof(fjSpeechBubble));
+		return (fjSpeechBubble) bubbleCopy.GetComponent(typeof(fjSpeechBubble));
 	}
 	
 	public virtual Hashtable GetProfile()
@@ -105,18 +105,18 @@ public class fjSpeechBubble : MonoBehaviour
 				// Each profile is a list of entries; one is picked at random. Only four-item
 				// entries are shown: two text lines, a help-button label and the drop time.
 				int randomIndex = UnityEngine.Random.Range(0, specificProfiles.Count);
-				ArrayList randomizedIndex = (specificProfiles[randomIndex] as ArrayList);
-				if (randomizedIndex.Count == 4)
+				ArrayList entry = (specificProfiles[randomIndex] as ArrayList);
+				if (entry.Count == 4)
 				{
 					// Switching to a different profile within 1 second of the last change is
 					// ignored, unless the entry's drop time is at least 0.5.
-					if (currentProfile != profile && (Time.time - lastProfileChangeTime < 1f) && !(UnityBuiltins.parseFloat(randomizedIndex[3] as string) >= 0.5f))
+					if (currentProfile != profile && (Time.time - lastProfileChangeTime < 1f) && !(UnityBuiltins.parseFloat(entry[3] as string) >= 0.5f))
 					{
 						return;
 					}
 					currentProfile = profile;
 					lastProfileChangeTime = Time.time;
-					StartCoroutine(UpdateMessage(randomizedIndex[0] as string, randomizedIndex[1] as string, randomizedIndex[2] as string, UnityBuiltins.parseFloat(randomizedIndex[3] as string)));
+					StartCoroutine(UpdateMessage(entry[0] as string, entry[1] as string, entry[2] as string, UnityBuiltins.parseFloat(entry[3] as string)));
 				}
 			}
 		}
