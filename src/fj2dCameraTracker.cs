@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 using UnityEngine;
 using Boo.Lang;
 [System.Serializable]
@@ -111,15 +109,9 @@ public class fj2dCameraTracker : MonoBehaviour
     public virtual Vector3 GetCenterLoc()
     {
         Vector3 toret = new Vector3(0, 0, 0);
-        fjCameraFocusTarget t;
-        Transform tr;
-        IEnumerator targetEnumerator = UnityRuntimeServices.GetEnumerator(this.trackTransforms);
-        while (targetEnumerator.MoveNext())
+        foreach (fjCameraFocusTarget t in this.trackTransforms)
         {
-            object current = targetEnumerator.Current;
-            if (!(current is fjCameraFocusTarget)) current = RuntimeServices.Coerce(current, typeof(fjCameraFocusTarget));
-            t = (fjCameraFocusTarget)current;
-            tr = t.transform;
+            Transform tr = t.transform;
             toret += tr.position;
         }
         
