@@ -21,15 +21,15 @@ public class fjAvatarFocusTarget : MonoBehaviour {
 
 	/// <summary>
 	/// If an override is already active, its target is kept as a return point and restored after
-	/// temp seconds; otherwise the override ends after temp seconds.
+	/// duration seconds; otherwise the override ends after duration seconds.
 	/// </summary>
-	public virtual IEnumerator StartOverride (Transform t, float temp) { 
+	public virtual IEnumerator StartOverride (Transform t, float duration) { 
 		// Store the old transform point (none when no override is active)
 		oldFocus = overrideFocus ? overrideTransform : null;
 		hasReturnPoint = true;
 		overrideFocus = true;
 		overrideTransform = t;
-		yield return new WaitForSeconds(temp);
+		yield return new WaitForSeconds(duration);
 		SetOldFocus();
 		
 	} // StartOverride
