@@ -29,7 +29,7 @@ public class fjCameraLayers : MonoBehaviour
 		SetLayerNumbers();
 		
 		// Copied once at Awake, so later SetDrawDepth calls do not change the forced far plane.
-		forcedDistance = (float)maximumCullDistance;
+		forcedDistance = maximumCullDistance;
 		
 		SetCameraDistances();
 		
@@ -37,17 +37,17 @@ public class fjCameraLayers : MonoBehaviour
 		if(solarFlare!=null) hasSolarFlare = true;
 	}
 	
-	virtual public void SetDrawDepth(float d)
+	virtual public void SetDrawDepth(float distance)
 	{
-		maximumCullDistance = d;
+		maximumCullDistance = distance;
 		
 		SetCameraDistances();
 	}
 	
 	//used by fjCameraManager
-	virtual public void ShowWater(bool b)
+	virtual public void ShowWater(bool show)
 	{
-		showWater = b;
+		showWater = show;
 	}
 	
 	virtual public void SetLayerNumbers()
@@ -104,32 +104,32 @@ public class fjCameraLayers : MonoBehaviour
 		
 		// Example with 8000: Default and MovableSmall cull at 266.7, MovableMedium at 400, the
 		// /near layers at 800, Building at 8000.
-		distances[(int)layerNumbers["Default"]] = (float)maximumCullDistance / veryclose;
-		distances[(int)layerNumbers["TransparentFX"]] = (float)maximumCullDistance / veryclose;
+		distances[(int)layerNumbers["Default"]] = maximumCullDistance / veryclose;
+		distances[(int)layerNumbers["TransparentFX"]] = maximumCullDistance / veryclose;
 		// Water and Terrain never cull closer than far, even when the draw distance is reduced.
 		distances[(int)layerNumbers["Water"]] = maximumCullDistance >= far ? maximumCullDistance : far;
 		
-		distances[(int)layerNumbers["Ragdoll"]] = (float)maximumCullDistance / near;
+		distances[(int)layerNumbers["Ragdoll"]] = maximumCullDistance / near;
 		
 		distances[(int)layerNumbers["Terrain"]] = maximumCullDistance >= far ? maximumCullDistance : far;
 		
-		distances[(int)layerNumbers["Building"]] = (float)maximumCullDistance;
-		distances[(int)layerNumbers["BuildingDetailed"]] = (float)maximumCullDistance / near;
-		distances[(int)layerNumbers["BuildingNoCamera"]] = (float)maximumCullDistance / near;
+		distances[(int)layerNumbers["Building"]] = maximumCullDistance;
+		distances[(int)layerNumbers["BuildingDetailed"]] = maximumCullDistance / near;
+		distances[(int)layerNumbers["BuildingNoCamera"]] = maximumCullDistance / near;
 		
-		distances[(int)layerNumbers["MovableSmall"]] = (float)maximumCullDistance / veryclose;
-		distances[(int)layerNumbers["MovableMedium"]] = (float)maximumCullDistance / nearer;
-		distances[(int)layerNumbers["MovableLarge"]] = (float)maximumCullDistance / near;
+		distances[(int)layerNumbers["MovableSmall"]] = maximumCullDistance / veryclose;
+		distances[(int)layerNumbers["MovableMedium"]] = maximumCullDistance / nearer;
+		distances[(int)layerNumbers["MovableLarge"]] = maximumCullDistance / near;
 		
-		distances[(int)layerNumbers["RestrictCameraOnly"]] = (float)maximumCullDistance / near;
+		distances[(int)layerNumbers["RestrictCameraOnly"]] = maximumCullDistance / near;
 		
-		distances[(int)layerNumbers["Mechanics"]] = (float)maximumCullDistance / near;
+		distances[(int)layerNumbers["Mechanics"]] = maximumCullDistance / near;
 		
-		distances[(int)layerNumbers["RagdollDeactivated"]] = (float)maximumCullDistance / near;
+		distances[(int)layerNumbers["RagdollDeactivated"]] = maximumCullDistance / near;
 		
-		distances[(int)layerNumbers["alpha"]] = (float)maximumCullDistance / near;
-		distances[(int)layerNumbers["beta"]] = (float)maximumCullDistance / near;
-		distances[(int)layerNumbers["gamma"]] = (float)maximumCullDistance / near;
+		distances[(int)layerNumbers["alpha"]] = maximumCullDistance / near;
+		distances[(int)layerNumbers["beta"]] = maximumCullDistance / near;
+		distances[(int)layerNumbers["gamma"]] = maximumCullDistance / near;
 		
 		// what can I See!
 		if(!showWater) //default layers only
