@@ -111,7 +111,7 @@ public class fjCameraManager : MonoBehaviour
 		}
 	}
 	
-	virtual public void SetUseSharedCamera(bool @bool) {useSharedCamera = @bool;}
+	virtual public void SetUseSharedCamera(bool use) {useSharedCamera = use;}
 	virtual public bool GetUseSharedCamera() {return useSharedCamera;}
 	
 	virtual public Camera GetSharedCamera() {return defaultCamera;}
@@ -123,18 +123,18 @@ public class fjCameraManager : MonoBehaviour
 		return movieCamera ? movieCamera.transform : defaultCamera.transform;
 	}
 	virtual public bool IsUsingMovieCamera() {return isUsingMovieCamera;}
-	virtual public void SetIsUsingMovieCamera(bool @bool) {isUsingMovieCamera = @bool;}
+	virtual public void SetIsUsingMovieCamera(bool isUsing) {isUsingMovieCamera = isUsing;}
 	
-	virtual public void ShowWater(bool b)
+	virtual public void ShowWater(bool show)
 	{
-		fjCameraLayers[] cts = FindObjectsOfType<fjCameraLayers>();
+		fjCameraLayers[] cameraLayers = FindObjectsOfType<fjCameraLayers>();
 		
-		foreach(fjCameraLayers cam in cts)
-			cam.ShowWater(b);
+		foreach(fjCameraLayers cam in cameraLayers)
+			cam.ShowWater(show);
 	}
 	
 	virtual public float GetDrawCullDistance() {return maximumCullDistance;}
-	virtual public void SetDrawDepth(float d) {maximumCullDistance = d;}
+	virtual public void SetDrawDepth(float distance) {maximumCullDistance = distance;}
 	
 	virtual public void CheckAudioListener()
 	{
@@ -148,7 +148,7 @@ public class fjCameraManager : MonoBehaviour
 		List<fjFrogData> players = fjScan.GetPlayerFrogs();
 		for(int i=0; i<players.Count; i++)
 		{
-			fjFrogData frog = players[i] as fjFrogData;
+			fjFrogData frog = players[i];
 			if(!frog.HasBeenKilled())
 			{
 				audioListener.transform.position = frog.GetCharacter().transform.position;
@@ -171,7 +171,7 @@ public class fjCameraManager : MonoBehaviour
 			bool useMovieCameras = false;
 			foreach(fjAmazingFrogCamera c in movieCameras)
 			{
-				charCam = c as fjAmazingFrogCamera;
+				charCam = c;
 				if (charCam.GetEnabled())
 					useMovieCameras = true;
 			}
@@ -182,7 +182,7 @@ public class fjCameraManager : MonoBehaviour
 				if(sharedCameras!=null)
 				foreach(fjAmazingFrogCamera sCam in sharedCameras)
 				{
-					charCam = sCam as fjAmazingFrogCamera;
+					charCam = sCam;
 					
 					charCam.SetEnabled(false);
 				}
@@ -190,7 +190,7 @@ public class fjCameraManager : MonoBehaviour
 				if(gameplayCameras!=null)
 				foreach(fjAmazingFrogCamera cCam in gameplayCameras)
 				{
-					charCam = cCam as fjAmazingFrogCamera;
+					charCam = cCam;
 					
 					charCam.SetEnabled(false);
 				}
@@ -205,7 +205,7 @@ public class fjCameraManager : MonoBehaviour
 				if(sharedCameras!=null)
 				foreach(fjAmazingFrogCamera sCam in sharedCameras)
 				{
-					charCam = sCam as fjAmazingFrogCamera;
+					charCam = sCam;
 					
 					if(charCam.GetEnabled())
 					{
@@ -216,7 +216,7 @@ public class fjCameraManager : MonoBehaviour
 				if(gameplayCameras!=null)
 				foreach(fjAmazingFrogCamera cCam in gameplayCameras)
 				{
-					charCam = cCam as fjAmazingFrogCamera;
+					charCam = cCam;
 					
 					if(charCam.GetEnabled())
 					{
@@ -242,7 +242,7 @@ public class fjCameraManager : MonoBehaviour
 				int usedCameras = 0;
 				foreach(fjAmazingFrogCamera cCam in displayList)
 				{
-					charCam = cCam as fjAmazingFrogCamera;
+					charCam = cCam;
 					usedCameras++;
 					// Slot numbers start at 1 and the total is passed along, so each camera can
 					// work out its split-screen rect; more than four only logs a warning.
@@ -257,7 +257,7 @@ public class fjCameraManager : MonoBehaviour
 			if(sharedCameras!=null)
 			foreach(fjAmazingFrogCamera sCam in sharedCameras)
 			{
-				charCam = sCam as fjAmazingFrogCamera;
+				charCam = sCam;
 				
 				if(charCam.GetEnabled())
 				{
@@ -268,7 +268,7 @@ public class fjCameraManager : MonoBehaviour
 			if(gameplayCameras!=null)
 			foreach(fjAmazingFrogCamera cCam in gameplayCameras)
 			{
-				charCam = cCam as fjAmazingFrogCamera;
+				charCam = cCam;
 				
 				if(charCam.GetEnabled())
 				{
@@ -292,7 +292,7 @@ public class fjCameraManager : MonoBehaviour
 			int usedCameras = 0;
 			foreach(fjAmazingFrogCamera cCam in displayList)
 			{
-				charCam = cCam as fjAmazingFrogCamera;
+				charCam = cCam;
 				usedCameras++;
 				charCam.SetCameraRect(usedCameras, displayListCount);
 			}
@@ -318,7 +318,7 @@ public class fjCameraManager : MonoBehaviour
 			defaultCamera.enabled = true;
 			foreach(GameObject _f in frogs)
 			{
-				f = _f as GameObject;
+				f = _f;
 				frogData = f.GetComponent(typeof(fjFrogData)) as fjFrogData;
 				
 				if(frogData!=null) frogData.DeactivateCamera();
@@ -329,7 +329,7 @@ public class fjCameraManager : MonoBehaviour
 			int localFrogCount = 1;
 			foreach(GameObject _f in frogs)
 			{
-				f = _f as GameObject;
+				f = _f;
 				frogData = f.GetComponent<fjFrogData>();
 				
 				if(frogData!=null && frogData.IsUsingCameraChannel())
@@ -357,7 +357,7 @@ public class fjCameraManager : MonoBehaviour
 			
 			for(var j=0; j<activeFrogData.Count; j++)
 			{
-				frogData = activeFrogData[j] as fjFrogData;
+				frogData = activeFrogData[j];
 				if(frogData!=null)
 					if(frogData.cameraEnabled) frogData.SetCameraRect(localFrogs);
 			}
