@@ -19,9 +19,9 @@ public class fjDemandFocus : MonoBehaviour
 	
 	virtual public void StartFocus()
 	{
-		fjAvatarFocusTarget[] ts = FindObjectsOfType(typeof(fjAvatarFocusTarget)) as fjAvatarFocusTarget[];
+		fjAvatarFocusTarget[] focusTargets = FindObjectsOfType(typeof(fjAvatarFocusTarget)) as fjAvatarFocusTarget[];
 		
-		foreach(fjAvatarFocusTarget t in ts)
+		foreach(fjAvatarFocusTarget t in focusTargets)
 		{
 			// Each override runs as a coroutine on this object, so disabling or destroying it
 			// stops all of them.

@@ -33,8 +33,8 @@ public class fjDispatchActivationTrigger : MonoBehaviour
 				isDispatched = true;
 		}else
 		{
-			var l = other.gameObject.GetComponent<fjRagdollLimbUnit>();
-			if(l && l.IsPlayer())
+			var limb = other.gameObject.GetComponent<fjRagdollLimbUnit>();
+			if(limb && limb.IsPlayer())
 			{
 				Debug.Log("dispatch");
 				target.SendMessage("ActivateTransition",SendMessageOptions.DontRequireReceiver);

@@ -48,8 +48,8 @@ public class fjDragSprites : MonoBehaviour
         this.isDragging = true;
         while (this.isDragging)
         {
-            float fact = ((this.horizontalSpeed * Input.GetAxis("Mouse X")));
-            float xpos = this.transform.parent.position.x + fact;
+            float dragX = this.horizontalSpeed * Input.GetAxis("Mouse X");
+            float xpos = this.transform.parent.position.x + dragX;
             xpos = Mathf.Clamp(xpos, -576f, 576f);
             Vector3 parentPosition = this.transform.parent.position;
             parentPosition.x = xpos;
