@@ -9,7 +9,7 @@ public class fjFaceCamera : MonoBehaviour
 	{
 		if (forceShow)
 		{
-			((Component) this).renderer.enabled = true;
+			renderer.enabled = true;
 		}
 	}
 
@@ -18,9 +18,9 @@ public class fjFaceCamera : MonoBehaviour
 	/// </summary>
 	public virtual void OnWillRenderObject()
 	{
-		if (((Component) this).gameObject.active)
+		if (gameObject.active)
 		{
-			((Component) this).transform.LookAt(((Component) Camera.current).transform.position, ((Component) Camera.current).transform.up);
+			transform.LookAt(Camera.current.transform.position, Camera.current.transform.up);
 		}
 	}
 }
