@@ -80,10 +80,10 @@ public class fjIntefaceLabel : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Slides the label to its shown spot after del seconds and marks it as a button, which
+	/// Slides the label to its shown spot after delay seconds and marks it as a button, which
 	/// updatePosition and ActivateLabel require.
 	/// </summary>
-	public virtual void ShowLabel(float del)
+	public virtual void ShowLabel(float delay)
 	{
 		if (notInUse)
 		{
@@ -97,7 +97,7 @@ public class fjIntefaceLabel : MonoBehaviour
 		iTween.MoveTo(gameObject, new Hash {
 		                              { "x", localInX },
 		                              { "time", 0.4f },
-		                              { "delay", del },
+		                              { "delay", delay },
 		                              { "islocal", true }
 		                              });
 		isButton = true;
@@ -142,17 +142,17 @@ public class fjIntefaceLabel : MonoBehaviour
 		{
 			if (isHanging)
 			{
-				string tPeriod = string.Empty;
+				string dots = string.Empty;
 				for (int i = 0; i < myCount; i++)
 				{
-					tPeriod = (tPeriod + ".");
+					dots = dots + ".";
 				}
 				myCount++;
 				if (myCount > 9)
 				{
 					myCount = 1;
 				}
-				buttonDisplay.DrawText(tPeriod);
+				buttonDisplay.DrawText(dots);
 			}
 			yield return new WaitForSeconds(0.25f);
 		}
