@@ -36,7 +36,6 @@ public class fjScan
 		 RaycastHit  rayHit;
 		 var ray = new Ray(pos,castRay);
 
-		 var layerMask2 = GetWalkableLayers();
 		 if(Physics.Raycast(ray, out rayHit,Mathf.Infinity,layerMask))
 		{
 			// A hit farther than nearestDistance leaves the transform unmoved and returns false.
@@ -134,10 +133,10 @@ public class fjScan
 	public static TrackPlayer GetNearestFrog(Transform t, float trackDistance, float ang)
 	{
 		var result = GetNearestPlayer(t,trackDistance,ang);	
-		var result2 = GetNearestNPC(t,trackDistance,ang);	
+		var npcResult = GetNearestNPC(t,trackDistance,ang);	
 		// The NPC wins only when strictly nearer and in range; on a tie the player result is kept.
-		if(result2.distance < result.distance && result2.inRange)
-			result = result2;
+		if(npcResult.distance < result.distance && npcResult.inRange)
+			result = npcResult;
 		return result;
 	}
 	
@@ -175,9 +174,8 @@ public class fjScan
 		
 	public static TrackPlayer GetNearestTaggedFrog(Transform t, float trackDistance, string tagString, float ang)
 	{
-		var tp = new TrackPlayer();
-		var cars = new GameObject[0];
-		cars = GameObject.FindGameObjectsWithTag(tagString);
+		var track = new TrackPlayer();
+		var frogs = GameObject.FindGameObjectsWithTag(tagString);
 		GameObject bestTarget = null;
 		// The search compares squared distances; a trackDistance of 10 gives 100.
 		float closestDistanceSqr = trackDistance*trackDistance;
@@ -185,10 +183,10 @@ public class fjScan
 		Vector3 fwd = t.forward;
 		// Anything closer than this squared distance (20, about 4.5 units) is taken whatever its
 		// angle.
-		var sm = 20f;
-		if(cars.Length<1)
-			return tp;
-		foreach (GameObject o in cars)
+		var nearDistanceSqr = 20f;
+		if(frogs.Length<1)
+			return track;
+		foreach (GameObject o in frogs)
 		{
 			// The searching object never picks itself.
 			if(t==o.transform)
@@ -198,19 +196,19 @@ public class fjScan
 			var angle = Vector3.Angle(fwd, directionToTarget);
 			// Vector3.Angle returns 0 to 180, so the -ang test always holds; the cone is
 			// half-angle ang.
-			if(dSqrToTarget < closestDistanceSqr && angle < ang && angle > -ang || dSqrToTarget < sm)
+			if(dSqrToTarget < closestDistanceSqr && angle < ang && angle > -ang || dSqrToTarget < nearDistanceSqr)
 			{
 				bestTarget = o;
-				tp.inRange =true;
-				tp.target = o.transform;
-				tp.angle = angle;
+				track.inRange =true;
+				track.target = o.transform;
+				track.angle = angle;
 				closestDistanceSqr = dSqrToTarget;
-				tp.distance = closestDistanceSqr;
-				if(closestDistanceSqr < sm)
-					sm = closestDistanceSqr;
+				track.distance = closestDistanceSqr;
+				if(closestDistanceSqr < nearDistanceSqr)
+					nearDistanceSqr = closestDistanceSqr;
 			}
 		}
-		return tp;
+		return track;
 	}
 	
 	/// <summary>
@@ -218,17 +216,17 @@ public class fjScan
 	/// </summary>
 	public static void RemoveAllJoints(GameObject go)
 	{
-		var fmgs = go.GetComponentsInChildren<FixedJoint>();
+		var fixedJoints = go.GetComponentsInChildren<FixedJoint>();
 		var cnt = 1;
-		foreach(FixedJoint fmg in fmgs)
+		foreach(FixedJoint joint in fixedJoints)
 		{
 			
-			if(fmg!=null)
+			if(joint!=null)
 			{
 				// Break limits are zeroed too, so the joint also lets go through its break limits.
-				fmg.breakTorque = 0;
-				fmg.breakForce = 0;
-				UnityEngine.Object.Destroy(fmg);	
+				joint.breakTorque = 0;
+				joint.breakForce = 0;
+				UnityEngine.Object.Destroy(joint);	
 				Debug.Log("remove f joint "+cnt);	
 				cnt++;
 			}
@@ -236,14 +234,14 @@ public class fjScan
 
 		var sjs = go.GetComponentsInChildren<SpringJoint>();
 		cnt = 1;
-		foreach(SpringJoint fmg in sjs)
+		foreach(SpringJoint joint in sjs)
 		{
 			
-			if(fmg!=null)
+			if(joint!=null)
 			{
-				fmg.breakTorque = 0;
-				fmg.breakForce = 0;
-				UnityEngine.Object.Destroy(fmg);	
+				joint.breakTorque = 0;
+				joint.breakForce = 0;
+				UnityEngine.Object.Destroy(joint);	
 				Debug.Log("remove sjoint "+cnt);	
 				cnt++;
 			}
@@ -251,14 +249,14 @@ public class fjScan
 
 		var hjs = go.GetComponentsInChildren<HingeJoint>();
 		cnt = 1;
-		foreach(HingeJoint fmg in hjs)
+		foreach(HingeJoint joint in hjs)
 		{
 			
-			if(fmg!=null)
+			if(joint!=null)
 			{
-				fmg.breakTorque = 0;
-				fmg.breakForce = 0;
-				UnityEngine.Object.Destroy(fmg);	
+				joint.breakTorque = 0;
+				joint.breakForce = 0;
+				UnityEngine.Object.Destroy(joint);	
 				Debug.Log("remove h joint "+cnt);	
 				cnt++;
 			}
@@ -266,14 +264,14 @@ public class fjScan
 
 		var cjs = go.GetComponentsInChildren<ConfigurableJoint>();
 		cnt = 1;
-		foreach(ConfigurableJoint fmg in cjs)
+		foreach(ConfigurableJoint joint in cjs)
 		{
 			
-			if(fmg!=null)
+			if(joint!=null)
 			{
-				fmg.breakTorque = 0;
-				fmg.breakForce = 0;
-				UnityEngine.Object.Destroy(fmg);	
+				joint.breakTorque = 0;
+				joint.breakForce = 0;
+				UnityEngine.Object.Destroy(joint);	
 				Debug.Log("remove c joint "+cnt);	
 				cnt++;
 			}
