@@ -92,12 +92,12 @@ public class fjSimpleMenuButton : MonoBehaviour {
 			break;
 			
 			case "mousesensitivity":
-			var  sen  = PlayerPrefs.GetInt ("mousesensitivity" , 50 );
-			var  sen2  = sen + _dir;
+			var  sensitivity  = PlayerPrefs.GetInt ("mousesensitivity" , 50 );
+			var  newSensitivity  = sensitivity + _dir;
 			// Stored as 1..100. DrawEntry shows it divided by 100, so 50 shows as 0.5.
-			if (sen2 >= 100)sen2 = 100;
-			if (sen2 <= 1)sen2 = 1;
-			PlayerPrefs.SetInt ("mousesensitivity" , sen2 );
+			if (newSensitivity >= 100)newSensitivity = 100;
+			if (newSensitivity <= 1)newSensitivity = 1;
+			PlayerPrefs.SetInt ("mousesensitivity" , newSensitivity );
 			break;
 		}
 		
@@ -135,9 +135,9 @@ public class fjSimpleMenuButton : MonoBehaviour {
 			break;
 			
 			case "invert":
-			var  b  = PlayerPrefs.GetInt ("useInvert" , 0 );
+			var  invert  = PlayerPrefs.GetInt ("useInvert" , 0 );
 			// Toggles the saved 0/1 flag.
-			PlayerPrefs.SetInt("useInvert",(b == 1 ? 0 : 1) );
+			PlayerPrefs.SetInt("useInvert",(invert == 1 ? 0 : 1) );
 			break;
 			case "partymode":
 			Application.LoadLevel ("partymode");
@@ -236,8 +236,8 @@ public class fjSimpleMenuButton : MonoBehaviour {
 		var  source  = buttonItem.source ;
 		switch(source){
 			case "mousesensitivity":
-			var  reso  = PlayerPrefs.GetInt ("mousesensitivity" , 50 );
-			str = ""+ reso /100f ;
+			var  sensitivity  = PlayerPrefs.GetInt ("mousesensitivity" , 50 );
+			str = ""+ sensitivity /100f ;
 			break;
 			case "resolution":
 			var  r  = PlayerPrefs.GetInt ("screenResolution" , 0 );
@@ -264,8 +264,8 @@ public class fjSimpleMenuButton : MonoBehaviour {
 			break;
 			
 			case "invert":
-			var  b  = PlayerPrefs.GetInt("useInvert" , 0 );
-			str =   b != 1 ? "No" : "Yes";
+			var  invert  = PlayerPrefs.GetInt("useInvert" , 0 );
+			str =   invert != 1 ? "No" : "Yes";
 			break;
 			case "play":
 			str = "Play";

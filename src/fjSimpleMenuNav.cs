@@ -64,7 +64,7 @@ public class fjSimpleMenuNav : MonoBehaviour {
     fjSimpleMenuButton button;
 
     // Each clone is shifted by the running total, so with menuGap 5 items sit at +0, +5, +10.
-    newItem.transform.localPosition = new Vector3(newItem.transform.localPosition.x, (float)(newItem.transform.localPosition.y + displacement), newItem.transform.localPosition.z);
+    newItem.transform.localPosition = new Vector3(newItem.transform.localPosition.x, newItem.transform.localPosition.y + displacement, newItem.transform.localPosition.z);
     displacement += menuGap;
 
     button = newItem.GetComponent<fjSimpleMenuButton>();
