@@ -34,27 +34,27 @@ public class ScaleToFitInterface : MonoBehaviour
     /// </summary>
     public virtual void Awake()
     {
-        GameObject tempF = null;
+        GameObject anchorObject = null;
         if (!bottomCenter)
         {
-            tempF = new GameObject("BottomCenter");
-            bottomCenter = tempF.transform;
+            anchorObject = new GameObject("BottomCenter");
+            bottomCenter = anchorObject.transform;
             bottomCenter.position = bottomRight.position + (-bottomRight.position + bottomLeft.position) / 2;
             bottomCenter.parent = transform;
         }
 
         if (!leftCenter)
         {
-            tempF = new GameObject("LeftCenter");
-            leftCenter = tempF.transform;
+            anchorObject = new GameObject("LeftCenter");
+            leftCenter = anchorObject.transform;
             leftCenter.position = topLeft.position + (-topLeft.position + bottomLeft.position) / 2;
             leftCenter.parent = transform;
         }
 
         if (!rightCenter)
         {
-            tempF = new GameObject("RightCenter");
-            rightCenter = tempF.transform;
+            anchorObject = new GameObject("RightCenter");
+            rightCenter = anchorObject.transform;
             rightCenter.position = topRight.position + (-topRight.position + bottomRight.position) / 2;
             rightCenter.parent = transform;
         }
@@ -62,8 +62,8 @@ public class ScaleToFitInterface : MonoBehaviour
         // bottomCenter was already created above, so this block finds it set and does nothing.
         if (!bottomCenter)
         {
-            tempF = new GameObject("BottomCenter");
-            bottomCenter = tempF.transform;
+            anchorObject = new GameObject("BottomCenter");
+            bottomCenter = anchorObject.transform;
             bottomCenter.position = bottomRight.position + (-bottomRight.position + bottomLeft.position) / 2;
             bottomCenter.parent = transform;
         }
@@ -79,35 +79,35 @@ public class ScaleToFitInterface : MonoBehaviour
         topRightStartLoc = topRight.position;
         bottomLeftStartLoc = bottomLeft.position;
         bottomRightStartLoc = bottomRight.position;
-        GameObject temp = null;
-        Collider tempC = null;
-        temp = topLeft.gameObject;
+        GameObject corner = null;
+        Collider cornerCollider = null;
+        corner = topLeft.gameObject;
         // Anchor colliders become triggers so they do not physically push scene objects.
-        tempC = temp.GetComponent(typeof(Collider)) as Collider;
-        if (tempC != null)
+        cornerCollider = corner.GetComponent(typeof(Collider)) as Collider;
+        if (cornerCollider != null)
         {
-            tempC.isTrigger = true;
+            cornerCollider.isTrigger = true;
         }
 
-        temp = topRight.gameObject;
-        tempC = temp.GetComponent(typeof(Collider)) as Collider;
-        if (tempC != null)
+        corner = topRight.gameObject;
+        cornerCollider = corner.GetComponent(typeof(Collider)) as Collider;
+        if (cornerCollider != null)
         {
-            tempC.isTrigger = true;
+            cornerCollider.isTrigger = true;
         }
 
-        temp = bottomLeft.gameObject;
-        tempC = temp.GetComponent(typeof(Collider)) as Collider;
-        if (tempC != null)
+        corner = bottomLeft.gameObject;
+        cornerCollider = corner.GetComponent(typeof(Collider)) as Collider;
+        if (cornerCollider != null)
         {
-            tempC.isTrigger = true;
+            cornerCollider.isTrigger = true;
         }
 
-        temp = bottomRight.gameObject;
-        tempC = temp.GetComponent(typeof(Collider)) as Collider;
-        if (tempC != null)
+        corner = bottomRight.gameObject;
+        cornerCollider = corner.GetComponent(typeof(Collider)) as Collider;
+        if (cornerCollider != null)
         {
-            tempC.isTrigger = true;
+            cornerCollider.isTrigger = true;
         }
 
         centerTop = topLeftStartLoc + (-topLeftStartLoc + topRightStartLoc) * 0.5f;
@@ -132,7 +132,7 @@ public class ScaleToFitInterface : MonoBehaviour
     public virtual void addInterfaceGameObject(Transform myTransform, ScaleAlignment scaleAlignment)
     {
         Transform target = null;
-        GameObject temp = null;
+        GameObject anchorObject = null;
         switch (scaleAlignment)
         {
             case ScaleAlignment.TOPLEFT:
@@ -147,8 +147,8 @@ public class ScaleToFitInterface : MonoBehaviour
             case ScaleAlignment.LEFTCENTER:
                 if (!leftCenter)
                 {
-                    temp = new GameObject("LeftCenter");
-                    leftCenter = temp.transform;
+                    anchorObject = new GameObject("LeftCenter");
+                    leftCenter = anchorObject.transform;
                     leftCenter.position = topLeft.position + (-topLeft.position + bottomLeft.position) / 2;
                     leftCenter.parent = transform;
                 }
@@ -158,8 +158,8 @@ public class ScaleToFitInterface : MonoBehaviour
             case ScaleAlignment.RIGHTCENTER:
                 if (!rightCenter)
                 {
-                    temp = new GameObject("RightCenter");
-                    rightCenter = temp.transform;
+                    anchorObject = new GameObject("RightCenter");
+                    rightCenter = anchorObject.transform;
                     rightCenter.position = topRight.position + (-topRight.position + bottomRight.position) / 2;
                     rightCenter.parent = transform;
                 }
@@ -175,8 +175,8 @@ public class ScaleToFitInterface : MonoBehaviour
             case ScaleAlignment.TOPCENTER:
                 if (!topCenter)
                 {
-                    temp = new GameObject("TopCenter");
-                    topCenter = temp.transform;
+                    anchorObject = new GameObject("TopCenter");
+                    topCenter = anchorObject.transform;
                     topCenter.position = topRight.position + (-topRight.position + topLeft.position) / 2;
                     topCenter.parent = transform;
                 }
@@ -186,8 +186,8 @@ public class ScaleToFitInterface : MonoBehaviour
             case ScaleAlignment.BOTTOMCENTER:
                 if (!bottomCenter)
                 {
-                    temp = new GameObject("BottomCenter");
-                    bottomCenter = temp.transform;
+                    anchorObject = new GameObject("BottomCenter");
+                    bottomCenter = anchorObject.transform;
                     bottomCenter.position = bottomRight.position + (-bottomRight.position + bottomLeft.position) / 2;
                     bottomCenter.parent = transform;
                 }
