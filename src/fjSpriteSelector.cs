@@ -27,7 +27,7 @@ public class fjSpriteSelector : MonoBehaviour
 	/// </summary>
 	public virtual void OnMouseDown()
 	{
-		if ((bool)pixelOrganizor)
+		if (pixelOrganizor)
 		{
 			Debug.Log("set draw to selected Id " + selectedId);
 			pixelOrganizor.SetSelected(selectedId);
