@@ -48,7 +48,7 @@ public class fj2dCameraTracker : MonoBehaviour
             fjFrogData frogData = this.trackFrogs[i];
             if (frogData.frog != null && frogData.frog.cameraFocus != null)
             {
-                if ((!this.started))
+                if (!this.started)
                 {
                     this.trackTransforms = new List<fjCameraFocusTarget>();
                     this.started = true;
@@ -64,20 +64,20 @@ public class fj2dCameraTracker : MonoBehaviour
     public virtual void LateUpdate()
     {
         this.GetFrogs();
-        if ((this.started))
+        if (this.started)
         {
             Vector3 centerLoc = this.GetCenterLoc();
             float centerX = centerLoc.x;
             float centerY = centerLoc.y;
             Vector3 targetPosition = new Vector3(x: centerX, y: centerY, z: this.transform.position.z);
-            this.transform.position = Vector3.Lerp(this.transform.position, targetPosition, ((10f * Time.deltaTime)));
-            float ld = this.GetLargestDist();
+            this.transform.position = Vector3.Lerp(this.transform.position, targetPosition, 10f * Time.deltaTime);
+            float largestDist = this.GetLargestDist();
             // Maps the largest pair distance onto [0, 1]. Example: distance 13.5 with the 2 to 25
             // range gives 0.5, which is an ortho size of 11.
-            float fact = ((((ld - ((this.minDist))) / ((this.maxDist - this.minDist)))));
+            float fact = (largestDist - this.minDist) / (this.maxDist - this.minDist);
             fact = ((fact >= 0) ? ((fact <= 1) ? fact : 1) : 0);
-            float targSz = ((((this.minOrthoSize + fact * (this.maxOrthoSize - this.minOrthoSize)))));
-            this.camera.orthographicSize = Mathf.Lerp(this.camera.orthographicSize, targSz, ((3f * Time.deltaTime)));
+            float targSz = this.minOrthoSize + fact * (this.maxOrthoSize - this.minOrthoSize);
+            this.camera.orthographicSize = Mathf.Lerp(this.camera.orthographicSize, targSz, 3f * Time.deltaTime);
         }
         
     }
@@ -91,12 +91,12 @@ public class fj2dCameraTracker : MonoBehaviour
         float toret = 0;
         for (int i = 0; i < this.trackTransforms.Count; i++)
         {
-            for (int j = 0; j < this.trackTransforms.Count; j++) if ((i != j))
+            for (int j = 0; j < this.trackTransforms.Count; j++) if (i != j)
                 {
                     Transform tr1 = this.trackTransforms[i].transform;
                     Transform tr2 = this.trackTransforms[j].transform;
                     float dist = Vector3.Distance(tr1.position, tr2.position);
-                    if ((dist > toret))
+                    if (dist > toret)
                         toret = dist;
                     
                 }
