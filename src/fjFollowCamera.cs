@@ -260,9 +260,9 @@ public class fjFollowCamera : MonoBehaviour
     public virtual void SetForOculus()
     {
 
-        Camera[] c = this.gameObject.GetComponentsInChildren<Camera>();
-        for (int i = 0; i < c.Length; i++)
-            c[i].enabled = false;
+        Camera[] cameras = this.gameObject.GetComponentsInChildren<Camera>();
+        for (int i = 0; i < cameras.Length; i++)
+            cameras[i].enabled = false;
     }
 
     public virtual void overrideCam()

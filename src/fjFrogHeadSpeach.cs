@@ -173,9 +173,9 @@ public class fjFrogHeadSpeach : MonoBehaviour
 
 				// Because of the clamp the wait is never below 0.25 s, and the formula only ever
 				// gives 0.25 or less, so the wait is always 0.25 s.
-				float wt = 0.25f - dst / 2.0f;
-				if(wt < 0.25f) wt = 0.25f ;
-                yield return new WaitForSeconds(wt);
+				float wait = 0.25f - dst / 2.0f;
+				if(wait < 0.25f) wait = 0.25f ;
+                yield return new WaitForSeconds(wait);
 			}
 
 			canStartDrop = true;

@@ -153,9 +153,9 @@ public class fjSpeechBubble : MonoBehaviour
 			GameObject.FindWithTag("InterfaceCamera");
 		interfaceCamera = interfaceCameraObj.camera;
 		interfaceCamera.useOcclusionCulling = false;
-		Camera[] cList = 
+		Camera[] cameras = 
 			interfaceCameraObj.GetComponentsInChildren<Camera>();
-		foreach (Camera c in cList)
+		foreach (Camera c in cameras)
 		{
 			c.useOcclusionCulling = false;
 		}
