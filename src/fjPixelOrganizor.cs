@@ -134,7 +134,7 @@ public class fjPixelOrganizor : MonoBehaviour
 		saveName = GUILayout.TextField(saveName, 20);
 		if (GUILayout.Button("SaveLevel"))
 		{
-			string saveMe = SaveLevel();
+			string levelJson = SaveLevel();
 			// Writes under Assets/Resources so the level can later be read with Resources.Load;
 			// the path only exists in the editor.
 			string textName = Application.dataPath + "/Resources/" + saveFolder + saveName + ".txt";
@@ -150,7 +150,7 @@ public class fjPixelOrganizor : MonoBehaviour
 				File.Delete(textName);
 			}
 			StreamWriter sw = File.CreateText(textName);
-			sw.Write(saveMe);
+			sw.Write(levelJson);
 			sw.Close();
 		}
 		if (GUILayout.Button("ClearLevel"))
@@ -179,16 +179,16 @@ public class fjPixelOrganizor : MonoBehaviour
 		}
 	}
 
-	public virtual void createSpriteWorld(ArrayList ar)
+	public virtual void createSpriteWorld(ArrayList rows)
 	{
-		for (int i = 0; i < ar.Count; i++)
+		for (int i = 0; i < rows.Count; i++)
 		{
-			Debug.Log(ar[i]);
-			ArrayList ss = ar[i] as ArrayList;
-			for (int j = 0; j < ss.Count; j++)
+			Debug.Log(rows[i]);
+			ArrayList row = rows[i] as ArrayList;
+			for (int j = 0; j < row.Count; j++)
 			{
-				string o = (string)ss[j];
-				int intValue = UnityBuiltins.parseInt(o);
+				string cell = (string)row[j];
+				int intValue = UnityBuiltins.parseInt(cell);
 				if (intValue != 0)
 				{
 					// Rows are read top-down, so row i lands at y = 200 - i; column j is x. Cells
