@@ -1,6 +1,5 @@
 using System;
 using System.Collections;
-using Boo.Lang.Runtime;
 using UnityEngine;
 
 /// <summary>
@@ -60,34 +59,34 @@ public class fjBoatController : MonoBehaviour
 	protected bool isWaiting;
 
 	/// <summary>
-	/// Sets vEnabled on every registered boat of type tp; does nothing when the table or the type
+	/// Sets vEnabled on every registered boat of type vehicleType; does nothing when the table or the type
 	/// entry is missing, and skips null slots.
 	/// </summary>
-	public static void SetActivated(string tp, bool b)
+	public static void SetActivated(string vehicleType, bool activated)
 	{
-		if (RuntimeServices.EqualityOperator(boats, null))
+		if (boats == null)
 		{
 			return;
 		}
-		if (RuntimeServices.EqualityOperator(boats[tp], null))
+		if (boats[vehicleType] == null)
 		{
 			return;
 		}
-		ArrayList arrayList = boats[tp] as ArrayList;
-		if (!RuntimeServices.EqualityOperator(arrayList, null))
+		ArrayList typeBoats = boats[vehicleType] as ArrayList;
+		if (typeBoats != null)
 		{
-			Debug.Log((object)RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition((object)arrayList, " ar thing "), (object)arrayList.Count), " "), tp), string.Empty), (object)b));
-			for (int i = 0; i < arrayList.Count; i++)
+			Debug.Log(typeBoats + " ar thing " + typeBoats.Count + " " + vehicleType + activated);
+			for (int i = 0; i < typeBoats.Count; i++)
 			{
-				if (!RuntimeServices.EqualityOperator(arrayList[i], null))
+				if ((fjBoatController)typeBoats[i] != null)
 				{
-					((fjBoatController)arrayList[i]).SetActive(b);
+					((fjBoatController)typeBoats[i]).SetActive(activated);
 				}
 			}
 		}
 		else
 		{
-			Debug.Log((object)"no array");
+			Debug.Log("no array");
 		}
 	}
 
@@ -95,17 +94,17 @@ public class fjBoatController : MonoBehaviour
 	/// Creates the table and the per-type list on first use; adding the same boat twice lists it
 	/// twice.
 	/// </summary>
-	public static void AddVehicle(fjBoatController v, string tp)
+	public static void AddVehicle(fjBoatController boat, string vehicleType)
 	{
-		if (RuntimeServices.EqualityOperator(boats, null))
+		if (boats == null)
 		{
 			boats = new Hashtable();
 		}
-		if (RuntimeServices.EqualityOperator(boats[tp], null))
+		if (boats[vehicleType] == null)
 		{
-			boats[tp] = (object)new ArrayList();
+			boats[vehicleType] = new ArrayList();
 		}
-		(boats[tp] as ArrayList).Add((object)v);
+		(boats[vehicleType] as ArrayList).Add(boat);
 	}
 
 	/// <summary>
@@ -114,57 +113,53 @@ public class fjBoatController : MonoBehaviour
 	/// </summary>
 	public static void WipeData()
 	{
-		Debug.Log((object)"wipe data boats");
+		Debug.Log("wipe data boats");
 		boats = new Hashtable();
 	}
 
 	public virtual void Start()
 	{
-		GameObject gameObject = GameObject.FindWithTag("WaterSurface");
-		if (gameObject != null)
+		GameObject waterSurface = GameObject.FindWithTag("WaterSurface");
+		if (waterSurface != null)
 		{
 			// Propeller counts as submerged below this height: 0.3 under the water surface, raised
 			// by enginePenetration. With the surface at 2 and penetration 0.1 the threshold is
 			// 1.8. Without a WaterSurface tag it stays at its serialized value.
-			baseWaterLevel = gameObject.transform.position.y - 0.3f + enginePenetration;
+			baseWaterLevel = waterSurface.transform.position.y - 0.3f + enginePenetration;
 		}
-		Debug.Log((object)vehicleType);
+		Debug.Log(vehicleType);
 		AddVehicle(this.gameObject.GetComponent<fjBoatController>(), vehicleType);
 	}
 
 	public virtual void Update()
 	{
-		bool flag = true;
 		if ((bool)boatBody)
 		{
 			// Only acts when the body's active state disagrees with vEnabled, so the toggle runs
 			// once per change, not every frame.
 			if (this.boatBody.gameObject.activeInHierarchy != vEnabled)
 			{
-				bool flag2 = false;
+				bool seatOccupied = false;
 				if (!vEnabled)
 				{
 					// A disable request is refused while any seat is occupied; vEnabled is forced
 					// back to true so riders are never hidden with the hull.
-					if (this.boatBody.gameObject.activeInHierarchy == flag)
+					if (this.boatBody.gameObject.activeInHierarchy)
 					{
-						fjFrogPlacement[] componentsInChildren = this.gameObject.GetComponentsInChildren<fjFrogPlacement>();
-						int num = 0;
-						fjFrogPlacement[] array = componentsInChildren;
-						for (int length = array.Length; num < length; num++)
+						foreach (fjFrogPlacement seat in this.gameObject.GetComponentsInChildren<fjFrogPlacement>())
 						{
-							if (array[num].occupied)
+							if (seat.occupied)
 							{
-								flag2 = true;
+								seatOccupied = true;
 							}
 						}
 					}
-					if (flag2)
+					if (seatOccupied)
 					{
 						vEnabled = true;
 					}
 				}
-				if (!flag2)
+				if (!seatOccupied)
 				{
 					// Kinematic is set before activation changes so a re-enabled body starts
 					// simulated and a disabled one stops.
@@ -183,17 +178,17 @@ public class fjBoatController : MonoBehaviour
 		}
 	}
 
-	public virtual void SetActive(bool b)
+	public virtual void SetActive(bool activated)
 	{
-		vEnabled = b;
+		vEnabled = activated;
 	}
 
 	public virtual void ActivatePlayerControl(Hashtable _data)
 	{
-		fjFrogData fjFrogData = _data["frog"] as fjFrogData;
+		fjFrogData frog = _data["frog"] as fjFrogData;
 		hostPlacement = (_data["placement"] as fjFrogPlacement);
 		isControlled = true;
-		playerNum = fjFrogData.playerNum;
+		playerNum = frog.playerNum;
 		boatMotorSound.volume = 0f;
 		boatMotorSound.pitch = enginePitchMin;
 		boatMotorSound.Play();
@@ -215,7 +210,7 @@ public class fjBoatController : MonoBehaviour
 
 	public virtual void HitByBullet()
 	{
-		Debug.Log((object)"hitbybullet fjCarController");
+		Debug.Log("hitbybullet fjCarController");
 	}
 
 	/// <summary>
@@ -223,52 +218,41 @@ public class fjBoatController : MonoBehaviour
 	/// </summary>
 	public virtual bool ReleasePeople()
 	{
-		bool flag = false;
-		fjFrogPlacement[] componentsInChildren = this.gameObject.GetComponentsInChildren<fjFrogPlacement>();
-		fjFrogPlacement result;
-		int num = 0;
-		fjFrogPlacement[] array = componentsInChildren;
-		for (int length = array.Length; num < length; num++)
+		bool anyoneSeated = false;
+		foreach (fjFrogPlacement seat in this.gameObject.GetComponentsInChildren<fjFrogPlacement>())
 		{
-			if (array[num].occupied)
+			if (seat.occupied)
 			{
-				flag = true;
+				anyoneSeated = true;
 			}
-			result = array[num];
-			this.StartCoroutine(result.ReleaseHold());
+			this.StartCoroutine(seat.ReleaseHold());
 		}
 		DeactivateControls();
-		return flag;
+		return anyoneSeated;
 	}
 
 	public virtual void SendInput()
 	{
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		float num4 = 0f;
-		float num5 = 0f;
-		float num6 = 0f;
-		num = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.MoveX);
-		num2 = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.MoveY);
-		num3 = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.AimX);
-		num4 = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.AimY);
-		num6 = -fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.JumpAction);
-		num5 = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Action);
-		num = (((!flipSteering)) ? num : (-num));
+		float moveX = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.MoveX);
+		float moveY = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.MoveY);
+		float aimX = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.AimX);
+		float aimY = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.AimY);
+		float reverseAxis = -fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.JumpAction);
+		float throttleAxis = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.Action);
+		moveX = (((!flipSteering)) ? moveX : (-moveX));
 		bool action = fjButtonControls.GetInstance().GetAction1(playerNum);
-		float num7 = Mathf.Clamp(num, -1f, 1f);
-		float num8 = Mathf.Clamp(num5, 0f, 1f);
-		// Reverse comes from the negated jump axis, so num9 ends up in 0..1.
-		float num9 = -1f * Mathf.Clamp(num6, -1f, 0f);
+		float steer = Mathf.Clamp(moveX, -1f, 1f);
+		float throttle = Mathf.Clamp(throttleAxis, 0f, 1f);
+		// Reverse comes from the negated jump axis, so reverse ends up in 0..1.
+		float reverse = -1f * Mathf.Clamp(reverseAxis, -1f, 0f);
 		// On the main keyboard both throttle and reverse come from the vertical move axis instead:
 		// up gives throttle, down gives reverse.
 		if (fjButtonControls.GetInstance().IsMainKeyboard(playerNum))
 		{
-			num8 = Mathf.Clamp(num2, 0f, 1f);
-			num9 = -1f * Mathf.Clamp(num2, -1f, 0f);
+			throttle = Mathf.Clamp(moveY, 0f, 1f);
+			reverse = -1f * Mathf.Clamp(moveY, -1f, 0f);
 		}
-		if ((double)num7 == 0.0)
+		if (steer == 0f)
 		{
 			// With no steering input the angle decays by 10% per frame toward centre; the decay is
 			// per frame, not per second.
@@ -276,42 +260,41 @@ public class fjBoatController : MonoBehaviour
 		}
 		// Steering turns at up to 90 degrees per second, then is clamped to plus or minus
 		// maxSteer.
-		steerDirection += num7 * Time.deltaTime * 90f;
-		float num10 = ((!(steerDirection > maxSteer)) ? ((steerDirection < -maxSteer) ? (-maxSteer) : steerDirection) : maxSteer);
-		steerDirection = num10;
+		steerDirection += steer * Time.deltaTime * 90f;
+		steerDirection = ((!(steerDirection > maxSteer)) ? ((steerDirection < -maxSteer) ? (-maxSteer) : steerDirection) : maxSteer);
 		if ((bool)steeringWheel)
 		{
 			// The wheel shows the current stick position, not the accumulated steer angle; full
 			// left gives 90 degrees.
-			float num11 = (0f - num7) * 90f;
-			steeringWheel.localEulerAngles = new Vector3(steeringWheel.localEulerAngles.x, steeringWheel.localEulerAngles.y, num11);
+			float wheelAngle = (0f - steer) * 90f;
+			steeringWheel.localEulerAngles = new Vector3(steeringWheel.localEulerAngles.x, steeringWheel.localEulerAngles.y, wheelAngle);
 		}
-		float num12 = steerDirection / maxSteer;
-		if (!((double)num12 >= 0.0))
+		float steerFactor = steerDirection / maxSteer;
+		if (!(steerFactor >= 0.0))
 		{
-			num12 = 0f - num12;
+			steerFactor = 0f - steerFactor;
 		}
 		// Overrides the computed steering factor, so thrust is never reduced while turning.
-		num12 = 1f;
-		bool flag = true;
+		steerFactor = 1f;
+		bool idle = true;
 		// Throttle above 0.05 wins over reverse; reverse only counts on boats with hasReverse.
-		// flag stays true when idle.
-		if (!((double)num8 > 0.05))
+		// idle stays true when neither is given.
+		if (!(throttle > 0.05))
 		{
-			if (hasReverse && !((double)num9 <= 0.05))
+			if (hasReverse && !(reverse <= 0.05))
 			{
-				flag = false;
-				boatMotorSound.volume = Mathf.Lerp(boatMotorSound.volume, num9 * 0.3f, Time.deltaTime * 1f);
+				idle = false;
+				boatMotorSound.volume = Mathf.Lerp(boatMotorSound.volume, reverse * 0.3f, Time.deltaTime * 1f);
 				boatMotorSound.pitch = Mathf.Lerp(boatMotorSound.pitch, enginePitchMin, Time.deltaTime * 5f);
 			}
 		}
 		else
 		{
-			boatMotorSound.volume = Mathf.Lerp(boatMotorSound.volume, num8 * 0.4f, Time.deltaTime * 1f);
-			flag = false;
+			boatMotorSound.volume = Mathf.Lerp(boatMotorSound.volume, throttle * 0.4f, Time.deltaTime * 1f);
+			idle = false;
 			boatMotorSound.pitch = Mathf.Lerp(boatMotorSound.pitch, enginePitchMin, Time.deltaTime * 5f);
 		}
-		if (flag)
+		if (idle)
 		{
 			// Idle fades to a low volume faster (rate 3) than throttle changes (rate 1), with
 			// pitch falling to enginePitchMin.
@@ -324,27 +307,27 @@ public class fjBoatController : MonoBehaviour
 			// pitch target set above in the same frame.
 			boatMotorSound.pitch = Mathf.Lerp(boatMotorSound.pitch, enginePitchMax, Time.deltaTime * 5f);
 		}
-		float num13 = 0f - steerDirection;
-		Vector3 vector4 = engineBody.transform.localEulerAngles;
-		vector4.y = num13;
-		engineBody.transform.localEulerAngles = vector4;
+		float engineAngle = 0f - steerDirection;
+		Vector3 engineAngles = engineBody.transform.localEulerAngles;
+		engineAngles.y = engineAngle;
+		engineBody.transform.localEulerAngles = engineAngles;
 		// Propeller spin: full throttle adds 5 * 450 = 2250 degrees per second; reverse adds 900
 		// and spins the same way.
-		float num14 = propelTransform.localEulerAngles.z + (num8 * 5f + ((!hasReverse) ? 0 : (num9 * 2))) * Time.deltaTime * 450f;
-		Vector3 vector6 = propelTransform.localEulerAngles;
-		vector6.z = num14;
-		propelTransform.localEulerAngles = vector6;
+		float propelAngle = propelTransform.localEulerAngles.z + (throttle * 5f + ((!hasReverse) ? 0 : (reverse * 2))) * Time.deltaTime * 450f;
+		Vector3 propelAngles = propelTransform.localEulerAngles;
+		propelAngles.z = propelAngle;
+		propelTransform.localEulerAngles = propelAngles;
 		// Thrust only applies while the propeller is below the water threshold, so a boat lifted
 		// out of water cannot drive.
-		if (!((double)propelTransform.position.y >= (double)baseWaterLevel))
+		if (!(propelTransform.position.y >= baseWaterLevel))
 		{
 			// Force scales with mass so engineSpeed acts as an acceleration regardless of hull
 			// weight.
-			boatBody.AddForceAtPosition(forceLocation.forward * num8 * boatBody.mass * engineSpeed * num12, forceLocation.position);
+			boatBody.AddForceAtPosition(forceLocation.forward * throttle * boatBody.mass * engineSpeed * steerFactor, forceLocation.position);
 			if (hasReverse)
 			{
 				// Reverse pushes along revForceLocation.forward at 80% of forward strength.
-				boatBody.AddForceAtPosition(revForceLocation.forward * num9 * boatBody.mass * 0.8f * engineSpeed * num12, revForceLocation.position);
+				boatBody.AddForceAtPosition(revForceLocation.forward * reverse * boatBody.mass * 0.8f * engineSpeed * steerFactor, revForceLocation.position);
 			}
 		}
 	}
