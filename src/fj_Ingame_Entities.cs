@@ -1,6 +1,5 @@
 using UnityEngine;
 using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class fjPigModifier : MonoBehaviour
@@ -14,27 +13,16 @@ public class fjPigModifier : MonoBehaviour
 		// Own frog data is found and told first, before the rider entries in the table are read.
 		if (!frogData) frogData = fjFrogData.ScanUpwardForFrogData(transform);
 		frogData.ActivatePlayerControl(_data);
-		// The table must carry "frog" and "placement"; values of other types are coerced to the
-		// expected types.
-		object obj = _data[(object)"frog"];
-		if (!(obj is fjFrogData))
-		{
-			obj = RuntimeServices.Coerce(obj, typeof(fjFrogData));
-		}
-		fjFrogData riderData = (fjFrogData)obj;
-		object obj2 = _data[(object)"placement"];
-		if (!(obj2 is fjFrogPlacement))
-		{
-			obj2 = RuntimeServices.Coerce(obj2, typeof(fjFrogPlacement));
-		}
-		fjFrogPlacement fjFrogPlacement = (fjFrogPlacement)obj2;
+		// The table must carry "frog" and "placement"; values of other types throw an invalid cast.
+		fjFrogData riderData = (fjFrogData)_data["frog"];
+		fjFrogPlacement placement = (fjFrogPlacement)_data["placement"];
 		// Second fallback, taken when the upward scan found no frog data.
 		if (!frogData) frogData = gameObject.GetComponent<fjFrogData>();
-		fjFrogSystem fjFrogSystem = frogData.frog;
+		fjFrogSystem frog = frogData.frog;
 		// A non-frog mount lowers the animation's minimum speed to 0.2.
 		if (!isFrog)
 		{
-			fjCharacterAnimationFrog characterAnimationFrog = fjFrogSystem.fAnimation;
+			fjCharacterAnimationFrog characterAnimationFrog = frog.fAnimation;
 			characterAnimationFrog.minimumSpeed = 0.2f;
 		}
 	}
@@ -43,18 +31,8 @@ public class fjPigModifier : MonoBehaviour
 	{
 		if (!frogData) frogData = fjFrogData.ScanUpwardForFrogData(transform);
 		frogData.DeactivatePlayerControl(_data);
-		object obj = _data["frog"];
-		if (!(obj is fjFrogData))
-		{
-			obj = RuntimeServices.Coerce(obj, typeof(fjFrogData));
-		}
-		fjFrogData riderData = (fjFrogData)obj;
-		object obj2 = _data["placement"];
-		if (!(obj2 is fjFrogPlacement))
-		{
-			obj2 = RuntimeServices.Coerce(obj2, typeof(fjFrogPlacement));
-		}
-		fjFrogPlacement fjFrogPlacement = (fjFrogPlacement)obj2;
+		fjFrogData riderData = (fjFrogData)_data["frog"];
+		fjFrogPlacement placement = (fjFrogPlacement)_data["placement"];
 	}
 
 	public virtual void Main()
@@ -72,70 +50,32 @@ public class fjPigSadle : MonoBehaviour
 
 	public virtual void Start()
 	{
-		Collider collider;
-		int num = 0;
-		Collider[] array = cols;
-		int length = array.Length;
-		while (num < length)
+		foreach (Collider collider in cols)
 		{
-			collider = array[num];
 			// Every collider in cols must be assigned, since each is touched directly.
 			collider.isTrigger = true;
-			num++;
 		}
 	}
 
 	public virtual void ActivatePlayerControl(System.Collections.Hashtable _data)
 	{
-		object obj = _data["frog"];
-		if (!(obj is fjFrogData))
+		fjFrogData riderData = (fjFrogData)_data["frog"];
+		fjFrogPlacement placement = (fjFrogPlacement)_data["placement"];
+		foreach (Collider collider in cols)
 		{
-			obj = RuntimeServices.Coerce(obj, typeof(fjFrogData));
-		}
-		fjFrogData fjFrogData = (fjFrogData)obj;
-		object obj2 = _data["placement"];
-		if (!(obj2 is fjFrogPlacement))
-		{
-			obj2 = RuntimeServices.Coerce(obj2, typeof(fjFrogPlacement));
-		}
-		fjFrogPlacement fjFrogPlacement = (fjFrogPlacement)obj2;
-		Collider collider;
-		int num = 0;
-		Collider[] array = cols;
-		int length = array.Length;
-		while (num < length)
-		{
-			collider = array[num];
 			// Solid while ridden, so the rider can rest on the saddle.
 			collider.isTrigger = false;
-			num++;
 		}
 	}
 
 	public virtual void DeactivatePlayerControl(System.Collections.Hashtable _data)
 	{
-		object obj = _data["frog"];
-		if (!(obj is fjFrogData))
+		fjFrogData riderData = (fjFrogData)_data["frog"];
+		fjFrogPlacement placement = (fjFrogPlacement)_data["placement"];
+		foreach (Collider collider in cols)
 		{
-			obj = RuntimeServices.Coerce(obj, typeof(fjFrogData));
-		}
-		fjFrogData fjFrogData = (fjFrogData)obj;
-		object obj2 = _data["placement"];
-		if (!(obj2 is fjFrogPlacement))
-		{
-			obj2 = RuntimeServices.Coerce(obj2, typeof(fjFrogPlacement));
-		}
-		fjFrogPlacement fjFrogPlacement = (fjFrogPlacement)obj2;
-		Collider collider;
-		int num = 0;
-		Collider[] array = cols;
-		int length = array.Length;
-		while (num < length)
-		{
-			collider = array[num];
 			// Back to triggers once control ends, matching the state set in Start.
 			collider.isTrigger = true;
-			num++;
 		}
 	}
 
@@ -188,11 +128,8 @@ public class fjTreadMill : MonoBehaviour
 		{
 			return;
 		}
-		ContactPoint contactPoint;
-		ContactPoint[] array = col.contacts;
-		for (int i = 0; i < array.Length; i ++)
+		foreach (ContactPoint contactPoint in col.contacts)
 		{
-			contactPoint = array[i];
 			if (col.rigidbody != null)
 			{
 				// With the default forwardFactor of -1, the push runs against the surface's
@@ -316,7 +253,7 @@ public class fjCharacterBumper : MonoBehaviour
 		fjFrogSystem frog = frogData ? frogData.frog : null;
 		if (!(bool)frogData)
 		{
-			Debug.Log(RuntimeServices.op_Addition("NO PLAYER DATA FOUND ", frogData));
+			Debug.Log("NO PLAYER DATA FOUND " + frogData);
 			// Returning here leaves character unset, and the later hit handlers use it.
 			return;
 		}
@@ -337,12 +274,12 @@ public class fjCharacterBumper : MonoBehaviour
 
 	public virtual void UpdateBumperMove ()
 	{
-		Vector3 m_Vector3 = parentBody.transform.TransformDirection(origionalPositionDifference);
-		Vector3 vector = parentBody.position + m_Vector3;
+		Vector3 restOffset = parentBody.transform.TransformDirection(origionalPositionDifference);
+		Vector3 restPoint = parentBody.position + restOffset;
 		// The follow step is limited to 0.5 units per call, so the sphere catches up over several
 		// steps after a large jump.
-		vector = Vector3.MoveTowards(rigidbody.position, vector, 0.5f);
-		rigidbody.MovePosition(vector);
+		restPoint = Vector3.MoveTowards(rigidbody.position, restPoint, 0.5f);
+		rigidbody.MovePosition(restPoint);
 		bumperOffset = parentBody.transform.TransformDirection(transform.localPosition - origionalLocation);
 	}
 
@@ -374,9 +311,9 @@ public class fjCharacterBumper : MonoBehaviour
 
 	public virtual void UpdateBumper ()
 	{
-		Vector3 m_Vector3 = parentBody.transform.TransformDirection(origionalPositionDifference);
-		Vector3 normalized = parentBody.position + m_Vector3;
-		Vector3 vector = (-rigidbody.position) + (normalized);
+		Vector3 restOffset = parentBody.transform.TransformDirection(origionalPositionDifference);
+		Vector3 restPoint = parentBody.position + restOffset;
+		Vector3 pull = (-rigidbody.position) + (restPoint);
 		// Eases toward 1 while touching something and toward 0 after contact ends, at about ten
 		// times per second of frame time.
 		effectFactor = Mathf.Lerp(effectFactor, effectTarget, Time.deltaTime * 10f);
@@ -384,17 +321,17 @@ public class fjCharacterBumper : MonoBehaviour
 		{
 			// The pull toward the rest point is capped at maxVelocity (0.1 by default), so a
 			// bumper far from its rest point is not snapped back hard.
-			if (!(vector.magnitude <= maxVelocity))
+			if (!(pull.magnitude <= maxVelocity))
 			{
-				vector = vector.normalized * maxVelocity;
+				pull = pull.normalized * maxVelocity;
 			}
 			Vector3 up = parentBody.transform.up;
 			float angle = Vector3.Angle(transform.up, up);
 			// Torque about forward cross parent-up, scaled by the tilt angle in degrees, rights
 			// the sphere toward the parent's up.
-			Vector3 A = Vector3.Cross(transform.forward, up);
-			rigidbody.AddTorque(A * angle * angleForce);
-			rigidbody.AddForce(vector);
+			Vector3 torqueAxis = Vector3.Cross(transform.forward, up);
+			rigidbody.AddTorque(torqueAxis * angle * angleForce);
+			rigidbody.AddForce(pull);
 		}
 		// Offset from the display point to the offset target, later handed out for hand and body
 		// placement.
