@@ -63,7 +63,7 @@ public class fjCannonController : MonoBehaviour
 	/// </summary>
 	public virtual IEnumerator ActivatePlayerControl(Hashtable _data)
 	{
-		Debug.Log((object)"Activate cannon controls");
+		Debug.Log("Activate cannon controls");
 		fjFrogData hostFrog = _data["frog"] as fjFrogData;
 		fjFrogPlacement hostPlacement = _data["placement"] as fjFrogPlacement;
 		isControlled = true;
@@ -124,29 +124,22 @@ public class fjCannonController : MonoBehaviour
 
 	public virtual void ControlCannon()
 	{
-		float num = 0f;
-		float num2 = 0f;
-		float num3 = 0f;
-		float num4 = 0f;
-		float num5 = 0f;
-		float num6 = 0f;
-		num = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.MoveX);
-		num2 = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.MoveY);
-		num3 = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.AimX);
-		num4 = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.AimY);
+		float moveX = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.MoveX);
+		float moveY = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.MoveY);
+		float aimX = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.AimX);
+		float aimY = fjButtonControls.GetInstance().GetAxis(playerNum, fjPlayAxis.AimY);
 		bool action = fjButtonControls.GetInstance().GetAction1Down(playerNum);
 		if (!action)
 		{
 			action = Input.GetButtonDown("Jump");
 		}
-		bool flag = action;
 		// Stick values are added each frame without deltaTime, so aim speed depends on frame rate;
 		// full stick moves one degree per frame until the limits.
-		rotation = Mathf.Clamp(rotation + num, minRotation, maxRotation);
-		elevation = Mathf.Clamp(elevation + num2, minElevation, maxElevation);
-		float num7 = turretLocalY + rotation;
-		cannonTurret.localEulerAngles = new Vector3(cannonTurret.localEulerAngles.x, num7, cannonTurret.localEulerAngles.z);
-		float num8 = barrelLocalX + elevation;
-		cannonBarrel.localEulerAngles = new Vector3(num8, cannonBarrel.localEulerAngles.y, cannonBarrel.localEulerAngles.z);
+		rotation = Mathf.Clamp(rotation + moveX, minRotation, maxRotation);
+		elevation = Mathf.Clamp(elevation + moveY, minElevation, maxElevation);
+		float turretY = turretLocalY + rotation;
+		cannonTurret.localEulerAngles = new Vector3(cannonTurret.localEulerAngles.x, turretY, cannonTurret.localEulerAngles.z);
+		float barrelX = barrelLocalX + elevation;
+		cannonBarrel.localEulerAngles = new Vector3(barrelX, cannonBarrel.localEulerAngles.y, cannonBarrel.localEulerAngles.z);
 	}
 }
