@@ -37,7 +37,7 @@ public class fjCharacterEditor : MonoBehaviour
 	/// </summary>
 	public virtual void SwitchOn(ProceduralMaterial _substance){
 		substance = _substance;
-        if(substance as ProceduralMaterial != null)toggle = true;
+        if(substance != null)toggle = true;
 	}
 
 	public virtual void SwitchOff(){
@@ -47,10 +47,9 @@ public class fjCharacterEditor : MonoBehaviour
 
 	public virtual void OnGUI () 
 	{
-		bool open = true;
-		if ( toggle == open ) 
+		if ( toggle ) 
 		{
-			if ( substance as ProceduralMaterial != null )
+			if ( substance != null )
 			{
                 
 				// Docks a 220 pixel wide window 30 pixels from the right and top edges, filling
@@ -80,7 +79,7 @@ public class fjCharacterEditor : MonoBehaviour
 			
 			//loop through and create json entries
 			for(int m= 0; m < properties.Length; m++){
-				ProceduralPropertyDescription p = properties[m] as ProceduralPropertyDescription;
+				ProceduralPropertyDescription p = properties[m];
 				
 				ProceduralPropertyType pType = p.type;
 				
