@@ -142,9 +142,9 @@ public class fjFrogPlacement : MonoBehaviour {
 
 		// Linked objects get the frog and this placement, and get the matching
 		// DeactivatePlayerControl message on Release.
-		foreach (GameObject obj in objectsToActivate){
-			if (obj){
-				obj.SendMessage("ActivatePlayerControl", new Hashtable(){{"frog", frogData}, {"placement", gameObject.GetComponent<fjFrogPlacement>() }});
+		foreach (GameObject linkedObject in objectsToActivate){
+			if (linkedObject){
+				linkedObject.SendMessage("ActivatePlayerControl", new Hashtable(){{"frog", frogData}, {"placement", gameObject.GetComponent<fjFrogPlacement>() }});
 			}
 		}
 
@@ -195,9 +195,9 @@ public class fjFrogPlacement : MonoBehaviour {
 	public virtual void Release(){
 
 
-		foreach (GameObject obj in objectsToActivate){
-			if (obj){
-				obj.SendMessage("DeactivatePlayerControl", new Hashtable(){{"frog", frogData}, {"placement",gameObject.GetComponent<fjFrogPlacement>()}});
+		foreach (GameObject linkedObject in objectsToActivate){
+			if (linkedObject){
+				linkedObject.SendMessage("DeactivatePlayerControl", new Hashtable(){{"frog", frogData}, {"placement",gameObject.GetComponent<fjFrogPlacement>()}});
 			}
 		}
 
