@@ -1,9 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [Serializable]
 public class fjPhysicsToolBox : MonoBehaviour
@@ -27,13 +25,13 @@ public class fjPhysicsToolBox : MonoBehaviour
     {
         if (!instance)
         {
-            GameObject temp = GameObject.Find("_fjPhysicsToolBoxGameObject");
-            if (temp == null)
-                temp = new GameObject("_fjPhysicsToolBoxGameObject");
-            instance = temp.GetComponent(typeof(fjPhysicsToolBox)) as fjPhysicsToolBox;
+            GameObject holder = GameObject.Find("_fjPhysicsToolBoxGameObject");
+            if (holder == null)
+                holder = new GameObject("_fjPhysicsToolBoxGameObject");
+            instance = holder.GetComponent(typeof(fjPhysicsToolBox)) as fjPhysicsToolBox;
             if (!instance)
             {
-                instance = temp.AddComponent(typeof(fjPhysicsToolBox)) as fjPhysicsToolBox;
+                instance = holder.AddComponent(typeof(fjPhysicsToolBox)) as fjPhysicsToolBox;
                 instance.deltaPhysics = Time.deltaTime;
             }
         }
@@ -69,9 +67,9 @@ public class fjPhysicsToolBox : MonoBehaviour
                                         float duration, float upwardfact, LayerMask layerMask)
     {
         RaycastHit[] hits = Physics.SphereCastAll(pos, radius, dir, dist, layerMask);
-        foreach (RaycastHit up in hits)
+        foreach (RaycastHit hit in hits)
         {
-            Rigidbody rb = up.rigidbody;
+            Rigidbody rb = hit.rigidbody;
             if (!rb)
             {
                 continue;
@@ -89,7 +87,7 @@ public class fjPhysicsToolBox : MonoBehaviour
                 pushDir = pushDir.normalized;
                 Debug.Log("impact " + rb.gameObject.name);
                 StartCoroutine(
-                    StartAddingForcePosition(rb, push * forceMuliplier, duration, pushDir, up.point));
+                    StartAddingForcePosition(rb, push * forceMuliplier, duration, pushDir, hit.point));
             }
         }
     }
@@ -118,21 +116,20 @@ public class fjPhysicsToolBox : MonoBehaviour
     {
         // The overlap ignores layerMask, so HitExplosion reaches every collider within radius +
         // minRadius. The mask only filters who gets pushed.
-        Collider[] array = Physics.OverlapSphere(pos, radius + minRadius);
-        int i;
-        for (i = 0; i < array.Length; i++)
+        Collider[] colliders = Physics.OverlapSphere(pos, radius + minRadius);
+        for (int i = 0; i < colliders.Length; i++)
         {
-            array[i].SendMessage("HitExplosion", SendMessageOptions.DontRequireReceiver);
+            colliders[i].SendMessage("HitExplosion", SendMessageOptions.DontRequireReceiver);
         }
 
-        foreach (Collider up in array)
+        foreach (Collider col in colliders)
         {
-            if (!up)
+            if (!col)
             {
                 continue;
             }
 
-            Rigidbody rb = up.attachedRigidbody;
+            Rigidbody rb = col.attachedRigidbody;
             if (!rb)
             {
                 continue;
