@@ -1,5 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
 using UnityEngine;
 using System.Collections;
 
@@ -84,17 +83,12 @@ public class DestroyedObject : MonoBehaviour
 		}
 		isFalling = true;
 		Component[] bodies = gameObject.GetComponentsInChildren(typeof(Rigidbody));
-		int i = 0;
-		Component[] array = bodies;
-		int length = array.Length;
-		while (i < length)
+		foreach (Rigidbody body in bodies)
 		{
-			Rigidbody body = (Rigidbody)array[i];
 			body.drag = 5f;
 			body.angularDrag = 1f;
 			// High drag and no collisions let the bodies sink slowly through the floor.
 			body.detectCollisions = false;
-			i++;
 		}
 		while (isFalling)
 		{
