@@ -1,10 +1,8 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Boo.Lang.Runtime;
 using UnityScript.Lang;
 using UnityEngine;
-using Boo.Lang;
 [System.Serializable]
 public class fjSkipTriggerSensor : MonoBehaviour
 {
@@ -57,7 +55,7 @@ public class fjSkipTriggerSensor : MonoBehaviour
 
         
         this.totalTvs = this.tvs.Count;
-        this.inGameAmount.DrawText(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.tvsCollected, " / "), this.totalTvs));
+        this.inGameAmount.DrawText(this.tvsCollected + " / " + this.totalTvs);
         yield return new WaitForEndOfFrame();
     }
     
@@ -65,7 +63,7 @@ public class fjSkipTriggerSensor : MonoBehaviour
     public virtual void OnTriggerEnter(Collider c)
     {
         if (this.objectiveComplete) return;
-        if ((bool)(c.gameObject.tag == "Special" && c.gameObject.name == this.dropName))
+        if (c.gameObject.tag == "Special" && c.gameObject.name == this.dropName)
         {
             // Sleeping bodies are ignored on entry. Update keeps pickups awake so this check does
             // not drop real arrivals.
@@ -73,7 +71,7 @@ public class fjSkipTriggerSensor : MonoBehaviour
                 return;
             
             this.tvsCollected++;
-            this.inGameAmount.DrawText(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.tvsCollected, " / "), this.totalTvs));
+            this.inGameAmount.DrawText(this.tvsCollected + " / " + this.totalTvs);
             if (this.tvsCollected >= this.tvs.Count) this.skipFull = true;
         }
         
@@ -83,13 +81,13 @@ public class fjSkipTriggerSensor : MonoBehaviour
     public virtual void OnTriggerExit(Collider c)
     {
         if (this.objectiveComplete) return;
-        if ((bool)(c.gameObject.tag == "Special" && c.gameObject.name == this.dropName))
+        if (c.gameObject.tag == "Special" && c.gameObject.name == this.dropName)
         {
             this.tvsCollected--;
             // Exits can outnumber counted entries, for example after a sleeping entry, so the
             // count is floored at zero.
             this.tvsCollected = this.tvsCollected >= 0 ? this.tvsCollected : 0;
-            this.inGameAmount.DrawText(RuntimeServices.op_Addition(RuntimeServices.op_Addition(this.tvsCollected, " / "), this.totalTvs));
+            this.inGameAmount.DrawText(this.tvsCollected + " / " + this.totalTvs);
             this.skipFull = false;
         }
         
@@ -108,21 +106,21 @@ public class fjSkipTriggerSensor : MonoBehaviour
         int h = (int)(a / 3600);
         int m = (int)(a % 3600 / 60);
         int s = (int)(a % 3600 % 60);
-        string hours = RuntimeServices.op_Addition(h, string.Empty);
-        string minutes = RuntimeServices.op_Addition(m, string.Empty);
-        if (m < 10) minutes = RuntimeServices.op_Addition("0", minutes);
-        string seconds = RuntimeServices.op_Addition(s, string.Empty);
-        if (s < 10) seconds = RuntimeServices.op_Addition("0", seconds);
-        if ((bool)objectiveComplete)
+        string hours = h.ToString();
+        string minutes = m.ToString();
+        if (m < 10) minutes = "0" + minutes;
+        string seconds = s.ToString();
+        if (s < 10) seconds = "0" + seconds;
+        if (objectiveComplete)
         {
-            this.endDisplay.DrawText(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(hours, ":"), minutes), ":"), seconds));
+            this.endDisplay.DrawText(hours + ":" + minutes + ":" + seconds);
             this.inGameDisplay.DrawText(string.Empty);
             this.inGameAmount.DrawText(string.Empty);
         }
         
         else
         {
-            this.inGameDisplay.DrawText(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(hours, ":"), minutes), ":"), seconds));
+            this.inGameDisplay.DrawText(hours + ":" + minutes + ":" + seconds);
         }
         
     }
@@ -135,15 +133,12 @@ public class fjSkipTriggerSensor : MonoBehaviour
         IEnumerator tvEnumerator = UnityRuntimeServices.GetEnumerator(this.tvs);
         while (tvEnumerator.MoveNext())
         {
-            object current = tvEnumerator.Current;
-            if (!(current is GameObject)) current = RuntimeServices.Coerce(current, typeof(GameObject));
-            tv = (GameObject)current;
+            tv = (GameObject)tvEnumerator.Current;
             // Sleeping bodies fire no trigger events and could hang the count, so every pickup is
             // woken each frame.
             if ((tv.rigidbody != null && tv.rigidbody.IsSleeping()))
             {
                 tv.rigidbody.WakeUp();
-                UnityRuntimeServices.Update(tvEnumerator, tv);
             }
             
         }
@@ -167,23 +162,18 @@ public class fjSkipTriggerSensor : MonoBehaviour
     public virtual void CheckTVs()
     {
         if(objectiveComplete) return;
-        int tc;
-        GameObject tv;
+        int settled;
         if (this.skipFull)
         {
-            tc = 0;
-            IEnumerator tvEnumerator = UnityRuntimeServices.GetEnumerator(this.tvs);
-            while (tvEnumerator.MoveNext())
+            settled = 0;
+            foreach (GameObject tv in this.tvs)
             {
-                object current = tvEnumerator.Current;
-                if (!(current is GameObject)) current = RuntimeServices.Coerce(current, typeof(GameObject));
-                tv = (GameObject)current;
                 // A pickup counts as settled below a speed of 0.2. All of them must be settled,
                 // not just the ones inside the trigger.
-                if (!(tv.rigidbody.velocity.magnitude >= 0.2f)) tc++;
+                if (!(tv.rigidbody.velocity.magnitude >= 0.2f)) settled++;
             }
             
-            if ((bool)(tc >= this.tvs.Count))
+            if (settled >= this.tvs.Count)
             {
                 this.endTitle.DrawText("Time Taken");
                 this.signA.enabled = false;
@@ -198,7 +188,7 @@ public class fjSkipTriggerSensor : MonoBehaviour
                 for (; i < revealCount; i++)
                 {
                     reveals[i].SetActive(true);
-                    if ((UnityEngine.Object)reveals[i].rigidbody != (UnityEngine.Object)null)
+                    if (reveals[i].rigidbody != null)
                         reveals[i].rigidbody.WakeUp();
                     
                 }
