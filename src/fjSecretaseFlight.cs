@@ -1,6 +1,4 @@
 using System;
-using Boo.Lang.Runtime;
-using Boo.Lang;
 using UnityEngine;
 
 [System.Serializable]
@@ -49,7 +47,7 @@ public class fjSecretaseFlight : MonoBehaviour
 	/// </summary>
 	public static void AddSecretase(fjSecretaseFlight s)
 	{
-		if (RuntimeServices.EqualityOperator((object) cutters, (object) null))
+		if (cutters == null)
 		{
 			cutters = new System.Collections.Generic.List<fjSecretaseFlight>();
 		}
@@ -63,7 +61,7 @@ public class fjSecretaseFlight : MonoBehaviour
 	/// </summary>
 	public static bool CanSpawn()
 	{
-		if (RuntimeServices.EqualityOperator((object) cutters, (object) null))
+		if (cutters == null)
 		{
 			cutters = new System.Collections.Generic.List<fjSecretaseFlight>();
 		}
@@ -95,7 +93,7 @@ public class fjSecretaseFlight : MonoBehaviour
 	/// </summary>
 	public virtual System.Collections.IEnumerator Start()
 	{
-		AddSecretase(((Component) this).GetComponent<fjSecretaseFlight>());
+		AddSecretase(GetComponent<fjSecretaseFlight>());
 		startTime = Time.time;
 		targetStrand = fjAPPStrand.GetNextTargetStrand(bag);
 		if (targetStrand == null)
@@ -127,7 +125,7 @@ public class fjSecretaseFlight : MonoBehaviour
 		if (isPathFinding)
 		{
 			float minDist = 1000;
-			if (Vector3.Distance(((Component) this).transform.position, targetTransform.position) < minDist)
+			if (Vector3.Distance(transform.position, targetTransform.position) < minDist)
 			{
 				isPathFinding = false;
 			}
@@ -148,7 +146,7 @@ public class fjSecretaseFlight : MonoBehaviour
 		}
 		else
 		{
-			if (Vector3.Distance(((Component) this).transform.position, targetTransform.position) > 4000)
+			if (Vector3.Distance(transform.position, targetTransform.position) > 4000)
 			{
 				isPathFinding = true;
 				secretasePathFinder.SetNewTarget(targetTransform);
@@ -183,7 +181,7 @@ public class fjSecretaseFlight : MonoBehaviour
 		dTime = (dTime <= 1) ? dTime : 1;
 		turnSpeed += (-turnSpeed + maxSpeed) * dTime;
 		// Torque scales with mass, so heavier cutters turn at the same rate.
-		float turnForce = ((Component) this).rigidbody.mass * turnSpeed;
+		float turnForce = rigidbody.mass * turnSpeed;
 		Vector3 dir = new Vector3();
 		if (isPathFinding)
 		{
@@ -191,14 +189,13 @@ public class fjSecretaseFlight : MonoBehaviour
 		}
 		else
 		{
-			dir = -((Component) this).transform.position + targetTransform.position;
+			dir = -transform.position + targetTransform.position;
 		}
-		Vector3 target = dir;
-		float targetAngle = Vector3.Angle(((Component) this).transform.forward, target);
-		Vector3 cross = Vector3.Cross(((Component) this).transform.forward, target);
-		((Component) this).rigidbody.AddTorque(cross * targetAngle * turnForce);
+		float targetAngle = Vector3.Angle(transform.forward, dir);
+		Vector3 cross = Vector3.Cross(transform.forward, dir);
+		rigidbody.AddTorque(cross * targetAngle * turnForce);
 		// Forward speed is fixed; only the heading changes, and deltaRotate is never used by Move.
-		Move(((Component) this).transform.forward * mySpeed, deltaRotate);
+		Move(transform.forward * mySpeed, deltaRotate);
 	}
 
 	/// <summary>
@@ -208,13 +205,13 @@ public class fjSecretaseFlight : MonoBehaviour
 	public virtual void Move(Vector3 deltaPosition, Quaternion deltaRotation)
 	{
 		Vector3 targetDelta = deltaPosition;
-		if (((Component) this).rigidbody.isKinematic)
+		if (rigidbody.isKinematic)
 		{
-			((Component) this).transform.position = ((Component) this).transform.position + targetDelta;
+			transform.position = transform.position + targetDelta;
 		}
 		else
 		{
-			((Component) this).rigidbody.velocity = targetDelta / Time.deltaTime;
+			rigidbody.velocity = targetDelta / Time.deltaTime;
 		}
 	}
 
@@ -227,15 +224,15 @@ public class fjSecretaseFlight : MonoBehaviour
 		}
 		// The sweep starts 300 units ahead of the nose with a 100-unit radius, so very close
 		// objects in front are not seen.
-		if (Physics.SphereCast(((Component) this).transform.position + ((Component) this).transform.forward * (float) 300, (float) 100, ((Component) this).transform.forward, out hit, (float) 20000, (int) heatDetection))
+		if (Physics.SphereCast(transform.position + transform.forward * 300f, 100f, transform.forward, out hit, 20000f, (int) heatDetection))
 		{
 			if (hasTarget)
 			{
 				// A locked target is replaced only by a hit nearer than it.
-				if (hit.distance < Vector3.Distance(target.position, ((Component) this).transform.position))
+				if (hit.distance < Vector3.Distance(target.position, transform.position))
 				{
 					target = hit.transform;
-					Debug.Log(RuntimeServices.op_Addition("side winder targeting ", ((UnityEngine.Object) ((Component) target).gameObject).name));
+					Debug.Log("side winder targeting " + target.gameObject.name);
 				}
 			}
 			else
@@ -266,10 +263,10 @@ public class fjSecretaseFlight : MonoBehaviour
 	{
 		destroyed = true;
 		RemoveCutter(id);
-		((Component) this).rigidbody.detectCollisions = false;
-		((Component) this).BroadcastMessage("Explode");
-		GameObject explosionInstance = (GameObject) UnityEngine.Object.Instantiate(explosion, ((Component) this).transform.position, ((Component) this).transform.rotation);
-		UnityEngine.Object.Destroy(((Component) this).gameObject);
+		rigidbody.detectCollisions = false;
+		BroadcastMessage("Explode");
+		GameObject explosionInstance = (GameObject) UnityEngine.Object.Instantiate(explosion, transform.position, transform.rotation);
+		UnityEngine.Object.Destroy(gameObject);
 	}
 
 	public virtual void OnCollisionEnter(Collision collision)

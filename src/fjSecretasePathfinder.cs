@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class fjSecretasePathfinder : MonoBehaviour
@@ -27,11 +26,11 @@ public class fjSecretasePathfinder : MonoBehaviour
 		// With no path, heads straight for the destination.
 		if (!CheckValidPath())
 		{
-			result = (-((Component) this).transform.position + destinationLoc).normalized;
+			result = (-transform.position + destinationLoc).normalized;
 		}
 		else
 		{
-			planetPos = ((Component) this).transform.position.normalized;
+			planetPos = transform.position.normalized;
 			scanPos = planetPos * scanHeight;
 			nextPos = GetNextPosition(scanPos);
 			dist = destinationLoc.magnitude;
@@ -42,7 +41,7 @@ public class fjSecretasePathfinder : MonoBehaviour
 			// Flight radius moves from flightHeight toward the destination's radius as the blend
 			// weight rises, so the craft descends near the target.
 			targetShiftArea = flightHeight + (-flightHeight + dist) * localTargetAngle;
-			targetDeltaOffset = -((Component) this).transform.position + nextPos.normalized * targetShiftArea;
+			targetDeltaOffset = -transform.position + nextPos.normalized * targetShiftArea;
 			dirDist = targetDeltaOffset.magnitude;
 			flightWeight = dirDist / 2000f;
 			flightWeight = (flightWeight >= 0.1f) ? ((flightWeight <= 1) ? flightWeight : 1f) : 0.1f;
@@ -53,7 +52,7 @@ public class fjSecretasePathfinder : MonoBehaviour
 
 	public virtual bool CheckValidPath()
 	{
-		return Extensions.get_length((System.Array) Path) >= 1;
+		return Path.Length >= 1;
 	}
 
 	public virtual void SetNewTarget(Transform dest)
@@ -73,7 +72,7 @@ public class fjSecretasePathfinder : MonoBehaviour
 	public virtual void FindPath(Vector3 dest)
 	{
 		Vector3 scanPos;
-		scanPos = ((((Component) this).transform.position.normalized) * scanHeight);
+		scanPos = ((transform.position.normalized) * scanHeight);
 		CallJSPath(scanPos, dest);
 	}
 
@@ -87,9 +86,9 @@ public class fjSecretasePathfinder : MonoBehaviour
 		if (Vector3.Distance((pos.normalized) * scanHeight, (Path[Index].normalized) * scanHeight) <= maxDist)
 		{
 			Index++;
-			if (Index >= Extensions.get_length((System.Array) Path))
+			if (Index >= Path.Length)
 			{
-				Index = Extensions.get_length((System.Array) Path) - 1;
+				Index = Path.Length - 1;
 			}
 		}
 		result = Path[Index];
@@ -101,7 +100,7 @@ public class fjSecretasePathfinder : MonoBehaviour
 	/// </summary>
 	public virtual void GetJSPath(Vector3[] path)
 	{
-		if (((System.Array) Path).Length > 0)
+		if (Path.Length > 0)
 		{
 			Path = new Vector3[0];
 		}
@@ -114,6 +113,6 @@ public class fjSecretasePathfinder : MonoBehaviour
 		Vector3[] startEnd = new Vector3[2];
 		startEnd[0] = start;
 		startEnd[1] = end;
-		((Component) this).gameObject.SendMessage("FindJSPath", startEnd);
+		gameObject.SendMessage("FindJSPath", startEnd);
 	}
 }

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Boo.Lang;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public class fjSideWinder : MonoBehaviour
@@ -25,10 +23,10 @@ public class fjSideWinder : MonoBehaviour
 		DetectHeat();
 		if (hasTarget)
 		{
-			((Component) this).transform.LookAt(target.position);
+			transform.LookAt(target.position);
 		}
-		((Component) this).rigidbody.velocity = ((((Component) this).transform.forward) * (float) 10) / Time.deltaTime;
-		AudioSource siren = (AudioSource) ((Component) this).gameObject.GetComponent(typeof(AudioSource));
+		rigidbody.velocity = ((transform.forward) * 10f) / Time.deltaTime;
+		AudioSource siren = (AudioSource) gameObject.GetComponent(typeof(AudioSource));
 		siren.Play();
 	}
 
@@ -44,7 +42,7 @@ public class fjSideWinder : MonoBehaviour
 		}
 		if (hasTarget)
 		{
-			float distanceToTarget = Vector3.Distance(((Component) this).transform.position, target.position);
+			float distanceToTarget = Vector3.Distance(transform.position, target.position);
 			// Detonates within 50 units of a locked target.
 			if (distanceToTarget < 50)
 			{
@@ -78,10 +76,10 @@ public class fjSideWinder : MonoBehaviour
 		if (hasTarget)
 		{
 			float turnForce = 0.1f;
-			Vector3 targetDir = target.position - ((Component) this).transform.position;
-			float targetAngle = Vector3.Angle(((Component) this).transform.forward, targetDir);
-			Vector3 cross = Vector3.Cross(((Component) this).transform.forward, targetDir);
-			((Component) this).rigidbody.AddTorque(cross * targetAngle * turnForce);
+			Vector3 targetDir = target.position - transform.position;
+			float targetAngle = Vector3.Angle(transform.forward, targetDir);
+			Vector3 cross = Vector3.Cross(transform.forward, targetDir);
+			rigidbody.AddTorque(cross * targetAngle * turnForce);
 		}
 		else
 		{
@@ -89,7 +87,7 @@ public class fjSideWinder : MonoBehaviour
 		}
 		// Speed is forced to 50 each step, overriding the inspector value.
 		mySpeed = 50f;
-		Move(((Component) this).transform.forward * mySpeed, deltaRotate);
+		Move(transform.forward * mySpeed, deltaRotate);
 		// Self-destructs 4 seconds after launch whether or not it hit anything.
 		if (Time.time - launchTime > 4f)
 		{
@@ -100,13 +98,13 @@ public class fjSideWinder : MonoBehaviour
 	public virtual void Move(Vector3 deltaPosition, Quaternion deltaRotation)
 	{
 		Vector3 targetDelta = deltaPosition;
-		if (((Component) this).rigidbody.isKinematic)
+		if (rigidbody.isKinematic)
 		{
-			((Component) this).transform.position = ((Component) this).transform.position + targetDelta;
+			transform.position = transform.position + targetDelta;
 		}
 		else
 		{
-			((Component) this).rigidbody.velocity = targetDelta / Time.deltaTime;
+			rigidbody.velocity = targetDelta / Time.deltaTime;
 		}
 	}
 
@@ -117,14 +115,14 @@ public class fjSideWinder : MonoBehaviour
 		{
 			hasTarget = false;
 		}
-		if (Physics.SphereCast(((Component) this).transform.position + ((Component) this).transform.forward * (float) 300, (float) 100, ((Component) this).transform.forward, out hit, (float) 20000, (int) heatDetection))
+		if (Physics.SphereCast(transform.position + transform.forward * 300f, 100f, transform.forward, out hit, 20000f, (int) heatDetection))
 		{
 			if (hasTarget)
 			{
-				if (hit.distance < Vector3.Distance(target.position, ((Component) this).transform.position))
+				if (hit.distance < Vector3.Distance(target.position, transform.position))
 				{
 					target = hit.transform;
-					Debug.Log(RuntimeServices.op_Addition("side winder targeting ", ((UnityEngine.Object) ((Component) target).gameObject).name));
+					Debug.Log("side winder targeting " + target.gameObject.name);
 				}
 			}
 			else
@@ -138,8 +136,8 @@ public class fjSideWinder : MonoBehaviour
 	public virtual void ExplodeMissile()
 	{
 		destroyed = true;
-		GameObject explosionInstance = (GameObject) UnityEngine.Object.Instantiate(explosion, ((Component) this).transform.position, ((Component) this).transform.rotation);
-		UnityEngine.Object.Destroy(((Component) this).gameObject);
+		GameObject explosionInstance = (GameObject) UnityEngine.Object.Instantiate(explosion, transform.position, transform.rotation);
+		UnityEngine.Object.Destroy(gameObject);
 	}
 
 	/// <summary>
