@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 /// <summary>
 /// Drives an open fraction from 0 (closed) to 1 (open) and hands it to registered door renderers
@@ -101,12 +99,9 @@ public class fjAutoDoorTrigger : MonoBehaviour
 					openState = 1f;
 				}
 			}
-			IEnumerator enumerator = UnityRuntimeServices.GetEnumerator(triggerFunctions);
-			while (enumerator.MoveNext())
+			foreach (Action<float> callback in triggerFunctions)
 			{
-				Action<float> callback = ((Action<float>) enumerator.Current);
 				callback(openState);
-				UnityRuntimeServices.Update(enumerator, callback);
 			}
 		}
 	}
