@@ -27,7 +27,7 @@ public class FPSInputController : MonoBehaviour
 				if (directionVector != Vector3.zero) {
 			// Get the length of the directon vector and then normalize it
 			// Dividing by the length is cheaper than normalizing when we already have the length anyway
-					float directionLength = (float)directionVector.magnitude;
+					float directionLength = directionVector.magnitude;
 					// After normalising, the clamped length is squared, so a stick tilted halfway
 					// (0.5) moves at 0.25 while full tilt stays 1.
 					directionVector = directionVector / directionLength;

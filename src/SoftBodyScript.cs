@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class SoftBodyScript : MonoBehaviour {
@@ -207,7 +205,7 @@ public class SoftBodyScript : MonoBehaviour {
             for (int i = 0; i < inds.length; i++) {
                 // With vertices 2 and 7 paired, an index 7 becomes 2 and an index 2 becomes 7, and
                 // later pairs can rewrite an index again.
-                if (tris[n] == (int)inds[i]) tris[n] = Boo.Lang.Runtime.RuntimeServices.UnboxInt32(indd[i]);
+                if (tris[n] == (int)inds[i]) tris[n] = (int)indd[i];
             }
         }
 
