@@ -95,8 +95,8 @@ using UnityEngine;
 									// 1800 / 5 = 360 steps unless the jaws open first.
 									while(this.isKilling) {
 										this.sinh += 5;
-										this.sinv = Mathf.Sin(this.sinh * 0.0174532924f);
-										this.cosv = Mathf.Cos(this.sinh * 0.0174532924f);
+										this.sinv = Mathf.Sin(this.sinh * Mathf.Deg2Rad);
+										this.cosv = Mathf.Cos(this.sinh * Mathf.Deg2Rad);
 										Vector3 fwd = this.controlBody.transform.TransformDirection(this.localForward);
 										var quart = Quaternion.AngleAxis(this.sinv * 90, this.controlBody.transform.TransformDirection(this.localUp));
 										var quart2 = Quaternion.AngleAxis(this.cosv * 90, this.controlBody.transform.TransformDirection(this.localRight));
@@ -135,22 +135,22 @@ using UnityEngine;
 									if(this.isKilling) {
 										aggro = 1;
 									} else {
-										this.sinv = Mathf.Sin(this.hsin * 0.0174532924f * 1);
-										this.cosv = Mathf.Cos(this.hsin * 0.0174532924f * 3);
+										this.sinv = Mathf.Sin(this.hsin * Mathf.Deg2Rad * 1);
+										this.cosv = Mathf.Cos(this.hsin * Mathf.Deg2Rad * 3);
 										fwd = this.controlBody.transform.TransformDirection(this.localForward);
 										var quart = Quaternion.AngleAxis(this.sinv * 220, this.controlBody.transform.TransformDirection(this.localUp));
 										var quart2 = Quaternion.AngleAxis(this.cosv * 45, this.controlBody.transform.TransformDirection(this.localRight));
 										this.seekDisplace = quart2 * (quart * fwd) * 50;
 									}
-									float ff = -0.6f - 0.3f * aggro;
-									Vector3 v3 = this.jaw.localPosition;
-									v3.y = ff;
-									this.jaw.localPosition = v3;
+									float jawDrop = -0.6f - 0.3f * aggro;
+									Vector3 jawPosition = this.jaw.localPosition;
+									jawPosition.y = jawDrop;
+									this.jaw.localPosition = jawPosition;
 									// The jaw swings between 10 and 30 degrees.
-									float rot = (10 + 10 * (1 + Mathf.Sin(this.hsin * 0.0174532924f)));
-									Vector3 v3a = this.jaw.localEulerAngles;
-									v3a.z = rot;
-									this.jaw.localEulerAngles = v3a;
+									float rot = (10 + 10 * (1 + Mathf.Sin(this.hsin * Mathf.Deg2Rad)));
+									Vector3 jawAngles = this.jaw.localEulerAngles;
+									jawAngles.z = rot;
+									this.jaw.localEulerAngles = jawAngles;
 
 									// Any pursuit is dropped after 30 seconds.
 									if(this.hasTarget && ((Time.time - this.targetTime) > 30 )) {
@@ -214,19 +214,15 @@ using UnityEngine;
 								// away; for example, 4 units gives 0.4.
 								_dist = Vector3.Distance(controlBody.transform.position, target) / 10;
 								_dist = (_dist <= 1 ? (_dist >= 0 ? _dist : 0) : 1);
-								float n = 1;
-								float g;
-								g = default(float);
-								Vector3 d;
-								d = default(Vector3);
-								float h;
-								h = default(float);
-								Vector3 i;
-								i = default(Vector3);
-								float j = default(float);
+								float facing = 1;
+								float turnStrength = 0f;
+								Vector3 toTarget = Vector3.zero;
+								float angle = 0f;
+								Vector3 turnAxis = Vector3.zero;
+								float torqueScale = 0f;
 								if(hasTarget) {
 									this.jawSpeed = 1 + (1 - _dist) * 4;
-									g = 1*this.controlBody.mass * this.angStrength;
+									turnStrength = 1*this.controlBody.mass * this.angStrength;
 									if(this.isKilling) {
 										target = this.controlBody.position + seekDisplace;
 										this.jawSpeed *= 2;
@@ -234,38 +230,38 @@ using UnityEngine;
 										// back as it shakes.
 										_dist = -0.3f;
 									}
-									d = this.target - this.controlBody.transform.position;
-									d = d.normalized;
-									h = Vector3.Angle(fwd, d);
-									i = Vector3.Cross(fwd, d);
-									 // n is 1 when facing the target and 0 when facing away, so it
+									toTarget = this.target - this.controlBody.transform.position;
+									toTarget = toTarget.normalized;
+									angle = Vector3.Angle(fwd, toTarget);
+									turnAxis = Vector3.Cross(fwd, toTarget);
+									 // facing is 1 when facing the target and 0 when facing away, so it
 									 // both scales the turn torque and slows the shark when it
 									 // faces away.
-									 n = 1 - h / 180;
-									j = 1;
+									 facing = 1 - angle / 180;
+									torqueScale = 1;
 									if(this.isKilling)
-										j = 2;
-									controlBody.AddTorque(i * h * g * (1 - n) * j);
+										torqueScale = 2;
+									controlBody.AddTorque(turnAxis * angle * turnStrength * (1 - facing) * torqueScale);
 								} else {
 									this.jawSpeed = 1;
 									_dist = 0.9f;
 									target = this.controlBody.position + seekDisplace;
-									g = 0.5f * this.controlBody.mass * this.angStrength;
+									turnStrength = 0.5f * this.controlBody.mass * this.angStrength;
 									if(this.isKilling) {
 										this.jawSpeed *= 2;
 										_dist = -0.3f;
 									}
-									d = this.target - this.controlBody.transform.position;
-									d = d.normalized;
-									h = Vector3.Angle(fwd, d);
-									i = Vector3.Cross(fwd, d);
-									// In this branch n and j keep their defaults of 1 and 0, so
+									toTarget = this.target - this.controlBody.transform.position;
+									toTarget = toTarget.normalized;
+									angle = Vector3.Angle(fwd, toTarget);
+									turnAxis = Vector3.Cross(fwd, toTarget);
+									// In this branch facing and torqueScale keep their defaults of 1 and 0, so
 									// the product is zero and no torque is applied.
-									controlBody.AddTorque(i * h * g * (1 - n) * j);
+									controlBody.AddTorque(turnAxis * angle * turnStrength * (1 - facing) * torqueScale);
 								}
 								// Movement is cut to a tenth when the tail is not floating.
-								float aa = !tail.isFloating ? 0.1f : 1;
-								Move((fwd) * this.speed * n * (_dist + this.burst)*aa);
+								float tailFactor = !tail.isFloating ? 0.1f : 1;
+								Move((fwd) * this.speed * facing * (_dist + this.burst)*tailFactor);
 							}
 							/// <summary>
 							/// A kinematic body is moved directly; otherwise the delta is applied
