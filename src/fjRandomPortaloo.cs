@@ -32,9 +32,8 @@ public class fjRandomPortaloo : MonoBehaviour{
         Debug.Log("close the door after a couple of seconds");
         
    		fjFrogData frog = _data["frog"] as fjFrogData;
-        fjFrogPlacement placement = null;
+        fjFrogPlacement placement = _data["placement"] as fjFrogPlacement;
         
-        placement = _data["placement"] as fjFrogPlacement;
         
         
 		isControlled = true;
@@ -113,9 +112,9 @@ public class fjRandomPortaloo : MonoBehaviour{
         
         if(nextCostume >= costumes.Length)nextCostume = 0;
         
-        ProceduralMaterial substance = _substance as ProceduralMaterial;
+        ProceduralMaterial substance = _substance;
         
-        if ( substance as ProceduralMaterial != null )
+        if ( substance != null )
         {
             ProceduralPropertyDescription[] properties = substance.GetProceduralPropertyDescriptions();
      
@@ -152,10 +151,9 @@ public class fjRandomPortaloo : MonoBehaviour{
 
     public virtual void DeactivatePlayerControl(Hashtable _data)
     {
-        fjFrogData frog = _data["frog"] as fjFrogData;;
-        fjFrogPlacement placement = null;
+        fjFrogData frog = _data["frog"] as fjFrogData;
+        fjFrogPlacement placement = _data["placement"] as fjFrogPlacement;
         
-        placement = _data["placement"] as fjFrogPlacement;
         
 		//frog is exiting
 		StartCoroutine(placement.ReleaseHold());

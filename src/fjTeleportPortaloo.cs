@@ -22,8 +22,7 @@ public class fjTeleportPortaloo : MonoBehaviour
 	{
 		Debug.Log("close the door after a couple of seconds");
 		fjFrogData hostFrog = (fjFrogData) _data["frog"];
-		fjFrogPlacement hostPlacement = null;
-		hostPlacement = (fjFrogPlacement) _data["placement"];
+		fjFrogPlacement hostPlacement = (fjFrogPlacement) _data["placement"];
 		isControlled = true;
 		int playerNum = hostFrog.playerNum;
 		autoDoor.SetEnabled(false);
@@ -40,8 +39,7 @@ public class fjTeleportPortaloo : MonoBehaviour
 	public virtual void DeactivatePlayerControl(Hashtable _data)
 	{
 		fjFrogData hostFrog = (fjFrogData) _data["frog"];
-		fjFrogPlacement hostPlacement = null;
-		hostPlacement = (fjFrogPlacement) _data["placement"];
+		fjFrogPlacement hostPlacement = (fjFrogPlacement) _data["placement"];
 		// Only the host placement is released here; the target hold started on activation is left
 		// as it is.
 		StartCoroutine(hostPlacement.ReleaseHold());
