@@ -269,16 +269,15 @@ public class fjBuoyancy : MonoBehaviour
 	{
 		if (rigidbody.isKinematic)
 			return;
-		Vector3 temp = rigidbody.velocity;
+		Vector3 velocity = rigidbody.velocity;
 		// On entry the body keeps 30% of its horizontal speed, 70% of its vertical speed and 80%
 		// of its spin.
-		rigidbody.velocity = new Vector3(temp.x * 0.3f, temp.y * 0.7f, temp.z * 0.3f);
+		rigidbody.velocity = new Vector3(velocity.x * 0.3f, velocity.y * 0.7f, velocity.z * 0.3f);
 		rigidbody.angularVelocity = rigidbody.angularVelocity * 0.8f;
 	}
 
 	public virtual void FixedUpdate()
 	{
-		fjBuoyancy script = this;
 
 		if (!isFloating)
 			return;
@@ -299,7 +298,7 @@ public class fjBuoyancy : MonoBehaviour
 
 			posWorld = transform.TransformPoint(posVoxel);
 			
-			float waterLevel = script.GetWaterLevel(posWorld.x, posWorld.z);
+			float waterLevel = GetWaterLevel(posWorld.x, posWorld.z);
 			
 			if (posWorld.y - voxelHalfHeight < waterLevel)
 			{
@@ -347,13 +346,9 @@ public class fjBuoyancy : MonoBehaviour
 		Gizmos.color = Color.cyan;
 		foreach(Vector3[] forcePair in forces)
 		{
-			Vector3[] forcePairTemp = null;
-			
-			forcePairTemp = (Vector3[])forcePair;
-			
-			Gizmos.DrawCube(forcePairTemp[0], new Vector3(size, size, size));			
+			Gizmos.DrawCube(forcePair[0], new Vector3(size, size, size));			
 			// The line length is the force divided by mass.
-			Gizmos.DrawLine(forcePairTemp[0], forcePairTemp[0] + forcePairTemp[1] / rigidbody.mass);
+			Gizmos.DrawLine(forcePair[0], forcePair[0] + forcePair[1] / rigidbody.mass);
 		}
 	}
 }
