@@ -147,8 +147,8 @@ public class fjTurretProjectileLauncher : MonoBehaviour
 	{
 		if( mussleFlash != null )
 		{
-			GameObject temp = (GameObject)Instantiate( mussleFlash, launchPositions[currentShotLocation].position, launchPositions[currentShotLocation].rotation);
-			temp.transform.parent = transform;
+			GameObject flash = (GameObject)Instantiate( mussleFlash, launchPositions[currentShotLocation].position, launchPositions[currentShotLocation].rotation);
+			flash.transform.parent = transform;
 		}
 	} 
 		
@@ -156,7 +156,7 @@ public class fjTurretProjectileLauncher : MonoBehaviour
 	{
 		if( projectile != null )
 		{
-			GameObject temp = (GameObject)Instantiate( projectile, launchPositions[currentShotLocation].position, launchPositions[currentShotLocation].rotation);
+			GameObject shot = (GameObject)Instantiate( projectile, launchPositions[currentShotLocation].position, launchPositions[currentShotLocation].rotation);
 		}
 		
 		if( shootSound )
@@ -170,11 +170,11 @@ public class fjTurretProjectileLauncher : MonoBehaviour
 	{
 		if( shell != null && shellHole != null)
 		{
-			GameObject temp = (GameObject)Instantiate( shell, shellHole.position, shellHole.rotation);
+			GameObject droppedShell = (GameObject)Instantiate( shell, shellHole.position, shellHole.rotation);
 			Vector3 forceSide = transform.right * 0.6f + transform.up * 0.9f;
 			StartCoroutine(
 				fjPhysicsToolBox.GetInstance().StartAddingForce(
-					temp.rigidbody,5,0.1f,forceSide.normalized));
+					droppedShell.rigidbody,5,0.1f,forceSide.normalized));
 
 		}
 	}

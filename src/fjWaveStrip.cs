@@ -42,13 +42,13 @@ public class fjWaveStrip : MonoBehaviour
 		sinH += Time.deltaTime * 100;
 		if (sinH>360) sinH -= 360;
 		
-		int a = 0;
+		int row = 0;
 		
 		for(int i=0; i<displayVertices.Length; i++) {
-			// Both vertices of a row share row index a, so amplitude grows along the strip and the
+			// Both vertices of a row share one row index, so amplitude grows along the strip and the
 			// far end ripples most.
-			a = (int) Mathf.Floor(i/2f); 
-			displayVertices[i].y = a * 0.01f * Mathf.Sin((sinH + displayVertices[i].z * 540 * a ) * Mathf.Deg2Rad);
+			row = (int) Mathf.Floor(i/2f); 
+			displayVertices[i].y = row * 0.01f * Mathf.Sin((sinH + displayVertices[i].z * 540 * row ) * Mathf.Deg2Rad);
 		}
 		
 		mesh.vertices = displayVertices;
