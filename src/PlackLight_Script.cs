@@ -38,8 +38,8 @@ public class PlackLight_Script : UnityEngine.MonoBehaviour
             position = thunderManipulator.localPosition;
             position.z = UnityEngine.Random.Range(-18000, 18000);
             thunderManipulator.localPosition = position;
-            yield return new UnityEngine.WaitForSeconds(UnityEngine.Random.Range((float)0.10f, 1));
-            nextThunder = UnityEngine.Time.time + UnityEngine.Random.Range((float)0.001f, (float)2);
+            yield return new UnityEngine.WaitForSeconds(UnityEngine.Random.Range(0.10f, 1));
+            nextThunder = UnityEngine.Time.time + UnityEngine.Random.Range(0.001f, 2f);
             thunderLight.enabled = false;
             // Sound plays only when more than 14 seconds have passed since the last one, so most
             // flashes stay silent.

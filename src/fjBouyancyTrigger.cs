@@ -51,7 +51,7 @@ public class fjBouyancyTrigger : MonoBehaviour
 			// No upward force once the rise speed reaches 5.
 			if (!(rb.velocity.y >= maxVerticalSpeed))
 			{
-				rb.AddForce(new Vector3(0f, 1f, 0f) * forceMod);
+				rb.AddForce(Vector3.up * forceMod);
 			}
 		}
 		else
