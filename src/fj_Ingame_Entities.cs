@@ -1,5 +1,5 @@
+using System.Globalization;
 using UnityEngine;
-using Boo.Lang.Runtime;
 
 [System.Serializable]
 public class fjPigModifier : MonoBehaviour
@@ -421,20 +421,20 @@ public class fjCharacterBumper : MonoBehaviour
 		{
 			if (!(magnitude <= 10f))
 			{
-				Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Frog Collision solid Bump[er]::", frogData.isNPC), " colMag:"), magnitude), "  with::"), contactPoint.otherCollider.name));
+				Debug.Log("Frog Collision solid Bump[er]::" + frogData.isNPC + " colMag:" + magnitude.ToString(CultureInfo.InvariantCulture) + "  with::" + contactPoint.otherCollider.name);
 				character.TransferForceToRagdoll(magnitude, 0.1f, collisionInfo.relativeVelocity.normalized);
 			}
 		}
 		else if (fjScan.IsFrog(contactPoint.otherCollider.attachedRigidbody.gameObject))
 		{
-			Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Frog Collision DROP HAT Bump[er]::", frogData.isNPC), " colMag:"), magnitude), "  with::"), contactPoint.otherCollider.attachedRigidbody.name));
+			Debug.Log("Frog Collision DROP HAT Bump[er]::" + frogData.isNPC + " colMag:" + magnitude.ToString(CultureInfo.InvariantCulture) + "  with::" + contactPoint.otherCollider.attachedRigidbody.name);
 			Debug.Log("dropping hat because bumper hit frog");
 			transform.parent.gameObject.SendMessage("DropHat");
 			character.TransferForceToRagdoll(magnitude, 0.1f, collisionInfo.relativeVelocity.normalized);
 		}
 		else if (!(contactPoint.otherCollider.attachedRigidbody.velocity.magnitude <= 5f))
 		{
-			Debug.Log(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition(RuntimeServices.op_Addition("Frog Collision RB Bump[er]::", frogData.isNPC), " colMag:"), magnitude), "  with::"), contactPoint.otherCollider.name));
+			Debug.Log("Frog Collision RB Bump[er]::" + frogData.isNPC + " colMag:" + magnitude.ToString(CultureInfo.InvariantCulture) + "  with::" + contactPoint.otherCollider.name);
 			character.TransferForceToRagdoll(magnitude, 0.1f, collisionInfo.relativeVelocity.normalized);
 		}
 	}
