@@ -100,62 +100,62 @@ public class fjTongueTrail : MonoBehaviour
 	/// </summary>
 	public virtual void populateMesh()
 	{
-		int num = drawElements;
-		int num2 = num * 4;
-		displayVertices = new Vector3[num2];
-		int num4 = 0;
-		int num5 = 0;
-		displayUV = new Vector2[num2];
-		int num6 = num * 2 * 3;
-		int[] array = new int[num6];
-		normals = new Vector3[num2];
-		segments = new SegmentDefinition[num];
+		int elementCount = drawElements;
+		int vertexCount = elementCount * 4;
+		displayVertices = new Vector3[vertexCount];
+		int vertexId = 0;
+		int triangleId = 0;
+		displayUV = new Vector2[vertexCount];
+		int triangleIdCount = elementCount * 2 * 3;
+		int[] triangles = new int[triangleIdCount];
+		normals = new Vector3[vertexCount];
+		segments = new SegmentDefinition[elementCount];
 		TrackQuad trackQuad = new TrackQuad();
 		trackQuad.updateQuadFromUV(0, 0, 1, 1);
-		for (int i = 0; i < num; i++)
+		for (int i = 0; i < elementCount; i++)
 		{
 			segments[i] = new SegmentDefinition();
-			int num7 = num4;
-			int num8 = num4 + 1;
-			int num9 = num4 + 2;
-			int num10 = num4 + 3;
+			int idA = vertexId;
+			int idB = vertexId + 1;
+			int idC = vertexId + 2;
+			int idD = vertexId + 3;
 			Vector3 up = new Vector3(0f, 1f, 0f);
-			normals[num4] = up;
-			normals[num4 + 1] = up;
-			normals[num4 + 2] = up;
-			normals[num4 + 3] = up;
-			segments[i].A = num7;
-			segments[i].B = num8;
-			segments[i].C = num9;
-			segments[i].D = num10;
+			normals[vertexId] = up;
+			normals[vertexId + 1] = up;
+			normals[vertexId + 2] = up;
+			normals[vertexId + 3] = up;
+			segments[i].A = idA;
+			segments[i].B = idB;
+			segments[i].C = idC;
+			segments[i].D = idD;
 			segments[i].normalids = new int[4];
-			segments[i].normalids[0] = num4;
-			segments[i].normalids[1] = num4 + 1;
-			segments[i].normalids[2] = num4 + 2;
-			segments[i].normalids[3] = num4 + 3;
-			num4 += 4;
+			segments[i].normalids[0] = vertexId;
+			segments[i].normalids[1] = vertexId + 1;
+			segments[i].normalids[2] = vertexId + 2;
+			segments[i].normalids[3] = vertexId + 3;
+			vertexId += 4;
 			// Triangles are B-A-D and D-A-C. C and D sit at the segment start, A and B at its end.
-			array[num5] = num8;
-			num5++;
-			array[num5] = num7;
-			num5++;
-			array[num5] = num10;
-			num5++;
-			array[num5] = num10;
-			num5++;
-			array[num5] = num7;
-			num5++;
-			array[num5] = num9;
-			num5++;
-			displayUV[num7] = trackQuad.A;
-			displayUV[num8] = trackQuad.B;
-			displayUV[num9] = trackQuad.C;
-			displayUV[num10] = trackQuad.D;
+			triangles[triangleId] = idB;
+			triangleId++;
+			triangles[triangleId] = idA;
+			triangleId++;
+			triangles[triangleId] = idD;
+			triangleId++;
+			triangles[triangleId] = idD;
+			triangleId++;
+			triangles[triangleId] = idA;
+			triangleId++;
+			triangles[triangleId] = idC;
+			triangleId++;
+			displayUV[idA] = trackQuad.A;
+			displayUV[idB] = trackQuad.B;
+			displayUV[idC] = trackQuad.C;
+			displayUV[idD] = trackQuad.D;
 		}
-		Color[] array2 = new Color[num2];
-		for (int j = 0; j < num2; j++)
+		Color[] colors = new Color[vertexCount];
+		for (int j = 0; j < vertexCount; j++)
 		{
-			array2[j] = Color.white;
+			colors[j] = Color.white;
 		}
 		if (mesh == null)
 		{
@@ -164,9 +164,9 @@ public class fjTongueTrail : MonoBehaviour
 		mesh.Clear();
 		mesh.vertices = displayVertices;
 		mesh.uv = displayUV;
-		mesh.triangles = array;
+		mesh.triangles = triangles;
 		mesh.normals = normals;
-		mesh.colors = array2;
+		mesh.colors = colors;
 		mesh.RecalculateBounds();
 		if (material != null)
 		{
@@ -254,7 +254,7 @@ public class fjTongueTrail : MonoBehaviour
 		}
 		// The Vector3 arguments convert to Vector4 with w = 0, so this is the ordinary 3D
 		// distance.
-		float num5 = Vector4.Distance(loc, lastDrawLoc);
+		float moveDistance = Vector4.Distance(loc, lastDrawLoc);
 		segmentDefinition.startCenter = lastDrawLoc;
 		segmentDefinition.endCenter = loc;
 		segmentDefinition.startSide = lastXvect * lazerWidth / 2f;
@@ -265,7 +265,7 @@ public class fjTongueTrail : MonoBehaviour
 		displayVertices[segmentDefinition.B] = segmentDefinition.endCenter - segmentDefinition.endSide;
 		// Only a move opens the next quad. While the point is stationary, the same quad is
 		// rewritten in place.
-		if (num5 > 0f)
+		if (moveDistance > 0f)
 		{
 			lastXvect = xvect;
 			lastDrawLoc = loc;
@@ -290,22 +290,22 @@ public class fjTongueTrail : MonoBehaviour
 	/// </summary>
 	public virtual void taperEnd()
 	{
-		int num5 = lastDrawId;
-		int num6 = 5;
-		for (int i = 0; i <= num6; i++)
+		int segmentId = lastDrawId;
+		int lastStep = 5;
+		for (int i = 0; i <= lastStep; i++)
 		{
-			SegmentDefinition segmentDefinition = segments[num5];
-			int num7 = ((i - 1 >= 0) ? (i - 1) : 0);
-			float num8 = num7 * 1f / (num6 * 1f);
-			float num9 = i * 1f / (num6 * 1f);
-			displayVertices[segmentDefinition.C] = segmentDefinition.startCenter + segmentDefinition.startSide * num8;
-			displayVertices[segmentDefinition.D] = segmentDefinition.startCenter - segmentDefinition.startSide * num8;
-			displayVertices[segmentDefinition.A] = segmentDefinition.endCenter + segmentDefinition.endSide * num9;
-			displayVertices[segmentDefinition.B] = segmentDefinition.endCenter - segmentDefinition.endSide * num9;
-			num5++;
-			if (num5 >= segments.Length)
+			SegmentDefinition segmentDefinition = segments[segmentId];
+			int startStep = ((i - 1 >= 0) ? (i - 1) : 0);
+			float startScale = startStep * 1f / (lastStep * 1f);
+			float endScale = i * 1f / (lastStep * 1f);
+			displayVertices[segmentDefinition.C] = segmentDefinition.startCenter + segmentDefinition.startSide * startScale;
+			displayVertices[segmentDefinition.D] = segmentDefinition.startCenter - segmentDefinition.startSide * startScale;
+			displayVertices[segmentDefinition.A] = segmentDefinition.endCenter + segmentDefinition.endSide * endScale;
+			displayVertices[segmentDefinition.B] = segmentDefinition.endCenter - segmentDefinition.endSide * endScale;
+			segmentId++;
+			if (segmentId >= segments.Length)
 			{
-				num5 = 0;
+				segmentId = 0;
 			}
 		}
 	}
