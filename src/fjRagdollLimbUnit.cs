@@ -82,7 +82,7 @@ public class fjRagdollLimbUnit : MonoBehaviour
 	public virtual void SetScale(float _scale)
 	{
 		frogScale = _scale;
-		if ((bool)cj)
+		if (cj)
 		{
 			cj.autoConfigureConnectedAnchor = false;
 			// The connected anchor scales from the value stored in Start, so repeated calls don't
@@ -161,7 +161,7 @@ public class fjRagdollLimbUnit : MonoBehaviour
 	/// </summary>
 	public virtual void Reverse()
 	{
-		if ((bool)rigidbody)
+		if (rigidbody)
 		{
 			if (rigidbody.isKinematic)
 			{
@@ -205,8 +205,8 @@ public class fjRagdollLimbUnit : MonoBehaviour
 
 	public virtual bool IsSubmerged()
 	{
-		fjBuoyancy component = gameObject.GetComponent<fjBuoyancy>();
-		return component == null ? false : component.isFloating;
+		fjBuoyancy buoyancy = gameObject.GetComponent<fjBuoyancy>();
+		return buoyancy == null ? false : buoyancy.isFloating;
 	}
 
 	public virtual void HitByBullet()
@@ -239,25 +239,25 @@ public class fjRagdollLimbUnit : MonoBehaviour
 	/// </summary>
 	public virtual void KillLimb()
 	{
-		CharacterJoint component = gameObject.GetComponent<CharacterJoint>();
+		CharacterJoint joint = gameObject.GetComponent<CharacterJoint>();
 		if (hasBoneVisual)
 		{
 			boneVisual.enabled = true;
 			gameObject.tag = "nopickup";
-			if (component != null)
+			if (joint != null)
 			{
-				component.breakForce = 0f;
-				component.breakTorque = 0f;
+				joint.breakForce = 0f;
+				joint.breakTorque = 0f;
 			}
 		}
 		else
 		{
 			gameObject.tag = "nopickup";
-			if (component != null)
+			if (joint != null)
 			{
-				Rigidbody connectedBody = component.connectedBody;
-				component.breakForce = 0f;
-				component.breakTorque = 0f;
+				Rigidbody connectedBody = joint.connectedBody;
+				joint.breakForce = 0f;
+				joint.breakTorque = 0f;
 				FixedJoint fixedJoint = gameObject.AddComponent<FixedJoint>();
 				fixedJoint.connectedBody = connectedBody;
 			}
@@ -296,7 +296,6 @@ public class fjRagdollLimbUnit : MonoBehaviour
 	/// </summary>
 	public virtual void Resolve(Vector3 pos, Quaternion rot)
 	{
-		bool kinematic = true;
 		boneForward = boneTransform.forward;
 		bonePos = pos;
 		boneRot = rot;
@@ -304,7 +303,7 @@ public class fjRagdollLimbUnit : MonoBehaviour
 		{
 			ForcePosition();
 		}
-		else if (rigidbody.isKinematic == kinematic)
+		else if (rigidbody.isKinematic)
 		{
 			ForcePosition();
 		}
@@ -496,7 +495,7 @@ public class fjRagdollLimbUnit : MonoBehaviour
 		if (!(colMag <= 5f))
 		{
 			// A hit against part of this frog's own character drops the hat and plays no sound.
-			if ((bool)contact.otherCollider.attachedRigidbody && fjScan.IsFrog(contact.otherCollider.attachedRigidbody.gameObject) && GetFrogData().GetCharacter().IsPartOfFrog(contact.otherCollider.attachedRigidbody))
+			if (contact.otherCollider.attachedRigidbody && fjScan.IsFrog(contact.otherCollider.attachedRigidbody.gameObject) && GetFrogData().GetCharacter().IsPartOfFrog(contact.otherCollider.attachedRigidbody))
 			{
 				Debug.Log("dropping hat because limb hit frog");
 				GetFrogData().GetCharacter().DropHat();
@@ -512,24 +511,24 @@ public class fjRagdollLimbUnit : MonoBehaviour
 				yield break;
 			}
 			hitActive = true;
-			if ((bool)soundPlayer)
+			if (soundPlayer)
 			{
-				object rot = null;
+				Quaternion rot;
 				string tag = hitGO.tag;
 				if (tag == "ElectricFence")
 				{
 					rot = Quaternion.FromToRotation(Vector3.up, hitGO.transform.forward);
-					soundPlayer.makeImpactSoundSpace(colMag, contact.point, (Quaternion)rot);
+					soundPlayer.makeImpactSoundSpace(colMag, contact.point, rot);
 				}
 				else if (tag == "TargetSurface")
 				{
 					rot = Quaternion.LookRotation(Vector3.Cross(-collisionInfo.relativeVelocity.normalized, contact.normal), contact.normal);
-					soundPlayer.MakeImpactWall(colMag, contact.point, (Quaternion)rot);
+					soundPlayer.MakeImpactWall(colMag, contact.point, rot);
 				}
 				else
 				{
 					rot = Quaternion.LookRotation(Vector3.Cross(-collisionInfo.relativeVelocity.normalized, contact.normal), contact.normal);
-					soundPlayer.makeImpactSound(colMag, contact.point, (Quaternion)rot);
+					soundPlayer.makeImpactSound(colMag, contact.point, rot);
 				}
 			}
 			yield return new WaitForSeconds(1f);
@@ -557,9 +556,9 @@ public class fjRagdollLimbUnit : MonoBehaviour
 	{
 		// Rotates to rot immediately and sets velocity to reach pos within one frame.
 		Vector3 deltaPosition = -rigidbody.position + pos;
-		Quaternion lhs = Quaternion.Inverse(rigidbody.rotation);
-		Quaternion rotation = lhs * rot;
-		rigidbody.rotation *= rotation;
+		Quaternion inverseRotation = Quaternion.Inverse(rigidbody.rotation);
+		Quaternion deltaRotation = inverseRotation * rot;
+		rigidbody.rotation *= deltaRotation;
 		Vector3 velocity = deltaPosition / Time.deltaTime;
 		rigidbody.velocity = velocity;
 	}
@@ -567,8 +566,8 @@ public class fjRagdollLimbUnit : MonoBehaviour
 	public void Resolve2()
 	{
 		Quaternion rotation = boneTransform.rotation;
-		Quaternion lhs = Quaternion.Inverse(rigidbody.rotation);
-		Quaternion rotation2 = lhs * rotation;
-		rigidbody.AddTorque(rotation2.eulerAngles * rigidbody.mass * 1000f);
+		Quaternion inverseRotation = Quaternion.Inverse(rigidbody.rotation);
+		Quaternion deltaRotation = inverseRotation * rotation;
+		rigidbody.AddTorque(deltaRotation.eulerAngles * rigidbody.mass * 1000f);
 	}
 }
