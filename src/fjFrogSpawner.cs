@@ -102,25 +102,25 @@ public class fjFrogSpawner : MonoBehaviour
 
 	public virtual bool OKToSpawn()
 	{
-		if (RuntimeServices.EqualityOperator(spawned, null))
+		if (spawned == null)
 		{
 			spawned = new ArrayList();
 		}
-		// Null entries are pruned only once the cap is reached. num advances only past kept
+		// Null entries are pruned only once the cap is reached. entryIndex advances only past kept
 		// entries, so a removal does not skip the next one.
 		if (spawned.Count >= maxSpawned)
 		{
-			int num = 0;
+			int entryIndex = 0;
 			int count = spawned.Count;
 			for (int i = 0; i < count; i++)
 			{
-				if (RuntimeServices.EqualityOperator(spawned[num], null))
+				if (RuntimeServices.EqualityOperator(spawned[entryIndex], null))
 				{
-					spawned.RemoveAt(num);
+					spawned.RemoveAt(entryIndex);
 				}
 				else
 				{
-					num++;
+					entryIndex++;
 				}
 			}
 		}
