@@ -41,12 +41,12 @@ using UnityEngine;
 							}
 
 							/// <summary>
-							/// Removes every entry equal to frogData; the index c only advances
+							/// Removes every entry equal to frogData; the index only advances
 							/// when nothing was removed, so the shifted next element is not
 							/// skipped.
 							/// </summary>
 							public virtual void RemoveNPC(fjFrogData frogData) {
-								int c = 0;
+								int index = 0;
 
 								// Lazily creates the list so removal works before any frog was
 								// added.
@@ -56,10 +56,10 @@ using UnityEngine;
 								if(count<=0)
 									return;
 								for(int i = 0; i != count; ++i) {
-									if(NPCFrogs[c] == frogData)
-										NPCFrogs.RemoveAt(c);
+									if(NPCFrogs[index] == frogData)
+										NPCFrogs.RemoveAt(index);
 									else
-										c++;
+										index++;
 								}
 							}
 
@@ -71,27 +71,25 @@ using UnityEngine;
 							/// Passing false kills every NPC frog in the scene and blocks further
 							/// spawning; passing true only re-enables spawning.
 							/// </summary>
-							public virtual void DisableNPCs(bool b) {
-								fjFrogData[] ba;
+							public virtual void DisableNPCs(bool enable) {
 
-								if(!b) {
-									ba =  GameObject.FindObjectsOfType<fjFrogData>();
-									fjFrogData[] arr = ba;
-									for(int i=0, c=arr.Length; i != c; ++i) {
-										if(arr[i].isNPC)
-											arr[i].ForceKill();
+								if(!enable) {
+									fjFrogData[] frogs = GameObject.FindObjectsOfType<fjFrogData>();
+									for(int i=0, c=frogs.Length; i != c; ++i) {
+										if(frogs[i].isNPC)
+											frogs[i].ForceKill();
 									}
 								}
-								spawningDisabled = !b;
+								spawningDisabled = !enable;
 							}
 
 							/// <summary>
 							/// Spawning is allowed while the list holds fewer than maxNPC frogs.
 							/// </summary>
 							public virtual bool OKToSpawn() {
-								int i;
+								bool allowed;
 								if(spawningDisabled)
-									i = 0;
+									allowed = false;
 								else {
 									if(NPCFrogs==null)
 										NPCFrogs = new List<fjFrogData>();
@@ -100,35 +98,35 @@ using UnityEngine;
 									// frog, the count drops to 3 and spawning is allowed.
 									if(NPCFrogs.Count >= maxNPC) {
 
-										int a = 0;
+										int index = 0;
 										int count = NPCFrogs.Count;
 										for(int c = 0; c!=count; ++c) {
-											if(NPCFrogs[a] == null)
-												NPCFrogs.RemoveAt(a);
+											if(NPCFrogs[index] == null)
+												NPCFrogs.RemoveAt(index);
 											else
-												a++;
+												index++;
 										}
 									}
 
-									i = NPCFrogs.Count < maxNPC ? 1 : 0;
+									allowed = NPCFrogs.Count < maxNPC;
 								}
-								return i!=0;
+								return allowed;
 							}
 							/// <summary>
 							/// Rebuilds the target list from the scene; if none exist, a default
 							/// target object is created so the list is never empty.
 							/// </summary>
 							public virtual void UpdateTargets() {
-								fjNPCTarget[] arr = ( GameObject.FindObjectsOfType(typeof(fjNPCTarget)) as fjNPCTarget[] );
+								fjNPCTarget[] targets = ( GameObject.FindObjectsOfType(typeof(fjNPCTarget)) as fjNPCTarget[] );
 
 								NPCTargets = new List<fjNPCTarget>();
-								for(int i=0, j=arr.Length; i != j; ++i) {
-									NPCTargets.Add(arr[i]);
+								for(int i=0, j=targets.Length; i != j; ++i) {
+									NPCTargets.Add(targets[i]);
 								}
 								if(NPCTargets.Count < 1) {
-									GameObject nnew = new GameObject("NPCTarget placer");
-									fjNPCTarget xx = (nnew.AddComponent<fjNPCTarget>() as fjNPCTarget);
-									NPCTargets.Add(xx);
+									GameObject placer = new GameObject("NPCTarget placer");
+									fjNPCTarget target = placer.AddComponent<fjNPCTarget>();
+									NPCTargets.Add(target);
 								}
 							}
 							/// <summary>
@@ -139,8 +137,7 @@ using UnityEngine;
 								if(NPCTargets==null)
 									UpdateTargets();
 
-								foreach(object obj in NPCTargets) {
-									fjNPCTarget t = (fjNPCTarget)(obj);
+								foreach(fjNPCTarget t in NPCTargets) {
 									if(t.targetId == name)
 										return t;
 								}
