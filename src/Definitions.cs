@@ -19,15 +19,15 @@ public class Definitions : MonoBehaviour
 	/// </summary>
 	public static Definitions GetInstance()
 	{
-		if (!(bool) instance)
+		if (!instance)
 		{
 			GameObject DefinitionObject = GameObject.Find("_DefinitionsGameObject");
-			if ((Object) DefinitionObject == null)
+			if (DefinitionObject == null)
 			{
 				DefinitionObject = new GameObject("_DefinitionsGameObject");
 			}
 			instance = (Definitions) DefinitionObject.GetComponent(typeof(Definitions));
-			if (!(bool) instance)
+			if (!instance)
 			{
 				instance = (Definitions) DefinitionObject.AddComponent(typeof(Definitions));
 			}
@@ -37,10 +37,10 @@ public class Definitions : MonoBehaviour
 
 	public virtual GameObject InterfaceCamera()
 	{
-		if (!(bool) interfaceCamera)
+		if (!interfaceCamera)
 		{
 			interfaceCamera = GameObject.Find("_InterfaceCamera");
-			if ((Object) interfaceCamera == null)
+			if (interfaceCamera == null)
 			{
 				interfaceCamera = GameObject.Find("InterfaceCamera");
 			}
@@ -53,13 +53,13 @@ public class Definitions : MonoBehaviour
 	/// </summary>
 	public virtual GameObject MainCamera()
 	{
-		if (!(bool) mainCamera)
+		if (!mainCamera)
 		{
 			mainCamera = GameObject.Find("_MainCamera");
-			if ((Object) mainCamera == null)
+			if (mainCamera == null)
 			{
 				mainCamera = GameObject.Find("MainCamera");
-				if ((Object) mainCamera == null)
+				if (mainCamera == null)
 				{
 					mainCamera = GameObject.Find("Main Camera");
 				}
@@ -73,10 +73,10 @@ public class Definitions : MonoBehaviour
 	/// </summary>
 	public virtual GameObject GetAnimationController()
 	{
-		if (!(bool) animationController)
+		if (!animationController)
 		{
 			animationController = GameObject.Find("FrogAnimationControllder");
-			if (!(bool) animationController)
+			if (!animationController)
 			{
 				animationController = (GameObject) Object.Instantiate(Resources.Load("frogs/animation/FrogAnimationControllder"));
 			}
@@ -84,9 +84,9 @@ public class Definitions : MonoBehaviour
 		return animationController;
 	}
 
-	public virtual void SetSound(bool f)
+	public virtual void SetSound(bool soundOn)
 	{
-		PlayerPrefs.SetInt("UseSoundToggle", !f ? 0 : 1);
+		PlayerPrefs.SetInt("UseSoundToggle", !soundOn ? 0 : 1);
 	}
 
 	/// <summary>
