@@ -64,15 +64,15 @@ public class FrogEyeRenderer : MonoBehaviour {
 	{
 		var filePath="frogs/eyes/eyeTemplate";
 		// Loads Resources/frogs/eyes/eyeTemplate.txt, the file CollectEyeData writes.
-		TextAsset ta=(TextAsset)Resources.Load(filePath);
+		TextAsset eyeTemplate=(TextAsset)Resources.Load(filePath);
 		
-		var importedJSON=MiniJSON.jsonDecode(ta.text) as Hashtable;
+		var importedJSON=MiniJSON.jsonDecode(eyeTemplate.text) as Hashtable;
 		
-		var leftEye=importedJSON["leftEye"] as Hashtable;
-		var rightEye=importedJSON["rightEye"] as Hashtable;
+		var leftEyeData=importedJSON["leftEye"] as Hashtable;
+		var rightEyeData=importedJSON["rightEye"] as Hashtable;
 		
-		defaultLeftEye.GenerateFromHash(leftEye);
-		defaultRightEye.GenerateFromHash(rightEye);
+		defaultLeftEye.GenerateFromHash(leftEyeData);
+		defaultRightEye.GenerateFromHash(rightEyeData);
 		
 	}
 	
@@ -133,9 +133,9 @@ public class FrogEyeRenderer : MonoBehaviour {
 		if (acting) return;
 		
 		// Range(0,5) gives 0–4: cases 0, 1 and 4 blink, 2 and 3 wink, so blinks are 3 in 5.
-		int t=UnityEngine.Random.Range(0,5);
+		int action=UnityEngine.Random.Range(0,5);
 
-	    switch (t)
+	    switch (action)
 	    {
 		    case 0:
 		        StartCoroutine(sinBlink());
