@@ -42,10 +42,10 @@ public class fjCarryItem : MonoBehaviour
 		//alter the definition of the frogs skeleton based on what trhis item needsA
 		if(exoSkeletonDefinition)
 		{
-		 fjExoSkeleton clone = exoSkeletonDefinition.GetComponent<fjExoSkeleton>();
+		 fjExoSkeleton definition = exoSkeletonDefinition.GetComponent<fjExoSkeleton>();
 		 // Copies the item's skeleton definition onto the frog's exoskeleton so the hold and aim
 		 // slots match this item.
-		 clone.Clone(exoSkeleton);
+		 definition.Clone(exoSkeleton);
 		}
 		//must have rigidbody
 		if (rigidbody == null) yield break;
@@ -72,9 +72,9 @@ public class fjCarryItem : MonoBehaviour
 		return(activated && canShoot);
 	}
 	
-	public virtual void RequestShootPosition(bool b)
+	public virtual void RequestShootPosition(bool force)
 	{
-		forceShootPosition =b;
+		forceShootPosition =force;
 	}
 	
 	public virtual  void StopCarry()

@@ -320,7 +320,7 @@ public class fjRagdollController : MonoBehaviour {
 		if (Time.time - ragdollStartTime <= 0.9f) return;
 		if (Time.time - lastFartTime > minFartInterval){
 			
-			float f = 1;
+			float pushFactor = 1;
 			
 			int odds = 7;
 			if (frogData.GetIsDoneFor()) odds = 5;
@@ -328,7 +328,7 @@ public class fjRagdollController : MonoBehaviour {
 			// frog is done for, odds 5 lets 6 to 9 pass (40%). A passing roll quadruples the
 			// upward push.
 			if (UnityEngine.Random.Range(0,10) > odds){
-				f = 4;
+				pushFactor = 4;
 				TryToFart();
 				frogData.EscapeShark();
 			}
@@ -345,7 +345,7 @@ public class fjRagdollController : MonoBehaviour {
 				if (rb.IsSleeping()) rb.WakeUp();
 				// The push is 100 upward, or 400 on a passing roll, decreasing over 0.2 seconds;
 				// it is skipped entirely once the frog is done for.
-				if(!frogData.GetIsDoneFor()) fjPhysicsToolBox.GetInstance().StartAddingForceDecreasing(rb, 100 * f, 0.2f, new Vector3(0,1,0));
+				if(!frogData.GetIsDoneFor()) fjPhysicsToolBox.GetInstance().StartAddingForceDecreasing(rb, 100 * pushFactor, 0.2f, new Vector3(0,1,0));
 			}
 		}
 		// Written on every request past the 0.9 second window, including ones rejected by the
@@ -528,24 +528,24 @@ public class fjRagdollController : MonoBehaviour {
 		bodyToMove.AddForce(f * (6 + steerAbility));
 	}
 	
-	public virtual void PlaceOnLimb(Rigidbody t, fjFrogLimbPlacer limbPlacer){
+	public virtual void PlaceOnLimb(Rigidbody body, fjFrogLimbPlacer limbPlacer){
 		fjRagdollLimbUnit limb = GetLimb(limbPlacer);
 		Transform limbBone = limb.GetBoneTransform();
-		t.transform.rotation = limbBone.rotation;
-		t.transform.position = limbBone.position;
+		body.transform.rotation = limbBone.rotation;
+		body.transform.position = limbBone.position;
 		Vector3 offset = limbPlacer.transform.position - limbBone.position;
 		Quaternion qOffset = Quaternion.Inverse(limbBone.rotation) * limbPlacer.transform.rotation;
-		if (t.isKinematic){
-			t.transform.rotation = t.transform.rotation * qOffset;
-			t.transform.position = t.transform.position + offset;
+		if (body.isKinematic){
+			body.transform.rotation = body.transform.rotation * qOffset;
+			body.transform.position = body.transform.position + offset;
 		}
 		else{
-			t.rotation = t.rotation * qOffset;
+			body.rotation = body.rotation * qOffset;
 			// A dynamic body is moved by velocity rather than by teleporting, so it covers the
 			// offset in one frame, for example 0.1 units over a 0.02 s frame gives 5 units per
 			// second.
 			Vector3 force = offset / Time.deltaTime;
-			t.velocity = force;
+			body.velocity = force;
 		}
 	}
 	
