@@ -22,9 +22,9 @@ public class fjDetacthJointOnLocY : MonoBehaviour
 		this.transform.parent = tempParent;
 		
 		Rigidbody[] rigidbodyObjects = gameObject.GetComponentsInChildren<Rigidbody>();
-		foreach (Rigidbody o in rigidbodyObjects)
+		foreach (Rigidbody body in rigidbodyObjects)
 		{
-			o.useGravity = false;
+			body.useGravity = false;
 		}
 	}
 
@@ -42,9 +42,9 @@ public class fjDetacthJointOnLocY : MonoBehaviour
 			transform.parent = origionalParent;
 			
 			Rigidbody[] rigidbodyObjects = gameObject.GetComponentsInChildren<Rigidbody>();
-			foreach (Rigidbody o in rigidbodyObjects)
+			foreach (Rigidbody body in rigidbodyObjects)
 			{
-				o.useGravity = true;
+				body.useGravity = true;
 			}
 			
 			released = true;

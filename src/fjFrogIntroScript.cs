@@ -15,8 +15,7 @@ public class fjFrogIntroScript : MonoBehaviour
 	public virtual void Start()
 	{
 		fjFrogData[] frogs = (fjFrogData[])UnityEngine.Object.FindObjectsOfType(typeof(fjFrogData));
-		fjFrogData[] targets = frogs;
-		foreach (fjFrogData frogData in targets)
+		foreach (fjFrogData frogData in frogs)
 		{
 			frogData.SuspendCharacter();
 		}
@@ -40,8 +39,7 @@ public class fjFrogIntroScript : MonoBehaviour
 		inIntro = true;
 		while (inIntro)
 		{
-			fjFrogData[] objs = (fjFrogData[])UnityEngine.Object.FindObjectsOfType(typeof(fjFrogData));
-			fjFrogData[] frogs = objs;
+			fjFrogData[] frogs = (fjFrogData[])UnityEngine.Object.FindObjectsOfType(typeof(fjFrogData));
 			foreach (fjFrogData frog in frogs)
 			{
 				inIntro = false;

@@ -23,12 +23,12 @@ public class fjFrogItemPlacement : MonoBehaviour {
 			// we want to find the limb holder
 			if (!limbParent) limbs = gameObject.GetComponentsInChildren<fjFrogLimbPlacer>(); // get all
 			else limbs = limbParent.GetComponentsInChildren<fjFrogLimbPlacer>(); // get all using custom
-			Rigidbody b = gameObject.GetComponent<Rigidbody>(); // see if we have a rigid body
+			Rigidbody body = gameObject.GetComponent<Rigidbody>(); // see if we have a rigid body
 
 			for (int i = 0; i < limbs.Length; i++) { // go though and set ridgid bodies
 				// Without a Rigidbody the limbs get no body and return their own transform.
-				if (b) {
-					limbs[i].SetBody(b);
+				if (body) {
+					limbs[i].SetBody(body);
 				}
 			}
 		}

@@ -28,16 +28,15 @@ public class fjGuideRigidbody : MonoBehaviour
     /// </summary>
     public virtual void Move(Vector3 deltaPosition, Quaternion deltaRotation)
     {
-        Vector3 force = deltaPosition;
         if (this.rigidbody.isKinematic)
         {
-            this.transform.position = this.transform.position + force;
+            this.transform.position = this.transform.position + deltaPosition;
         }
         
         else
         {
             // A Time.deltaTime of zero would make this velocity infinite.
-            this.rigidbody.velocity = force / Time.deltaTime;
+            this.rigidbody.velocity = deltaPosition / Time.deltaTime;
         }
         
     }

@@ -12,10 +12,10 @@ public class fjNPCActions : MonoBehaviour {
 	public virtual float GetSpeed (){
 		return(speed);
 	}
-	public virtual void SetTarget (string n){
+	public virtual void SetTarget (string newTargetId){
 		speed = Random.Range(minSpeed,maxSpeed);
 		
-		targetId = n;
+		targetId = newTargetId;
 		UpdateTarget();
 		}
 
