@@ -36,7 +36,7 @@ public class FrogSoundPlayer : MonoBehaviour {
         }
 		
 		// The int Range excludes the upper bound, so the index always lies within the array.
-		AudioClip clip=(AudioClip)squish[UnityEngine.Random.Range(0, squish.Length)];
+		AudioClip clip=squish[UnityEngine.Random.Range(0, squish.Length)];
 		
 		float v=mag/20.0f;
 		
@@ -58,7 +58,7 @@ public class FrogSoundPlayer : MonoBehaviour {
             return;
         }
 
-		AudioClip clip=(AudioClip)farts[UnityEngine.Random.Range(0, farts.Length)];
+		AudioClip clip=farts[UnityEngine.Random.Range(0, farts.Length)];
 		fartAudio.pitch=UnityEngine.Random.Range(0.8f,1.4f);
 		fartAudio.PlayOneShot(clip);
 		lastFart=Time.time;

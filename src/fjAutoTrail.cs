@@ -20,8 +20,8 @@ public class fjAutoTrail : MonoBehaviour
 	/// </summary>
 	public virtual void  Start()
 	{
-		GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate(trailObject, new Vector3(0, 0, 0), Quaternion.identity);
-		laserTrail = (fjTongueTrail) gameObject.GetComponent(typeof(fjTongueTrail));
+		GameObject trail = (GameObject) UnityEngine.Object.Instantiate(trailObject, new Vector3(0, 0, 0), Quaternion.identity);
+		laserTrail = (fjTongueTrail) trail.GetComponent(typeof(fjTongueTrail));
 		laserTrail.init(transform.position, transform.right);
 	}
 	public virtual void  restart()
@@ -65,7 +65,7 @@ public class fjAutoTrail : MonoBehaviour
 		trailEnded = true;
 		StartCoroutine_Auto(laserTrail.Finish());
 		yield return new WaitForSeconds(1f);
-		UnityEngine.Object.Destroy(((Component) laserTrail).gameObject);
+		UnityEngine.Object.Destroy(laserTrail.gameObject);
 	}
 	public virtual void  Main()
 	{

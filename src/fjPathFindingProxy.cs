@@ -23,8 +23,7 @@ using UnityEngine;
 								// Drops the vertical component so characters are steered only on
 								// the ground plane.
 								move = Vector3.Scale(move, new Vector3(1,0,1));
-								float f = move.magnitude;
-								float speed = f;
+								float speed = move.magnitude;
 								speed = speed >= 0.1f ? (speed <= 1 ? speed : 1) : 0.1f;
 								return move.normalized * speed;
 							}
@@ -55,7 +54,7 @@ using UnityEngine;
 								return Path.Length >= 1;
 							}
 							public virtual float GetSpeed() {
-								return (this.NPCActions as fjNPCActions).speed;
+								return this.NPCActions.speed;
 							}
 							/// <summary>
 							/// Advances to the next waypoint once within minDist and then stays on
@@ -63,7 +62,7 @@ using UnityEngine;
 							/// so there is no movement.
 							/// </summary>
 							public virtual Vector3 GetNextPosition(Vector3 pos) {
-								Vector3 nt;
+								Vector3 nextPos;
 
 								if(Index < Path.Length) {
 									if(Vector3.Distance(pos, Path[Index]) <= minDist) {
@@ -71,11 +70,11 @@ using UnityEngine;
 										if(Index >= Path.Length)
 											Index = Path.Length - 1;
 									}
-									nt = Path[Index];
+									nextPos = Path[Index];
 								} else {
-									nt = pos;
+									nextPos = pos;
 								}
-								return nt;
+								return nextPos;
 							}
 
 							/// <summary>

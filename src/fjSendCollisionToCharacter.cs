@@ -37,7 +37,7 @@ public class fjSendCollisionToCharacter : MonoBehaviour
 	public virtual void Update()
 	{
 		bool isRagdoll = target.frogData.GetRagdoll().IsRagdoll();
-		float elapsed = default(float);
+		float elapsed;
 		if (isRagdoll)
 		{
 			if (ragState != 1)
@@ -91,7 +91,7 @@ public class fjSendCollisionToCharacter : MonoBehaviour
 
 	public void OnCollisionEnter(Collision collisionInfo)
 	{
-		if ((bool)target)
+		if (target)
 		{
 			target.ProcessCollisionData(collisionInfo);
 		}
