@@ -61,11 +61,11 @@ public class FrogEyeCollection : MonoBehaviour
 		for (int i=0;i<mesh.vertices.Length;i++)
 		{
 			var vert=mesh.vertices[i];
-			var closestAxis="";
+			var markerName="";
 
 			for (int j=0;j<axis.Length;j++)
 			{
-				closestAxis=axis[j];
+				markerName=axis[j];
 				
 				//left side has uv.x < .215, right side > .215
 				var isLeft=false;
@@ -75,19 +75,19 @@ public class FrogEyeCollection : MonoBehaviour
 				
 				// Marker positions are local to their parent while mesh vertices are in mesh
 				// space, so matching only works when the two spaces line up.
-				if (rawUVs.ContainsKey(closestAxis) && Vector3.Distance(vert,((Vector3)rawUVs[closestAxis]))<sensitivity)
+				if (rawUVs.ContainsKey(markerName) && Vector3.Distance(vert,((Vector3)rawUVs[markerName]))<sensitivity)
 				{
 
 					if (isLeft==true && j<10)
 						{
-							leftEye.uvs[closestAxis]=(i);
-							leftEye.baseLocs[closestAxis]=new Vector2(uvs[i].x,uvs[i].y);
+							leftEye.uvs[markerName]=(i);
+							leftEye.baseLocs[markerName]=new Vector2(uvs[i].x,uvs[i].y);
 							leftEye.isLeft=true;
 						}
 						else if (isLeft==false && j>=10)
 						{
-							rightEye.uvs[closestAxis]=(i);
-							rightEye.baseLocs[closestAxis]=new Vector2(uvs[i].x,uvs[i].y);
+							rightEye.uvs[markerName]=(i);
+							rightEye.baseLocs[markerName]=new Vector2(uvs[i].x,uvs[i].y);
 							rightEye.isLeft=false;
 						}
 					
@@ -139,8 +139,8 @@ public class FrogEyeCollection : MonoBehaviour
 	public virtual GameObject GetChildObjectOfName(string n)
 	{
 		
-		Transform[] temp=gameObject.GetComponentsInChildren<Transform>();
-		foreach (var t in temp) {
+		Transform[] children=gameObject.GetComponentsInChildren<Transform>();
+		foreach (var t in children) {
 			if (t.gameObject.name==n) return t.gameObject;
 		}
 		

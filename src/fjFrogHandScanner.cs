@@ -13,7 +13,7 @@ public class fjFrogHandScanner : MonoBehaviour
     /// </summary>
     public virtual bool IsContactingWall()
     {
-        bool toret = false;
+        bool touching = false;
         int i = 0;
         int l = sensors.Length;
         for (; i < l; i++)
@@ -22,11 +22,11 @@ public class fjFrogHandScanner : MonoBehaviour
             if (sensor.GetWallLayerContact())
             {
                 this.wallNormal = sensor.GetWallNormal();
-                toret = true;
+                touching = true;
             }
         }
         
-        return toret;
+        return touching;
     }
     
     /// <summary>

@@ -40,7 +40,7 @@ public class fjFrogSoundPlayer : MonoBehaviour {
 		if ( kickSounds.Length  > 0) {
 			// The int overload of Random.Range excludes the max, so r is always a valid index.
 			int  r  = UnityEngine.Random.Range(0, kickSounds.Length) ;
-			AudioSource  sn  = kickSounds[r] as AudioSource;
+			AudioSource  sn  = kickSounds[r];
 			sn.volume = v * 0.7f ;
 			sn.pitch = UnityEngine.Random.Range(0.8f, 1.0f) ;
 			sn.Play ();
@@ -55,7 +55,7 @@ public class fjFrogSoundPlayer : MonoBehaviour {
 		if( footStepSounds == null ) return ;
 		if (footStepSounds.Length > 0) {
 			int  r  = UnityEngine.Random.Range(0, footStepSounds.Length) ;
-			AudioSource  sn  = footStepSounds[r] as AudioSource;
+			AudioSource  sn  = footStepSounds[r];
 			sn.pitch = UnityEngine.Random.Range(0.8f, 1.1f) ;
 			sn.volume = v;
 			sn.Play ();
@@ -68,14 +68,14 @@ public class fjFrogSoundPlayer : MonoBehaviour {
 	/// </summary>
 	public  virtual  void  handleGrowl (  ){
 		playGrowl () ;
-		float  f  = UnityEngine.Random.Range(5, 12) ;
-		Invoke("handleGrowl", f);
+		float  delay  = UnityEngine.Random.Range(5, 12) ;
+		Invoke("handleGrowl", delay);
 	}
 	
 	public  virtual  void  makeImpactSound ( float  colMag , Vector3  pos , Quaternion  rot ){
 		if( impactSounds == null || impactSounds.Length == 0 ) return ;
 		int  s  = UnityEngine.Random.Range(0, impactSounds.Length) ;
-		AudioSource  source  = impactSounds[s] as AudioSource;
+		AudioSource  source  = impactSounds[s];
 		if( !source ) return ;
 		// Maps collision magnitude to volume: 5 gives 0, 7.5 gives 0.5, 10 or more gives 1 after
 		// the clamp.
@@ -95,7 +95,7 @@ public class fjFrogSoundPlayer : MonoBehaviour {
 	public  virtual  void  makeImpactSoundSpace ( float  colMag , Vector3  pos , Quaternion  rot ){
 		if( impactSounds == null || impactSounds.Length == 0 ) return ;
 		int  s  = UnityEngine.Random.Range(0, impactSounds.Length) ;
-		AudioSource  source  = impactSounds[s] as AudioSource;
+		AudioSource  source  = impactSounds[s];
 		if( !source ) return ;
 		float  v  = 2 * (colMag - 5) / 10 ;
 		v = Mathf.Clamp(v, 0.0f, 1.0f) ;
@@ -112,7 +112,7 @@ public class fjFrogSoundPlayer : MonoBehaviour {
 	public  virtual  void  MakeImpactWall ( float  colMag , Vector3  pos , Quaternion  rot ){
 		if( impactSounds == null || impactSounds.Length == 0 ) return ;
 		int  s  = UnityEngine.Random.Range(0, impactSounds.Length) ;
-		AudioSource  source  = impactSounds[s] as AudioSource;
+		AudioSource  source  = impactSounds[s];
 		if( !source ) return ;
 		float  v  = 2 * (colMag - 5) / 10 ;
 		v = Mathf.Clamp(v, 0.0f, 1.0f) ;
@@ -130,7 +130,7 @@ public class fjFrogSoundPlayer : MonoBehaviour {
 	public  virtual  void  playimpact (  ){
 		if( impactSounds == null || impactSounds.Length == 0 ) return ;
 		int  s  = UnityEngine.Random.Range(0, impactSounds.Length) ;
-		AudioSource  sn  = impactSounds[s] as AudioSource;
+		AudioSource  sn  = impactSounds[s];
 		sn.pitch = UnityEngine.Random.Range(0.8f, 1.5f) ;
 		sn.Play ();
 	}
@@ -139,7 +139,7 @@ public class fjFrogSoundPlayer : MonoBehaviour {
 		if( gruntSounds == null ) return ;
 		if (gruntSounds.Length > 0) {
 			int  r  = UnityEngine.Random.Range(0, gruntSounds.Length) ;
-			AudioSource  sn  = gruntSounds[r] as AudioSource;
+			AudioSource  sn  = gruntSounds[r];
 			sn.pitch = UnityEngine.Random.Range(0.8f, 1.3f) ;
 			sn.Play ();
 		}
@@ -149,7 +149,7 @@ public class fjFrogSoundPlayer : MonoBehaviour {
 		if( fartSounds == null ) return ;
 		if (fartSounds.Length > 0) {
 			int  r  = UnityEngine.Random.Range(0, fartSounds.Length) ;
-			AudioSource  sn  = fartSounds[r] as AudioSource;
+			AudioSource  sn  = fartSounds[r];
 			sn.pitch = UnityEngine.Random.Range(minFartPitch, maxFartPitch) ;
 			sn.Play ();
 			// The sound still plays when no particle prefab or transform is given.
@@ -164,7 +164,7 @@ public class fjFrogSoundPlayer : MonoBehaviour {
 		if( slipSounds == null ) return ;
 		if (slipSounds.Length > 0) {
 			int  r  = UnityEngine.Random.Range(0, slipSounds.Length) ;
-			AudioSource  sn  = slipSounds[r] as AudioSource;
+			AudioSource  sn  = slipSounds[r];
 			sn.pitch = UnityEngine.Random.Range(0.8f, 1.5f) ;
 			// Slips always play at a fixed quarter volume, whatever the previous caller set.
 			sn.volume = 0.25f;

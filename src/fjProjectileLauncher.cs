@@ -107,9 +107,9 @@ public class fjProjectileLauncher : fjControlledItem
 	{
 		if( mussleFlash != null )
 		{
-			GameObject temp = (GameObject)Instantiate( mussleFlash, launchPosition.position, launchPosition.rotation);
+			GameObject flash = (GameObject)Instantiate( mussleFlash, launchPosition.position, launchPosition.rotation);
 			// The flash is parented so it moves with the weapon.
-			temp.transform.parent = transform;
+			flash.transform.parent = transform;
 		}
 	} 
 		
@@ -128,13 +128,13 @@ public class fjProjectileLauncher : fjControlledItem
 	{
 		if( shell != null && shellHole != null)
 		{
-			GameObject temp = (GameObject)Instantiate( shell, shellHole.position, shellHole.rotation);
+			GameObject droppedShell = (GameObject)Instantiate( shell, shellHole.position, shellHole.rotation);
 			// Shells are pushed right and up, weighted 0.6 to 0.9, then normalized so only the
 			// direction counts.
 			Vector3 forceSide = transform.right * 0.6f + transform.up * 0.9f;
 			StartCoroutine(
 				fjPhysicsToolBox.GetInstance().StartAddingForce(
-					temp.rigidbody,5,0.1f,forceSide.normalized));
+					droppedShell.rigidbody,5,0.1f,forceSide.normalized));
 		}
 	}
 }
