@@ -21,8 +21,8 @@ public class BodyMovementManager : MonoBehaviour {
 	/// </summary>
 	static public BodyMovementManager GetInstance () {
 		if (!instance) {
-			GameObject gameObject=new GameObject("BodyMovementManager");
-			instance=(BodyMovementManager)gameObject.AddComponent(typeof(BodyMovementManager));
+			GameObject host=new GameObject("BodyMovementManager");
+			instance=(BodyMovementManager)host.AddComponent(typeof(BodyMovementManager));
 		}
 		return instance;
 	}
@@ -37,23 +37,23 @@ public class BodyMovementManager : MonoBehaviour {
 	public void FreezeAnimators () {
 		if(animSpeeds!=null)animSpeeds.Clear();
 		animSpeeds=new UnityScript.Lang.Array();
-		Animator[] x=(Animator[])FindObjectsOfType(typeof(Animator));
-		frozenAnimators=x;
-		foreach (Animator xx in x) {
-			animSpeeds.Add(xx.speed);
-			xx.speed=0;
+		Animator[] animators=(Animator[])FindObjectsOfType(typeof(Animator));
+		frozenAnimators=animators;
+		foreach (Animator animator in animators) {
+			animSpeeds.Add(animator.speed);
+			animator.speed=0;
 		}
 	}
 
 	public void UnFreezeAnimators () {
-		Animator[] x=(Animator[])FindObjectsOfType(typeof(Animator));
-		foreach (Animator xx in x) {
-			int i=System.Array.IndexOf(frozenAnimators, xx);
+		Animator[] animators=(Animator[])FindObjectsOfType(typeof(Animator));
+		foreach (Animator animator in animators) {
+			int i=System.Array.IndexOf(frozenAnimators, animator);
 			// Animators that were not stored when frozen get speed 1.
 			if(i<0){//damit auch updates enabled werden können
-			xx.speed=1;	
+			animator.speed=1;	
 			}
-			else xx.speed=System.Convert.ToSingle(animSpeeds[i]);
+			else animator.speed=System.Convert.ToSingle(animSpeeds[i]);
 		}
 	}
 	

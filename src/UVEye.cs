@@ -30,12 +30,12 @@ public class UVEye {
 		var LocHash=new Hashtable();
 		foreach (DictionaryEntry entry in baseLocs)
 		{
-			var arry=new ArrayList();
+			var xy=new ArrayList();
 			var vec=(Vector2)entry.Value;
-			arry.Add(vec.x);
-			arry.Add(vec.y);
+			xy.Add(vec.x);
+			xy.Add(vec.y);
 		
-			LocHash[entry.Key]=arry;
+			LocHash[entry.Key]=xy;
 		}
 		hash["baseLocs"]=LocHash;
 		hash["isLeft"]=isLeft;
@@ -48,13 +48,13 @@ public class UVEye {
 		var locs=hash["baseLocs"] as Hashtable;
 		foreach (DictionaryEntry entry in locs)
 		{
-			Vector2 temp2=default(Vector2);
-			var temp=entry.Value as ArrayList;
+			Vector2 loc=default(Vector2);
+			var xy=entry.Value as ArrayList;
 			// Convert.ToSingle accepts whatever numeric type the JSON decoder produced for each
 			// component.
-			temp2.x=Convert.ToSingle(temp[0]);
-			temp2.y=Convert.ToSingle(temp[1]);
-			baseLocs[entry.Key]=temp2;
+			loc.x=Convert.ToSingle(xy[0]);
+			loc.y=Convert.ToSingle(xy[1]);
+			baseLocs[entry.Key]=loc;
 		}
 		
 		isLeft=Convert.ToBoolean(hash["isLeft"]);
