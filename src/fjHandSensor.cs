@@ -83,17 +83,17 @@ public class fjHandSensor
     /// </summary>
     public virtual void FixToTouchTarget()
     {
-        if ((hasTouchTarget && ((UnityEngine.Object)this.touchTarget != (UnityEngine.Object)null)))
+        if ((hasTouchTarget && (this.touchTarget != null)))
         {
             Debug.Log("want to fix hands here");
-            if ((UnityEngine.Object)this.targetLimb != (UnityEngine.Object)null)
+            if (this.targetLimb != null)
                 this.targetLimb.FixBody(this.touchTarget);
         }
         this.ReleaseObject();
     }
     public virtual void ReleaseFromTouchTarget()
     {
-        if ((hasTouchTarget && ((UnityEngine.Object)this.touchTarget != (UnityEngine.Object)null) && ((UnityEngine.Object)this.targetLimb != (UnityEngine.Object)null)))
+        if ((hasTouchTarget && (this.touchTarget != null) && (this.targetLimb != null)))
             this.targetLimb.ReleaseBody();
         this.ReleaseObject();
     }
@@ -143,7 +143,7 @@ public class fjHandSensor
         
         // This branch only clears the flags and does not return. With a null sensorTransform, the
         // next lines still dereference it.
-        if (((UnityEngine.Object)sensorTransform == (UnityEngine.Object)null || (UnityEngine.Object)touchTarget == (UnityEngine.Object)null))
+        if ((sensorTransform == null || touchTarget == null))
         {
             found = false;
             isAttached = false;
@@ -224,16 +224,16 @@ public class fjHandSensor
         , this.touchLayers.value);
         this.isContactingJumpLayer = false;
         // Masks the layer to 0..31 so that the shift stays inside the 32-bit mask.
-        if ((bool)(this.found && (((1 << (this.hit.collider.gameObject.layer & 31)) & this.jumpLayers.value) != 0)))
+        if ((this.found && (((1 << (this.hit.collider.gameObject.layer & 31)) & this.jumpLayers.value) != 0)))
         {
             this.isContactingJumpLayer = true;
             this.wallNormal = hit.normal;
         }
         
-        if ((bool)this.found)
+        if (this.found)
         {
             bool isObjectInteraction = false;
-            if ((UnityEngine.Object)this.hit.collider.attachedRigidbody != (UnityEngine.Object)null)
+            if (this.hit.collider.attachedRigidbody != null)
                 this.hostTransform = this.hit.collider.attachedRigidbody.transform;
             
             else
@@ -241,7 +241,7 @@ public class fjHandSensor
             
             // Tagged hosts may offer authored grip points. The last matching point wins, and only
             // if none match is the raw hit point used.
-            if ((bool)((this.hostTransform.gameObject.tag == "FocusBody") || (this.hostTransform.gameObject.tag == "FrogInteraction")))
+            if (((this.hostTransform.gameObject.tag == "FocusBody") || (this.hostTransform.gameObject.tag == "FrogInteraction")))
             {
                 fjFocusIKLocation[] ikis = this.hostTransform.gameObject.GetComponentsInChildren<fjFocusIKLocation>();
                 int i = 0;
@@ -274,7 +274,7 @@ public class fjHandSensor
             this.found = this.isAttached;
         }
         
-        if ((bool)this.found)
+        if (this.found)
             this.PlaceOnSurface();
         
         // Set only on a found or lost transition, so HasChanged reports edges, not state.
@@ -303,7 +303,7 @@ public class fjHandSensor
         if (!this.isAttached)
             return false;
         
-        if ((UnityEngine.Object)this.hostTransform == (UnityEngine.Object)null)
+        if (this.hostTransform == null)
         {
             this.isAttached = false;
             return false;
