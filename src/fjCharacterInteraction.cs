@@ -83,12 +83,12 @@ public class fjCharacterInteraction : MonoBehaviour {
 			
 			// A trigger activation this frame uses up the pickup press, so the same press does not
 			// also grab an object.
-			bool check = false;
+			bool triggerActivated = false;
 			if(hasSelectionObject)
-				check = CheckObjectInteraction();
+				triggerActivated = CheckObjectInteraction();
 			
 			if(!IsHolding()) {
-				if(objectDetected && !check) {
+				if(objectDetected && !triggerActivated) {
 					CheckPickUp();
 				}
 			}else {
@@ -265,7 +265,6 @@ public class fjCharacterInteraction : MonoBehaviour {
 						if (rb.gameObject.tag == "nopickup" ||rb.gameObject.tag == "FocusBody") {
 							continue;
 						}
-						bool success = false;
 						if (characterController.IsPartOfFrog (rb)) {
 							continue;
 						}

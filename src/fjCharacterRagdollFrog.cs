@@ -55,11 +55,11 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase {
 							lastSetPath = Time.time;
 						}
 						Vector3 dest = pathFindingSystem.GetNextPosition(transform.position);
-						Vector3 dest2 = (-transform.position)+dest;
+						Vector3 toWaypoint = (-transform.position)+dest;
 						Vector3 toTarget = (-transform.position)+target;
 						// A path waypoint is steered to only when it is nearer than the player
 						// itself, so a frog close to the player goes straight at them.
-						if(dest2.magnitude < toTarget.magnitude)
+						if(toWaypoint.magnitude < toTarget.magnitude)
 							target = dest;
 					}
 					chasingFrog = true;
@@ -68,8 +68,7 @@ public class fjCharacterRagdollFrog : fjFrogControllerBase {
 					// Only horizontal distance counts. Speed is clamped to 0.1..1, so at distance
 					// 0.5 and chaseSpeed 2 the move length is 0.5*0.5*2 = 0.5.
 					navVector = Vector3.Scale(navVector, new Vector3(1,0,1));
-					var mag = navVector.magnitude;
-					var speed = mag;
+					var speed = navVector.magnitude;
 					speed = speed<0.1f ? 0.1f : speed>1.0f ? 1.0f : speed;
 					inputState.move = navVector.normalized * speed * 0.5f * frogData.chaseSpeed;
 				}

@@ -141,7 +141,6 @@ public class fjCombatController : MonoBehaviour
 	public virtual bool Attack()
 	{
 		var isAttackButtonPressed=fjButtonControls.GetInstance().GetAction3Down(frogData.playerNum) || Input.GetButtonDown("Fire1");
-		bool atk=isAttackButtonPressed;
 
 		// A new attack state clears the queued hit, so one press queues at most one follow-up
 		// punch.
@@ -151,7 +150,7 @@ public class fjCombatController : MonoBehaviour
 			hasPunched=false;
 		}
 
-		if(atk)
+		if(isAttackButtonPressed)
 		{
 			if(!IsFighting()){
 				StartFighting();

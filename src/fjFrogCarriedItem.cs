@@ -442,12 +442,11 @@ public class fjFrogCarriedItem : MonoBehaviour
 		
 		// An object counts as light when its width is below 1.5 × frogScale, or, when it is wider,
 		// when its mass is under 81.
-		bool paramsA = objectSize < (maxFrontCarry * frogScale);//higher values make it so heavy objects can sometimes still be carried in front
-		if (!paramsA)
+		bool isLightObject = objectSize < (maxFrontCarry * frogScale);//higher values make it so heavy objects can sometimes still be carried in front
+		if (!isLightObject)
 		{
-			paramsA = origionalMass < 81f;
+			isLightObject = origionalMass < 81f;
 		}
-		bool isLightObject = paramsA;
 		
 		float objectHeight = 0.5f * frogScale;
 		

@@ -84,8 +84,8 @@ public class fjFrogData : MonoBehaviour {
 	public virtual void Awake() {
 
 		if (usePathFinding) { // if we are using 
-			GameObject tp = GameObject.Find("WaypointPathfinder");
-			if (tp == null) {
+			GameObject pathfinder = GameObject.Find("WaypointPathfinder");
+			if (pathfinder == null) {
 				usePathFinding = false;
 			}
 		}
@@ -210,8 +210,8 @@ public class fjFrogData : MonoBehaviour {
 		return isDoneFor;
 
 	}
-	public virtual void SetIsDoneFor(bool b) {
-		isDoneFor = b;
+	public virtual void SetIsDoneFor(bool doneFor) {
+		isDoneFor = doneFor;
 
 	}
 	public fjSharkController shark; // shark refrance to this
