@@ -235,16 +235,16 @@ public class fjCharacterAnimationFrog : fjCharacterAnimationBase {
 	public virtual void handleFootSteps () {
 		// Uses the magnitude of the curve value, so one step plays each time it rises above 0.2;
 		// the next needs it to fall back below 0.2 first.
-		float np = animator.GetFloat("Footstep");
-		if (np < 0) np = -np;
+		float footstepCurve = animator.GetFloat("Footstep");
+		if (footstepCurve < 0) footstepCurve = -footstepCurve;
 		if (!isPlayingFootStep) {
-			if (np > 0.2f) {
+			if (footstepCurve > 0.2f) {
 				isPlayingFootStep = true;
 				playFootStep();
 			} // if in range to play
 		} else {
 			// reset where reasonable
-			if (np < 0.2f) isPlayingFootStep = false;
+			if (footstepCurve < 0.2f) isPlayingFootStep = false;
 		} // Playing a footstep
 	} // handleFootSteps
 
