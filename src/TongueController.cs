@@ -2,7 +2,6 @@ using System.Collections;
 using System;
 using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class TongueController : MonoBehaviour {

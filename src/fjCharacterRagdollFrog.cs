@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Boo.Lang;
 
 [System.Serializable]
 public class fjCharacterRagdollFrog : fjFrogControllerBase {

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 
 [Serializable]
 public class fjTongueTrail : MonoBehaviour

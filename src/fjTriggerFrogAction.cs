@@ -1,8 +1,5 @@
 using System;
-using Boo.Lang.Runtime;
-using UnityScript.Lang;
 using UnityEngine;
-using Boo.Lang;
 [System.Serializable]
 public class fjTriggerFrogAction : MonoBehaviour
 {
