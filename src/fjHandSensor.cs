@@ -63,10 +63,10 @@ public class fjHandSensor
     /// localDirection is the source transform's starting local offset and serves as the free-hand
     /// reach direction.
     /// </summary>
-    public virtual void Initialize(Transform sT)
+    public virtual void Initialize(Transform scannerTransform)
     {
         lastWallFind = Time.time;
-        sensorTransform = sT;
+        sensorTransform = scannerTransform;
         localDirection = sourceTransform.localPosition;
         freeSphereCastRadius = sphereCastRadius;
     }
@@ -153,7 +153,7 @@ public class fjHandSensor
         
         bool last_found = this.found;
         Vector3 dir = this.sensorTransform.TransformDirection(localDirection);
-        Vector3 trloc = this.sensorTransform.position;
+        Vector3 castOrigin = this.sensorTransform.position;
         // Small grabs aim at the object from around its side. Large grabs reach out sideways and
         // then push down along the body's up axis.
         bool isSmall = (this.grabSize < (this.largeGrabSize * this.scaleTouch));
@@ -190,8 +190,8 @@ public class fjHandSensor
                 // Clamps dFact to the range [0.35, 1] times the scale. Example: grabSize 0.5 gives
                 // 0.175, which is raised to 0.35.
                 dFact = ((dFact <= (1 * this.scaleTouch)) ? ((dFact >= (0.35f * this.scaleTouch)) ? dFact : (0.35f * this.scaleTouch)) : (1 * this.scaleTouch));
-                trloc = ((((this.touchTarget.position - ((target * hFact * 0.7f))) + ((this.sensorTransform.right * vFact * this.LRFact))) - new Vector3(0, dFact, 0)) + spacer);
-                dir = ((((-trloc + this.touchTarget.position)) + new Vector3(0, dFact, 0)));
+                castOrigin = ((((this.touchTarget.position - ((target * hFact * 0.7f))) + ((this.sensorTransform.right * vFact * this.LRFact))) - new Vector3(0, dFact, 0)) + spacer);
+                dir = ((((-castOrigin + this.touchTarget.position)) + new Vector3(0, dFact, 0)));
                 dir = dir.normalized;
                 // The radius grows with object size. Example: grabSize 0.7 gives a radius of 0.05.
                 this.sphereCastRadius = (this.grabSize / 14f);
@@ -199,9 +199,9 @@ public class fjHandSensor
             
             else
             {
-                trloc = ((this.sensorTransform.position + ((this.sensorTransform.right * (0.4f * this.scaleTouch)) * this.LRFact)));
+                castOrigin = ((this.sensorTransform.position + ((this.sensorTransform.right * (0.4f * this.scaleTouch)) * this.LRFact)));
                 dir = (Quaternion.AngleAxis(0, this.sensorTransform.right) * this.sensorTransform.up);
-                trloc = ((trloc - ((dir * 0.5f * this.scaleTouch))));
+                castOrigin = ((castOrigin - ((dir * 0.5f * this.scaleTouch))));
                 this.sphereCastRadius = (0.25f * this.scaleTouch);
             }
         }
@@ -210,13 +210,13 @@ public class fjHandSensor
         {
             // hit is the previous cast's result. A hand facing the wall head-on gets an up vector
             // of body-up, and at 90 degrees it gets the side axis.
-            float angh = Vector3.Angle(-hit.normal, this.sensorTransform.forward);
-            this.handUpVector = Vector3.Lerp((this.sensorTransform.right * this.LRFact), this.sensorTransform.up, (1 - (angh / 90)));
+            float wallAngle = Vector3.Angle(-hit.normal, this.sensorTransform.forward);
+            this.handUpVector = Vector3.Lerp((this.sensorTransform.right * this.LRFact), this.sensorTransform.up, (1 - (wallAngle / 90)));
         }
         
-        UnityEngine.Debug.DrawLine(trloc, (trloc + ((dir * ((this.sphereCastDistance + this.sphereCastRadius)))))
+        UnityEngine.Debug.DrawLine(castOrigin, (castOrigin + ((dir * ((this.sphereCastDistance + this.sphereCastRadius)))))
         , UnityEngine.Color.green, 0.05f, false);
-        this.found = UnityEngine.Physics.SphereCast(trloc
+        this.found = UnityEngine.Physics.SphereCast(castOrigin
         , this.sphereCastRadius
         , dir
         , out hit
@@ -243,15 +243,15 @@ public class fjHandSensor
             // if none match is the raw hit point used.
             if (((this.hostTransform.gameObject.tag == "FocusBody") || (this.hostTransform.gameObject.tag == "FrogInteraction")))
             {
-                fjFocusIKLocation[] ikis = this.hostTransform.gameObject.GetComponentsInChildren<fjFocusIKLocation>();
+                fjFocusIKLocation[] gripPoints = this.hostTransform.gameObject.GetComponentsInChildren<fjFocusIKLocation>();
                 int i = 0;
-                for (int len = ikis.Length; i < len; i++)
+                for (int len = gripPoints.Length; i < len; i++)
                 {
-                    if(ikis[i]!=null)
-                    if (((hand == ikis[i].attraction) || (ikis[i].attraction == fjHand.BOTH)))
+                    if(gripPoints[i]!=null)
+                    if (((hand == gripPoints[i].attraction) || (gripPoints[i].attraction == fjHand.BOTH)))
                     {
-                        this.localHitPosition = this.hostTransform.InverseTransformPoint(ikis[i].transform.position);
-                        this.localHitNormal = this.hostTransform.InverseTransformDirection(ikis[i].transform.forward);
+                        this.localHitPosition = this.hostTransform.InverseTransformPoint(gripPoints[i].transform.position);
+                        this.localHitNormal = this.hostTransform.InverseTransformDirection(gripPoints[i].transform.forward);
                         isObjectInteraction = true;
                     }
                     
@@ -284,18 +284,18 @@ public class fjHandSensor
     
     public virtual bool HasTarget()
     {
-        bool toret = found;
-        if (!toret)
+        bool targeted = found;
+        if (!targeted)
         {
-            toret = this.isAttached;
+            targeted = this.isAttached;
         }
         
-        if ((!toret))
+        if ((!targeted))
         {
-            toret = debugHands;
+            targeted = debugHands;
         }
         
-        return toret;
+        return targeted;
     }
     public virtual bool HasChanged() => hasChanged;
     public virtual bool CheckStillAttached()
@@ -318,7 +318,7 @@ public class fjHandSensor
     /// </summary>
     public virtual bool CheckArmStretchAngle()
     {
-        bool toret = false;
+        bool stillAttached = false;
         float maxLength = 1.5f;
         Vector3 delta = ((-this.sensorTransform.position + this.hostTransform.TransformPoint(this.localHitPosition)));
         if ((delta.magnitude < maxLength))
@@ -326,10 +326,10 @@ public class fjHandSensor
             if (Vector3.Angle(Vector3.Scale(delta
                     , new Vector3(1, 0, 1)), Vector3.Scale(this.hostTransform.TransformDirection(this.localHitNormal)
                     , new Vector3(1, 0, 1))) < 90)
-                toret = true;
+                stillAttached = true;
         }
         
-        return toret;
+        return stillAttached;
     }
     public virtual void PlaceOnSurface()
     {
