@@ -72,7 +72,6 @@ using UnityEngine;
 							/// spawning; passing true only re-enables spawning.
 							/// </summary>
 							public virtual void DisableNPCs(bool enable) {
-
 								if(!enable) {
 									fjFrogData[] frogs = GameObject.FindObjectsOfType<fjFrogData>();
 									for(int i=0, c=frogs.Length; i != c; ++i) {
