@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class FrogSoundPlayer : MonoBehaviour {
@@ -36,7 +34,7 @@ public class FrogSoundPlayer : MonoBehaviour {
         }
 		
 		// The int Range excludes the upper bound, so the index always lies within the array.
-		AudioClip clip=(AudioClip)squish[UnityEngine.Random.Range(0, squish.Length)];
+		AudioClip clip=squish[UnityEngine.Random.Range(0, squish.Length)];
 		
 		float v=mag/20.0f;
 		
@@ -58,7 +56,7 @@ public class FrogSoundPlayer : MonoBehaviour {
             return;
         }
 
-		AudioClip clip=(AudioClip)farts[UnityEngine.Random.Range(0, farts.Length)];
+		AudioClip clip=farts[UnityEngine.Random.Range(0, farts.Length)];
 		fartAudio.pitch=UnityEngine.Random.Range(0.8f,1.4f);
 		fartAudio.PlayOneShot(clip);
 		lastFart=Time.time;

@@ -2,8 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Boo.Lang;
-using UnityScript.Lang;
 
 [System.Serializable]
 public class fjAutoTrail : MonoBehaviour
@@ -20,8 +18,8 @@ public class fjAutoTrail : MonoBehaviour
 	/// </summary>
 	public virtual void  Start()
 	{
-		GameObject gameObject = (GameObject) UnityEngine.Object.Instantiate(trailObject, new Vector3(0, 0, 0), Quaternion.identity);
-		laserTrail = (fjTongueTrail) gameObject.GetComponent(typeof(fjTongueTrail));
+		GameObject trail = (GameObject) UnityEngine.Object.Instantiate(trailObject, new Vector3(0, 0, 0), Quaternion.identity);
+		laserTrail = (fjTongueTrail) trail.GetComponent(typeof(fjTongueTrail));
 		laserTrail.init(transform.position, transform.right);
 	}
 	public virtual void  restart()
@@ -65,7 +63,7 @@ public class fjAutoTrail : MonoBehaviour
 		trailEnded = true;
 		StartCoroutine_Auto(laserTrail.Finish());
 		yield return new WaitForSeconds(1f);
-		UnityEngine.Object.Destroy(((Component) laserTrail).gameObject);
+		UnityEngine.Object.Destroy(laserTrail.gameObject);
 	}
 	public virtual void  Main()
 	{
